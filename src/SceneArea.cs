@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class SceneArea : MonoBehaviour {
+
+    /// <summary>
+    /// The surface kind of the area this component marks.
+    /// </summary>
+    public enum EAreaType
+    {
+        none,
+        water,
+        ground,
+        wood,
+        sand,
+        stone,
+        leaves,
+        shuimo
+    }
+    public EAreaType AreaType = EAreaType.none;
+}
