@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using TELRANOR.ResouceSystem;
+using GD.ResouceSystem;
 
 using UnityEngine;
 
@@ -82,7 +82,7 @@ public class ActionSetupController : Singleton<ActionSetupController>
         return null;
     }
 
-    public void PreLoadActionGroupEffect(SceneLoader loader, int roleID, int index)
+    public void PreLoadActionGroupEffect(SceneLoader loader, int roleID, int index = 0)
     {
         ProtoBuf.ActionGroupData act_group = GetGroupData(roleID, index);
         if ( act_group == null ) {
@@ -178,7 +178,7 @@ public class ActionSetupController : Singleton<ActionSetupController>
         while ( it.MoveNext() ) {
             string effectPath = it.Current.Key;
             // Pre-spawns a single instance per distinct path into the effect pool.
-            PoolManager.instance.PreSpawn(PoolManager.PoolFlag.effect, effectPath, TELRANOR.ResouceSystem.ResourceCenter.instance.GetOriginalObject(effectPath), 1, true);
+            PoolManager.instance.PreSpawn(PoolManager.PoolFlag.effect, effectPath, GD.ResouceSystem.ResourceCenter.instance.GetOriginalObject(effectPath), 1, true);
         }
 
         _searchDic.Clear();

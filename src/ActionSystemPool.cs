@@ -1,4 +1,4 @@
-using TELRANOR.ResouceSystem;
+using GD.ResouceSystem;
 
 internal static class ActionSystemPool
 {

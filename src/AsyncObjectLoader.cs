@@ -1,4 +1,5 @@
 using UnityEngine;
+using GD.ResouceSystem;
 
 public class AsyncObjectLoader : UnityCoroutine
 {

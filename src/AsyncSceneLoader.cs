@@ -1,3 +1,4 @@
+using GD.ResouceSystem;
 public class AsyncSceneLoader : UnityCoroutine
 {
 	public AsyncSceneLoader(string name)

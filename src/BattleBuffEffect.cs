@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using GameDef;
+using static GameDef;
 
 /// <summary>
 /// One effect of a buff, parsed from a script command such as name(params) and pooled; Delete

@@ -194,7 +194,7 @@ public class BulletUnit : GameActor
             m_done = true;
             if (OwnActionController.ActiveAction == null)
             {
-                ChangeActionGroup();
+                StartDefaultActionGroup();
             }
 
             if (OnLoadedCallback != null)

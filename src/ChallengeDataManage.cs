@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameDef;
+using static GameDef;
 using Pathfinding;
 using ProtoBuf;
 
@@ -993,7 +993,7 @@ public class ChallengeDataManage : Singleton<ChallengeDataManage>
             // gear is dropped.
             if (eProto.IsWake)
             {
-                eProto.WayType = (uint)Item.GetWayType.Other;
+                eProto.WayType = (uint)Item.GetWayType.None;
                 Singleton<UserMgr>.instance.CurrentUser.AddEquip(eProto);
             }
         }

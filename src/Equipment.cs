@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using ProtoBuf;
 using Zaldara;
-using GameDef;
+using static GameDef;
 using System;
 using System.Linq;
 
@@ -157,7 +157,7 @@ public class Equipment : Item
             baseRandom = data_equip.baseProLs.list[i].valueType == 0 ? baseRandom : baseRandom / 100;
             // proAddRate is in ten-thousandths. A base of 50 with rate 2000 gives 50 + 10 = 60.
             baseRandom = baseRandom + baseRandom * m_qualityBase.proAddRate / 10000;
-            SetAttribute((GameDef.EAttrType)data_equip.baseProLs.list[i].type, baseRandom);
+            SetAttribute((GameDef.EAttrType)data_equip.baseProLs.list[i].type, baseRandom, true);
         }
         //兵器随机属性
         for(int i = 0;i < m_equip_attribute_index.Count; ++i)

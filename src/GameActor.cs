@@ -2607,7 +2607,7 @@ public class GameActor : GameUnit ,IMoveListener
 			}
 			else
 			{
-				Singleton<UIDamageInfoMgr>.instance.ShowDamage(this, num22, (!crited) ? UIDamageInfo.EDamageType.normal : UIDamageInfo.EDamageType.crite);
+				Singleton<UIDamageInfoMgr>.instance.ShowDamage(this, num22, (!crited) ? UIDamageInfo.EDamageType.normal : UIDamageInfo.EDamageType.crit);
 			}
 			// The guard breaks only once per zero crossing. IsBeBreakDef blocks a repeat until
 			// regain clears it.

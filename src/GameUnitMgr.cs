@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameDef;
+using static GameDef;
 
 // 角色单位管理类
 public class GameUnitMgr : Singleton<GameUnitMgr>

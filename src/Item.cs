@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Global;
+using static Global;
 
 /// <summary>
 /// Bag entry built from the item table by id; Equipment derives from it and shares the same bag

@@ -1,6 +1,6 @@
 using ProtoBuf;
-using Global;
-using GameDef;
+using static Global;
+using static GameDef;
 using System;
 using System.Collections.Generic;
 
@@ -72,7 +72,7 @@ public class MainPackage : Singleton<MainPackage>
             index = equip.EquipIndex;
             if (isShowBubble)
             {
-                Singleton<AwardManage>.instance.ShowBubble(Global.Utility.GetWordString(21, 1, Singleton<MainPackage>.instance.GetItemColorName(item.table)));
+                Singleton<AwardManage>.instance.ShowBubble(Utility.GetWordString(21, 1, Singleton<MainPackage>.instance.GetItemColorName(item.table)));
             }
         }
         else
@@ -108,7 +108,7 @@ public class MainPackage : Singleton<MainPackage>
                 SaveItem(itemId, count, item.IsNew);
                 if (isShowBubble)
                 {
-                    Singleton<AwardManage>.instance.ShowBubble(Global.Utility.GetWordString(21, count, Singleton<MainPackage>.instance.GetItemColorName(item.table)));
+                    Singleton<AwardManage>.instance.ShowBubble(Utility.GetWordString(21, count, Singleton<MainPackage>.instance.GetItemColorName(item.table)));
                 }
 
                 // Runs after the add and save so that DecItem can find the new units; an
@@ -242,7 +242,7 @@ public class MainPackage : Singleton<MainPackage>
 
         if (isShowBubble)
         {
-            Singleton<AwardManage>.instance.ShowBubble(Global.Utility.GetWordString(21, count, Utility.GetWordString(item.table.nameIndex)));
+            Singleton<AwardManage>.instance.ShowBubble(Utility.GetWordString(21, count, Utility.GetWordString(item.table.nameIndex)));
         }
 
         // true marks a gain.
@@ -447,7 +447,7 @@ public class MainPackage : Singleton<MainPackage>
         }
         else
         {
-            Singleton<AwardManage>.instance.ShowBubble(Global.Utility.GetWordString(22, count, Utility.GetWordString(item.table.nameIndex)));
+            Singleton<AwardManage>.instance.ShowBubble(Utility.GetWordString(22, count, Utility.GetWordString(item.table.nameIndex)));
         }
 
         if (SingletonWindow<MainPackageWindow>.Get() != null && SingletonWindow<MainPackageWindow>.Get().IsOpened)
@@ -504,7 +504,7 @@ public class MainPackage : Singleton<MainPackage>
     {
         if (m_all_items.Count > (data_PackageManager.instance.Size ))
         {
-            Singleton<AwardManage>.instance.ShowBubble(Global.Utility.GetWordString("对不起，您的背包已满"));
+            Singleton<AwardManage>.instance.ShowBubble(Utility.GetWordString("对不起，您的背包已满"));
             return;
         }
         m_all_items.Add(item);
@@ -882,7 +882,7 @@ public class MainPackage : Singleton<MainPackage>
                         }
                         else
                         {
-                            Singleton<AwardManage>.instance.ShowBubble(string.Format(Global.Utility.GetWordString("无法使用，【{0}】 不足 {1} 个。"), Singleton<MainPackage>.instance.GetItemColorName(target), CostCount));
+                            Singleton<AwardManage>.instance.ShowBubble(string.Format(Utility.GetWordString("无法使用，【{0}】 不足 {1} 个。"), Singleton<MainPackage>.instance.GetItemColorName(target), CostCount));
                         }
                         break;			
                 }
@@ -946,7 +946,7 @@ public class MainPackage : Singleton<MainPackage>
                         }
                         else
                         {
-                            Singleton<AwardManage>.instance.ShowBubble(string.Format(Global.Utility.GetWordString("无法使用，【{0}】 不足 {1} 个。"), Singleton<MainPackage>.instance.GetItemColorName(target), CostCount));
+                            Singleton<AwardManage>.instance.ShowBubble(string.Format(Utility.GetWordString("无法使用，【{0}】 不足 {1} 个。"), Singleton<MainPackage>.instance.GetItemColorName(target), CostCount));
                         }
                         break;
                     case Item.SubType.AutoGiftBag:
@@ -960,7 +960,7 @@ public class MainPackage : Singleton<MainPackage>
                         }
                         else
                         {
-                            Singleton<AwardManage>.instance.ShowBubble(string.Format(Global.Utility.GetWordString("无法使用，【{0}】 不足 {1} 个。"), Singleton<MainPackage>.instance.GetItemColorName(target), CostCount));
+                            Singleton<AwardManage>.instance.ShowBubble(string.Format(Utility.GetWordString("无法使用，【{0}】 不足 {1} 个。"), Singleton<MainPackage>.instance.GetItemColorName(target), CostCount));
                         }
                         break;			
                     default:

@@ -118,7 +118,7 @@ public class RaceMainWindow : SingletonWindow<RaceMainWindow>
         {
             // Start is blocked before opening, after elimination, or once the race is over, where
             // first place gets its own bubble.
-            if(Global.RaceActivityStage == Global.ETimeActivityStage.NotOpened)
+            if(Global.RaceActivityStage == GameDef.EActivityStage.UnOpen)
             {
                 Singleton<AwardManage>.instance.ShowBubble(69);
                 return;
@@ -151,7 +151,7 @@ public class RaceMainWindow : SingletonWindow<RaceMainWindow>
         }
         else if (path == "btn_saicheng")
         {
-            if (Global.RaceActivityStage == Global.ETimeActivityStage.NotOpened)
+            if (Global.RaceActivityStage == GameDef.EActivityStage.UnOpen)
             {
                 Singleton<AwardManage>.instance.ShowBubble(69);
                 return;

@@ -547,7 +547,7 @@ public class RaceManager : Singleton<RaceManager>, IManager
     {
         // A fight started during robot_start returns to challenge select and does not touch the
         // bracket.
-        if (Global.RaceActivityStage == ERaceActivityStage.robot_start)
+        if (Global.RaceActivityStage == GameDef.EActivityStage.robot_start)
         {
             Singleton<AwardManage>.instance.ShowBubble(Utility.GetWordString(65u));
             Global.ChangeGameStage(GameDef.EGameStage.challenge_select_stage,true);

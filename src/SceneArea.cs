@@ -8,6 +8,7 @@ public class SceneArea : MonoBehaviour {
     public enum EAreaType
     {
         none,
+        None = none,
         water,
         ground,
         wood,

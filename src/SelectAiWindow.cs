@@ -1,4 +1,4 @@
-using ProtoTable;
+using ProtoTable = Table;
 using ProtoModel;
 
 /// <summary>

@@ -980,7 +980,7 @@ public class SelectRoleModelWindow : SingletonWindow<SelectRoleModelWindow>
         }
 
         // The select-mode stage rebuilds its model so the newly set fighter appears there.
-        ChallengeSelectModeStage lStage_ChallengeSelectMode = (ChallengeSelectModeStage)(Singleton<StageManager>.instance.GetState((uint)GameDef.EStageID.challengeSelect));
+        ChallengeSelectModeStage lStage_ChallengeSelectMode = (ChallengeSelectModeStage)(Singleton<StageManager>.instance.GetState((int)GameDef.EStageID.challengeSelect));
         if (lStage_ChallengeSelectMode != null)
         {
             lStage_ChallengeSelectMode.DoReLoadModel();

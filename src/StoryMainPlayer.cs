@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-using Utility = GD.Util.Utility;
+using static Utility;
 
 /// <summary>
 /// 表示一个主角。

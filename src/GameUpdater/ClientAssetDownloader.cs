@@ -1,7 +1,10 @@
 using UnityEngine;
 using System;
 using System.IO;
+using System.Net.Http;
 using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 
 namespace GameUpdater
 {
@@ -24,6 +27,8 @@ namespace GameUpdater
         
 
         private bool mIsAppend;
+        private CancellationTokenSource mCancel;
+        private static readonly HttpClient sHttp = new HttpClient();
 
         public void Initialize()
         {
@@ -37,14 +42,72 @@ namespace GameUpdater
             DownloadProgress = 0f;
         }
 
+        /// <summary>
+        /// Fetches CDNUrls[SelectedCDNUrlIndex] + FileName into SavePath on a worker task and sets
+        /// Done: an http(s) URL is downloaded, a file:// URL or a folder path is copied. A failure
+        /// moves on to the next CDN until each has been tried once (RetryCount counts them).
+        /// </summary>
         public void Request()
         {
-            
-
+            _CombineUrl();
+            mCancel = new CancellationTokenSource();
+            CancellationToken token = mCancel.Token;
+            string url = RequestUrl;
+            Task.Run(async () =>
+            {
+                try
+                {
+                    Uri uri;
+                    if (Uri.TryCreate(url, UriKind.Absolute, out uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
+                    {
+                        using (HttpResponseMessage response = await sHttp.GetAsync(uri, HttpCompletionOption.ResponseHeadersRead, token))
+                        {
+                            response.EnsureSuccessStatusCode();
+                            long total = response.Content.Headers.ContentLength ?? 0;
+                            using (Stream source = await response.Content.ReadAsStreamAsync(token))
+                            using (FileStream target = File.Create(SavePath))
+                            {
+                                byte[] buffer = new byte[81920];
+                                int read;
+                                while ((read = await source.ReadAsync(buffer, 0, buffer.Length, token)) > 0)
+                                {
+                                    await target.WriteAsync(buffer, 0, read, token);
+                                    DownloadProgress = total > 0 ? (float)target.Length / total : 0f;
+                                }
+                            }
+                        }
+                    }
+                    else
+                    {
+                        File.Copy(uri != null && uri.IsFile ? uri.LocalPath : url, SavePath, true);
+                    }
+                    DownloadProgress = 1f;
+                    Done = true;
+                }
+                catch (Exception e)
+                {
+                    if (token.IsCancellationRequested)
+                    {
+                        return;
+                    }
+                    Debug.LogError(string.Format("Download {0} failed: {1}", url, e.Message));
+                    RetryCount++;
+                    if (RetryCount < Singleton<AssetsUpdater>.instance.CDNUrls.Count)
+                    {
+                        SelectedCDNUrlIndex++;
+                        Request();
+                    }
+                }
+            });
         }
 
+        /// <summary>Cancels a running request.</summary>
         public void Abort()
         {
+            if (mCancel != null)
+            {
+                mCancel.Cancel();
+            }
         }
 
         /// <summary>

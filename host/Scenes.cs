@@ -1,0 +1,60 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Host
+{
+    /// <summary>
+    /// The scenes' root objects, as the Unity scenes hold them: "startup" with the Driver, and "main"
+    /// with the app root, its cameras, the NGUI root and the start window. Art is not built: fields
+    /// left null get placeholder children from the engine stand-in.
+    /// </summary>
+    public static class Scenes
+    {
+        public static void Register()
+        {
+            SceneManager.RegisterBuilder("startup", () => new GameObject("Driver").AddComponent<Driver>());
+            SceneManager.RegisterBuilder("main", BuildMain);
+        }
+
+        private static void BuildMain()
+        {
+            Camera mainCamera = new GameObject("Main Camera").AddComponent<Camera>();
+            GameObject uiRoot = new GameObject("UI Root");
+            uiRoot.AddComponent<UIRoot>();
+            GameObject uiCamera = Child(uiRoot, "Camera");
+            uiCamera.AddComponent<UICamera>();
+
+            ClientRoot root = new GameObject("ClientRoot").AddComponent<ClientRoot>();
+            root.mainCamera = mainCamera;
+            root.uiCamera = uiCamera.AddComponent<Camera>();
+            root.nguiRoot = uiRoot.transform;
+            Object.DontDestroyOnLoad(mainCamera.gameObject);
+            Object.DontDestroyOnLoad(uiRoot);
+
+            GameObject start = Child(uiRoot, "GameStartWindow");
+            GameStartWindow window = start.AddComponent<GameStartWindow>();
+            window.LanguageGo = Child(start, "LanguagePanel");
+            window.toggles = new UIToggle[10];
+            for (int i = 0; i < window.toggles.Length; i++)
+            {
+                window.toggles[i] = Child(window.LanguageGo, "muban" + (i + 1)).AddComponent<UIToggle>();
+            }
+            Child(window.LanguageGo, "btn_sure");
+            Child(window.LanguageGo, "btn_close");
+            window.StartParent = Child(start, "StartParent");
+            window.BtnStart = Child(window.StartParent, "btn_start");
+            Child(window.StartParent, "language");
+            Child(start, "Label2 (2)").AddComponent<UILabel>();
+
+            GameUpdateWindow update = Child(uiRoot, "GameUpdateWindow").AddComponent<GameUpdateWindow>();
+            update.StartWindow = window;
+        }
+
+        private static GameObject Child(GameObject parent, string name)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            return go;
+        }
+    }
+}

@@ -1,0 +1,5 @@
+/// <summary>The build target the start-up driver runs as.</summary>
+public enum CustomTarget
+{
+    Release,
+}

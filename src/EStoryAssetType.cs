@@ -1,0 +1,7 @@
+/// <summary>Story assets: gold and troops.</summary>
+public enum EStoryAssetType
+{
+    none,
+    gold,
+    solider,
+}

@@ -1,0 +1,8 @@
+namespace ProtoBuf
+{
+    /// <summary>A game-centre record.</summary>
+    [ProtoContract]
+    public class GameCenterProto
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace ProtoBuf
+{
+    /// <summary>Saved tutorial state.</summary>
+    [ProtoContract]
+    public class GuideInfoProto
+    {
+    }
+}

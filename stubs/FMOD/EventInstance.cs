@@ -1,0 +1,44 @@
+// Stand-in for FMOD.Studio.EventInstance (legacy Studio integration): one playable event, recorded when started.
+using FMODUnity;
+
+namespace FMOD.Studio
+{
+    /// <summary>An instance of the event at path.</summary>
+    public class EventInstance
+    {
+        public EventInstance(string path)
+        {
+            this.path = path;
+        }
+
+        /// <summary>The event path this instance plays.</summary>
+        public string path { get; private set; }
+
+        /// <summary>Last position given by set3DAttributes.</summary>
+        public ATTRIBUTES_3D attributes { get; private set; }
+
+        public void start()
+        {
+            PlayedEvents.Started.Add(path);
+            if (!PlayedEvents.Playing.Contains(this))
+            {
+                PlayedEvents.Playing.Add(this);
+            }
+        }
+
+        public void stop(STOP_MODE mode)
+        {
+            PlayedEvents.Playing.Remove(this);
+        }
+
+        public void release()
+        {
+            PlayedEvents.Playing.Remove(this);
+        }
+
+        public void set3DAttributes(ATTRIBUTES_3D attributes)
+        {
+            this.attributes = attributes;
+        }
+    }
+}

@@ -1,0 +1,41 @@
+// Replacement for NGUI: a slider keeping a 0..1 value, moved by drags, reporting changes.
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>A 0..1 value; a drag moves it by the drag's x over the widget width; a change runs onChange.</summary>
+public class UISlider : MonoBehaviour
+{
+    /// <summary>The slider whose onChange list is running.</summary>
+    public static UISlider current;
+
+    /// <summary>Delegates run when the value changes.</summary>
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+
+    private float mValue = 1f;
+
+    /// <summary>Position of the slider, kept between 0 and 1.</summary>
+    public float value
+    {
+        get { return mValue; }
+        set
+        {
+            float clamped = Mathf.Clamp01(value);
+            if (clamped == mValue)
+            {
+                return;
+            }
+            mValue = clamped;
+            UISlider previous = current;
+            current = this;
+            EventDelegate.Execute(onChange);
+            current = previous;
+        }
+    }
+
+    private void OnDrag(Vector2 delta)
+    {
+        UIWidget widget = GetComponent<UIWidget>();
+        float length = widget != null && widget.width > 0 ? widget.width : 100f;
+        value = mValue + delta.x / length;
+    }
+}

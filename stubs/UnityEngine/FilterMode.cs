@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine.FilterMode: texture filtering, kept only.
+namespace UnityEngine
+{
+    /// <summary>Texture filtering.</summary>
+    public enum FilterMode
+    {
+        Point = 0,
+        Bilinear = 1
+    }
+}

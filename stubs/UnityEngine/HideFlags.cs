@@ -1,0 +1,11 @@
+// Stand-in for UnityEngine.HideFlags: editor/save flags of an object.
+namespace UnityEngine
+{
+    /// <summary>Editor/save flags.</summary>
+    [System.Flags]
+    public enum HideFlags
+    {
+        None = 0,
+        DontSave = 52
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for UnityEngine.YieldInstruction: base of the objects a coroutine yields to wait.
+namespace UnityEngine
+{
+    /// <summary>Base of the wait objects a coroutine yields.</summary>
+    public class YieldInstruction
+    {
+    }
+}
