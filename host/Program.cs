@@ -21,6 +21,7 @@ namespace Host
             Directory.CreateDirectory(Application.persistentDataPath);
             Scenes.Register();
             SceneManager.LoadScene("startup");
+            // The first frame builds the startup scene; its Driver asks for "main" on the next.
             EngineLoop.RunFrame(Shell.FrameTime);
 
             string line;

@@ -18,13 +18,14 @@ namespace Host
 
         private static void BuildMain()
         {
+            // The app root comes first, so it wakes and starts before the rest (its execution order).
+            ClientRoot root = new GameObject("ClientRoot").AddComponent<ClientRoot>();
             Camera mainCamera = new GameObject("Main Camera").AddComponent<Camera>();
             GameObject uiRoot = new GameObject("UI Root");
             uiRoot.AddComponent<UIRoot>();
             GameObject uiCamera = Child(uiRoot, "Camera");
             uiCamera.AddComponent<UICamera>();
 
-            ClientRoot root = new GameObject("ClientRoot").AddComponent<ClientRoot>();
             root.mainCamera = mainCamera;
             root.uiCamera = uiCamera.AddComponent<Camera>();
             root.nguiRoot = uiRoot.transform;
@@ -43,11 +44,19 @@ namespace Host
             Child(window.LanguageGo, "btn_close");
             window.StartParent = Child(start, "StartParent");
             window.BtnStart = Child(window.StartParent, "btn_start");
+            Text(Child(window.BtnStart, "Label"), 900001);
             Child(window.StartParent, "language");
-            Child(start, "Label2 (2)").AddComponent<UILabel>();
+            Text(Child(start, "Label2 (2)"), 900002);
 
             GameUpdateWindow update = Child(uiRoot, "GameUpdateWindow").AddComponent<GameUpdateWindow>();
             update.StartWindow = window;
+        }
+
+        /// <summary>A label that shows the text-table row of that id in the current language.</summary>
+        private static void Text(GameObject go, int textId)
+        {
+            go.AddComponent<UILabel>();
+            go.AddComponent<MulLanguageLabel>().TextID = textId;
         }
 
         private static GameObject Child(GameObject parent, string name)

@@ -7,7 +7,7 @@ namespace Host
     /// <summary>
     /// Runs the typed lines: `click path` (NGUI's press, release and click on the object at that
     /// hierarchy path), `wait seconds` (frames of 1/30 s), `show [path]` (the active objects under the
-    /// path with their label texts) and `quit`. Each command returns what it prints.
+    /// path with their label texts; an inactive one takes one line) and `quit`. Each command returns what it prints.
     /// </summary>
     public static class Shell
     {
@@ -92,13 +92,15 @@ namespace Host
             return text.ToString();
         }
 
+        /// <summary>An inactive object takes one line and hides what is under it.</summary>
         private static void Print(Transform t, int depth, StringBuilder text)
         {
-            if (!t.gameObject.activeInHierarchy)
+            text.Append(' ', depth * 2).Append(t.name);
+            if (!t.gameObject.activeSelf)
             {
+                text.Append(" (inactive)\n");
                 return;
             }
-            text.Append(' ', depth * 2).Append(t.name);
             UILabel label = t.gameObject.GetComponent<UILabel>();
             if (label != null && !string.IsNullOrEmpty(label.text))
             {

@@ -181,10 +181,13 @@ namespace UnityEngine
             return false;
         }
 
-        /// <summary>Finds an active scene object by name or by slash path ("A/B/C"; a leading '/' means
-        /// A is a root).</summary>
+        /// <summary>Finds an active object by name or by slash path ("A/B/C"; a leading '/' means A is a
+        /// root), the scene's own objects before those kept by DontDestroyOnLoad. In a scene no builder
+        /// provides (a placeholder), a name found nowhere in the scene is made under its root, as the
+        /// scene's file would hold it.</summary>
         public static GameObject Find(string name)
         {
+            GameObject kept = null;
             bool rootOnly = name.StartsWith("/");
             string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
             foreach (GameObject go in EngineLoop.objects.ToArray())
@@ -196,10 +199,19 @@ namespace UnityEngine
                 Transform t = parts.Length > 1 ? go.transform.Find(parts[1]) : go.transform;
                 if (t != null && t.gameObject.activeInHierarchy)
                 {
-                    return t.gameObject;
+                    if (!go.transform.root.gameObject.keepOnLoad)
+                    {
+                        return t.gameObject;
+                    }
+                    kept = kept ?? t.gameObject;
                 }
             }
-            return null;
+            GameObject scene = SceneManagement.SceneManager.placeholderRoot;
+            if (scene != null && !scene.destroyed && scene.activeInHierarchy)
+            {
+                return scene.transform.Find(name.TrimStart('/')).gameObject;
+            }
+            return kept;
         }
 
         /// <summary>Calls the method of that name (public or not, no parameter) on every component.</summary>

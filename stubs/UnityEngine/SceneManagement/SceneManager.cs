@@ -11,6 +11,9 @@ namespace UnityEngine.SceneManagement
         static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
         static string pending;
 
+        /// <summary>The root of the loaded scene when no builder provides it, else null.</summary>
+        internal static GameObject placeholderRoot;
+
         /// <summary>Extra (not Unity): registers the code that creates the root objects of a scene.</summary>
         public static void RegisterBuilder(string name, Action build)
         {
@@ -18,23 +21,20 @@ namespace UnityEngine.SceneManagement
         }
 
         /// <summary>Destroys the scene's objects (not those kept by DontDestroyOnLoad) and runs the builder
-        /// of that name; a name with no builder gives one placeholder root named after the scene. Called
-        /// during a frame or another load, the load happens when that ends.</summary>
+        /// of that name; a name with no builder gives one placeholder root named after the scene. As in
+        /// Unity, the load happens at the end of the frame (the next one when called outside a frame), and
+        /// a load asked for while a scene loads waits for the end of the next frame.</summary>
         public static void LoadScene(string sceneName)
         {
             pending = sceneName;
-            if (!EngineLoop.busy)
-            {
-                LoadPending();
-            }
         }
 
         internal static void LoadPending()
         {
-            while (pending != null)
+            string name = pending;
+            pending = null;
+            if (name != null)
             {
-                string name = pending;
-                pending = null;
                 Load(name);
             }
         }
@@ -43,6 +43,7 @@ namespace UnityEngine.SceneManagement
         {
             builders.Clear();
             pending = null;
+            placeholderRoot = null;
         }
 
         static void Load(string name)
@@ -61,13 +62,15 @@ namespace UnityEngine.SceneManagement
                 EngineLoop.hold++;
                 try
                 {
+                    placeholderRoot = null;
                     if (builders.TryGetValue(name, out Action build))
                     {
                         build();
                     }
                     else
                     {
-                        new GameObject(name).isPlaceholder = true;
+                        placeholderRoot = new GameObject(name);
+                        placeholderRoot.isPlaceholder = true;
                     }
                 }
                 finally
