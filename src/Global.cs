@@ -41,14 +41,22 @@ public static class Global
 
     public static Dictionary<string, float> Recharge_dict = new Dictionary<string, float>();
     public static string Recharge_sign = "￥";
+    /// <summary>
+    /// Language names for the SDK messages, indexed by GameDef.ELanguage.
+    /// </summary>
     public static List<string> LanguageList = new List<string>()
     {
         string.Empty,
         "中文简体",
         "中文繁体",
         "英文",
-        "日文"
-        
+        "俄文",
+        "日文",
+        "越南文",
+        "印地文",
+        "印尼文",
+        "泰文",
+        "马来文"
     };
 
     /// <summary>

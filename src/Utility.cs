@@ -256,9 +256,16 @@ public static class Utility
         return t;
     }
 
-    /// <summary>The descendants of root named in names, in that order (null where missing).</summary>
+    /// <summary>
+    /// The descendants of root named in names, in that order (null where missing); a part whose bone
+    /// list was never assigned (BoneInfo.BoneArray) has none.
+    /// </summary>
     public static void FindBones(Transform root, string[] names, ref List<Transform> bones)
     {
+        if (names == null)
+        {
+            return;
+        }
         foreach (string name in names)
         {
             bones.Add(FindTransform(root, name));

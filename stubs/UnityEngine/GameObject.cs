@@ -94,11 +94,42 @@ namespace UnityEngine
                 }
             }
             Component c = Attach((Component)Activator.CreateInstance(componentType, true));
+            InitSerialised(c);
             if (c is MonoBehaviour mb)
             {
                 EngineLoop.Apply(mb);
             }
             return c;
+        }
+
+        /// <summary>As Unity's serialiser does, a serialised string, array or List field of the game's own
+        /// components starts empty rather than null.</summary>
+        static void InitSerialised(Component c)
+        {
+            for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            {
+                foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                {
+                    bool serialised = f.IsPublic ? !f.IsNotSerialized : f.IsDefined(typeof(SerializeField), false);
+                    if (!serialised || f.IsInitOnly || f.GetValue(c) != null)
+                    {
+                        continue;
+                    }
+                    Type ft = f.FieldType;
+                    if (ft == typeof(string))
+                    {
+                        f.SetValue(c, string.Empty);
+                    }
+                    else if (ft.IsArray)
+                    {
+                        f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    }
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
+                    {
+                        f.SetValue(c, Activator.CreateInstance(ft));
+                    }
+                }
+            }
         }
 
         internal Component Find(Type type)
@@ -183,16 +214,22 @@ namespace UnityEngine
 
         /// <summary>Finds an active object by name or by slash path ("A/B/C"; a leading '/' means A is a
         /// root), the scene's own objects before those kept by DontDestroyOnLoad. In a scene no builder
-        /// provides (a placeholder), a name found nowhere in the scene is made under its root, as the
-        /// scene's file would hold it.</summary>
+        /// provides (a placeholder), a path whose first name no object has is made under its root, as
+        /// the scene's file would hold it.</summary>
         public static GameObject Find(string name)
         {
             GameObject kept = null;
+            bool named = false;
             bool rootOnly = name.StartsWith("/");
             string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
             foreach (GameObject go in EngineLoop.objects.ToArray())
             {
-                if (go.destroyed || go.IsAsset || go.name != parts[0] || !go.activeInHierarchy || (rootOnly && go.transform.parent != null))
+                if (go.destroyed || go.IsAsset || go.name != parts[0])
+                {
+                    continue;
+                }
+                named = true;
+                if (!go.activeInHierarchy || (rootOnly && go.transform.parent != null))
                 {
                     continue;
                 }
@@ -207,7 +244,7 @@ namespace UnityEngine
                 }
             }
             GameObject scene = SceneManagement.SceneManager.placeholderRoot;
-            if (scene != null && !scene.destroyed && scene.activeInHierarchy)
+            if (!named && scene != null && !scene.destroyed && scene.activeInHierarchy)
             {
                 return scene.transform.Find(name.TrimStart('/')).gameObject;
             }

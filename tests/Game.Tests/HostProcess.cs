@@ -19,6 +19,24 @@ namespace Game.Tests
             Directory.CreateDirectory(DataDir);
         }
 
+        /// <summary>Marks the first-launch guide as seen, so Start leads to the main menu.</summary>
+        public HostProcess PastTheGuide()
+        {
+            File.WriteAllText(Path.Combine(DataDir, "PlayerPrefs.txt"), "guide_index=1\n");
+            return this;
+        }
+
+        /// <summary>Runs the host to the main menu (start screen, Start), then the typed lines.</summary>
+        public string RunFromMenu(params string[] lines)
+        {
+            string[] all = new string[lines.Length + 3];
+            all[0] = "wait 5";
+            all[1] = "click UI Root/GameStartWindow/StartParent/btn_start";
+            all[2] = "wait 5";
+            lines.CopyTo(all, 3);
+            return Run(all);
+        }
+
         /// <summary>Runs the host with the typed lines (a final quit is added) and returns its output.</summary>
         public string Run(params string[] lines)
         {

@@ -10,14 +10,7 @@ namespace Game.Tests
         [Fact]
         public void AnUnlockedRoleIsSavedAndLoadedBack()
         {
-            EngineLoop.Reset();
-            Application.streamingAssetsPath = Path.Combine(Repo.Root, "resource");
-            Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
-            GameObject root = new GameObject("root");
-            root.AddComponent<Logger>();
-            root.AddComponent<GD.ResouceSystem.ResourceCenter>();
-
-            new Client().InitClientFiles();
+            InProcess.LoadClientFiles(Directory.CreateTempSubdirectory().FullName);
             UserMgr users = Singleton<UserMgr>.instance;
             Assert.Null(users.GetUnLockRole(2));
             users.AddRole(2);
