@@ -297,6 +297,8 @@ public class BattleNormalMgr :  Singleton<BattleNormalMgr>
         Score.BeginUpdateTime = true;
 
         CameraCon.instance.Stage = CameraCon.EStage.battle;
+        if (Global.GameMode == EGameMode.GuideMode)
+            Guide.StartGuide(1, 1);
     }
 
     /// <summary>

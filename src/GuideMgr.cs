@@ -201,6 +201,7 @@ public class GuideMgr
     public void Clear()
     {
         m_guide_clone_list.Clear();
+        m_lock_number = -1;
         m_data = null;
         m_step = null;
         m_section = null;

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 public class StageManager : Singleton<StageManager>
 {
     private IStage activeState;
-    public bool GuideEnd = true;
+    public bool GuideEnd { get { return Global.GuideEnd; } set { Global.GuideEnd = value; } }
     /// <summary>
     /// A value of -1 means no stage change is pending.
     /// </summary>

@@ -1,0 +1,84 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The opening tutorial: guide stage, the guide battle's steps (guide.xml), replay from the menu.</summary>
+    public class GuideTests
+    {
+        private const string Dialogue = "UI Root/dialogue_window(Clone)";
+        private const string Mask = "click UI Root/filter_window(Clone)/btn_mask";
+        private const string Hint = "show UI Root/battle_window(Clone)/text(Clone)";
+
+        /// <summary>Start on a first launch, the start guide's tap, then the battle's first (dialogue) step.</summary>
+        private static readonly string[] ToTheGuideBattle =
+        {
+            "wait 5", "click UI Root/GameStartWindow/StartParent/btn_start", "wait 5",
+            "click UI Root/window_start(Clone)/_Collider", "wait 6", "show " + Dialogue,
+        };
+
+        private static string[] Then(params string[] lines)
+        {
+            string[] all = new string[ToTheGuideBattle.Length + lines.Length];
+            ToTheGuideBattle.CopyTo(all, 0);
+            lines.CopyTo(all, ToTheGuideBattle.Length);
+            return all;
+        }
+
+        [Fact]
+        public void TheFirstLaunchGuideBattleLeadsToTheMenuWhoseGuideButtonReplaysItFromTheStart()
+        {
+            using (HostProcess host = new HostProcess())
+            {
+                string output = host.Run(Then("click " + Dialogue + "/texture", "wait 1", "click " + Dialogue + "/texture", "wait 1",
+                    "click " + Dialogue + "/texture", "wait 1", Hint,
+                    "click UI Root/battle_window(Clone)/exit/button/1", "wait 1", "click UI Root/tips_window(Clone)/btn_ok", "wait 6",
+                    "click UI Root/challenge_mode_select_window(Clone)/btn_guide", "wait 5",
+                    "click UI Root/window_start(Clone)/_Collider", "wait 6", "show " + Dialogue));
+                string[] stages = { "guide_stage", "battle_stage", "challenge_select_stage", "guide_stage", "battle_stage" };
+                int at = 0;
+                foreach (string stage in stages)
+                {
+                    at = output.IndexOf("enter stage : " + stage, at);
+                    Assert.True(at >= 0, stage + " missing in order:\n" + output);
+                }
+                Assert.Contains("\"Tap Attack to strike.\"", output);
+                Assert.Contains("text  \"Who goes there? Name yourself!\"", output.Substring(at));
+            }
+        }
+
+        [Fact]
+        public void TheGuideStepsGoFromTheDialogueThroughTheMaskedButtonsAndStayOnTheLast()
+        {
+            using (HostProcess host = new HostProcess())
+            {
+                string output = host.Run(Then("click " + Dialogue + "/texture", "wait 0.2", "show " + Dialogue + "/text",
+                    "click " + Dialogue + "/texture", "show " + Dialogue + "/text", "click " + Dialogue + "/texture", "wait 1",
+                    Hint, Mask, "wait 1", Hint, Mask, "wait 1", Hint, Mask, "wait 1", Hint, "show " + Dialogue));
+                Assert.Contains("name_left  \"Swordsman\"", output);
+                Assert.Contains("text  \"Who goes there? Name yourself!\"", output);
+                // A tap while the line types only finishes it; the next line is the enemy's.
+                Assert.Matches("text  \"E[^!\"]*\"\ntext  \"Enough talk\\. Have at you!\"", output);
+                Assert.Matches("\"Tap Attack to strike.\"[^!]*\"The enemy attacks: tap Dodge to evade.\"[^!]*" +
+                    "\"Keep attacking until the bandit falls!\"[^!]*\"Keep attacking until the bandit falls!\"", output);
+                // The last step's mask does not go on: no start over at the dialogue.
+                Assert.Contains("no object at " + Dialogue, output.Substring(output.LastIndexOf("falls!")));
+            }
+        }
+
+        [Fact]
+        public void TheGuideStageClearsTheGuideLockThatTheFighterScreenReads()
+        {
+            string dir = Directory.CreateTempSubdirectory().FullName;
+            InProcess.LoadClientFiles(dir);
+            new GuideStage().SetGuideCharacterData();
+            Assert.False(Singleton<StageManager>.instance.GuideEnd);
+            Assert.Equal(EGameMode.GuideMode, Global.GameMode);
+            Global.GuideEnd = true;
+            Global.GameMode = EGameMode.None;
+            EngineLoop.Reset();
+            Directory.Delete(dir, true);
+        }
+    }
+}
