@@ -50,6 +50,9 @@ namespace Host
 
             GameUpdateWindow update = Child(uiRoot, "GameUpdateWindow").AddComponent<GameUpdateWindow>();
             update.StartWindow = window;
+            update.RootGo = Child(update.gameObject, "RootGo");
+            update.ProgressSlider = Child(update.RootGo, "ProgressSlider").AddComponent<UISlider>();
+            update.RootGo.SetActive(false);
         }
 
         /// <summary>A label that shows the text-table row of that id in the current language.</summary>

@@ -7,7 +7,7 @@ namespace Host
     /// <summary>
     /// Runs the typed lines: `click path` (NGUI's press, release and click on the object at that
     /// hierarchy path), `wait seconds` (frames of 1/30 s), `show [path]` (the active objects under the
-    /// path with their label texts; an inactive one takes one line) and `quit`. Each command returns what it prints.
+    /// path with their label texts and slider values; an inactive one takes one line) and `quit`. Each command returns what it prints.
     /// </summary>
     public static class Shell
     {
@@ -105,6 +105,14 @@ namespace Host
             if (label != null && !string.IsNullOrEmpty(label.text))
             {
                 text.Append("  \"").Append(label.text.Replace("\n", "\\n")).Append('"');
+            }
+            // Looked up without GetComponent, which would add a slider to a placeholder.
+            foreach (UISlider slider in t.GetComponentsInChildren<UISlider>(true))
+            {
+                if (slider.gameObject == t.gameObject)
+                {
+                    text.Append("  ").Append(slider.value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
+                }
             }
             text.Append('\n');
             for (int i = 0; i < t.childCount; i++)

@@ -70,6 +70,11 @@ public class ClientRoot : MonoBehaviour
                 mUpdateStage = null;
                 Singleton<StageManager>.instance.SetActiveState((int)GameDef.EGameStage.startup_stage);
             }
+            else
+            {
+                // The managers below read the profile and tables the first stage loads.
+                return;
+            }
         }
 
         StageManager stages = Singleton<StageManager>.instance;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Threading.Tasks;
 using UnityEngine;
 
 namespace GameUpdater
@@ -10,11 +9,13 @@ namespace GameUpdater
     /// The patch updater, driven by GameUpdateStage. It fetches the index file
     /// (CDNUrls[i] + "patch_index.txt"); once GameStartWindow sets StartDownload it downloads
     /// every zip the index names, then extracts them into the patch folders, and finally calls
-    /// GameUpdateWindow.StartGame(). Requests and extraction run on worker tasks; OnUpdate polls.
+    /// GameUpdateWindow.StartGame(). Each request and extraction completes within the frame that
+    /// starts it; OnUpdate moves on when it sees it done.
     /// <para>Index format, plain text: the first line is the version the patch brings; each
     /// further line is "&lt;folder&gt; &lt;zip&gt;", folder being the resource folder the zip
-    /// unpacks into (map, xml, table, assetbundles, banks, icons) and zip its path under the CDN
-    /// URL. When the first line equals RealClientVersion nothing is fetched. Example:</para>
+    /// unpacks into (map, xml, table, assetbundles, banks, icons; the zip holds its files under
+    /// that folder, e.g. table/data_textstring.tbl) and zip its path under the CDN URL. When the
+    /// first line equals RealClientVersion nothing is fetched. Example:</para>
     /// <code>
     /// 1.0.1
     /// xml 1.0.1/xml.zip
@@ -170,13 +171,13 @@ namespace GameUpdater
             _Extract();
         }
 
-        /// <summary>Extracts file mCurrent on a worker task; after the last one the update ends.</summary>
+        /// <summary>Extracts file mCurrent; after the last one the update ends.</summary>
         private void _Extract()
         {
             Stage = EStage.extract_file;
             if (mCurrent < mFiles.Count)
             {
-                Task.Run(mFiles[mCurrent].Extract);
+                mFiles[mCurrent].Extract();
                 return;
             }
             _Finish(true);

@@ -43,9 +43,11 @@ namespace GameUpdater
         }
 
         /// <summary>
-        /// Fetches CDNUrls[SelectedCDNUrlIndex] + FileName into SavePath on a worker task and sets
-        /// Done: an http(s) URL is downloaded, a file:// URL or a folder path is copied. A failure
-        /// moves on to the next CDN until each has been tried once (RetryCount counts them).
+        /// Fetches CDNUrls[SelectedCDNUrlIndex] + FileName into SavePath and sets Done: an http(s)
+        /// URL is downloaded, a file:// URL or a folder path is copied. A failure moves on to the
+        /// next CDN until each has been tried once (RetryCount counts them). It returns when the
+        /// fetch has ended: the host runs frames faster than real time, so a transfer left running
+        /// in the background would end at no fixed frame.
         /// </summary>
         public void Request()
         {
@@ -98,7 +100,7 @@ namespace GameUpdater
                         Request();
                     }
                 }
-            });
+            }).Wait();
         }
 
         /// <summary>Cancels a running request.</summary>
