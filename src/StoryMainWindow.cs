@@ -299,6 +299,7 @@ public class StoryMainWindow : SingletonWindow<StoryMainWindow>
         lab_stay_destination = GetComponent<UILabel>("stay_confirm/city_name");
         lab_stay_resource1 = GetComponent<UILabel>("stay_confirm/city_info/gain/resource1");
         lab_stay_resource2 = GetComponent<UILabel>("stay_confirm/city_info/gain/resource2");
+        lab_stay_camp = GetComponent<UILabel>("stay_confirm/city_info/camp");
         lab_stay_type = GetComponent<UILabel>("stay_confirm/city_info/type");
         stay_mode_point = GetComponent<Transform>("stay_confirm/city_info/mode_point");
         lab_stay_function = GetComponent<UILabel>("stay_confirm/city_info/gain/function");
