@@ -193,7 +193,7 @@ public class DialogStoryEventStage : StoryEventStageBase
             Window.ChangeStage(StoryEventWindow.EStage.Comfirm);
         }
         else
-            Window.ChangeStage(StoryEventWindow.EStage.Process);
+            Window.CheckAndChangeStage();
     }
 
     void SetPage(int idx)
@@ -416,6 +416,12 @@ public class SettlementStoryEventStage : StoryEventStageBase
     void _End()
     {
         _OnClose();
+        // A partner who joined has a word first; the role dialog then ends the event.
+        if (Window.AddRoleID > 0)
+        {
+            Window.ChangeStage(StoryEventWindow.EStage.RoleDialog);
+            return;
+        }
         Window.EventLink.Done = true;
         Window.Close();
     }
