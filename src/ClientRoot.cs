@@ -83,6 +83,7 @@ public class ClientRoot : MonoBehaviour
         Singleton<AwardManage>.instance.Update(deltaTime);
         Singleton<ShopManager>.instance.Update(deltaTime);
         Singleton<GameEventManager>.instance.OnUpdate();
+        NativeSDK.Bridge.Deliver(GameSDK.PlatformMessage);
     }
 
     /// <summary>Going to the background saves, as a quit would.</summary>

@@ -11,6 +11,7 @@ public class GameSDK
     //发送消息到SDK
     public static void GameSendMessageToSDK(string param)
     {
+        NativeSDK.Bridge.Send(param);
     }
 
     #region Parse From SDK Message
