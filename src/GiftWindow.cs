@@ -110,6 +110,7 @@ public class GiftWindow : SingletonWindow<GiftWindow>
         }
         else if (path == "btn_buy")
         {
+            GameSDK.SendRecharge(m_table.productID.Trim(), m_table.iD + "_" + Utility.ConvertDateTimeInt(), m_table.money.ToString());
         }
     }
 

@@ -114,6 +114,7 @@ public class RechargeWindow : SingletonWindow<RechargeWindow>
     }
     public void RefreshHunShi()
     {
+        hunshi_lab.text = string.Format("X {0}", Singleton<UserMgr>.instance.CurrentUser.Currency);
     }
     /// <summary>
     /// Clones are destroyed on close, so the next open builds them again without duplicates.

@@ -6,8 +6,21 @@ using ProtoBuf;
 public static class UserSettings
 {
     public static List<BattleBuff> GlobalBuffList = new List<BattleBuff>();
+    /// <summary>
+    /// Grants a paid order of recharge row orderID: the value pack (money 1) gives its award, any
+    /// other row its currency.
+    /// </summary>
     public static void DoPay(int orderID, float money)
     {
+        data_Recharge row = data_RechargeManager.instance.Find((ushort)orderID);
+        if (row.money == 1)
+        {
+            Singleton<AwardManage>.instance.GetAward(row.conditionDt.awardID);
+        }
+        else
+        {
+            Singleton<MainPackage>.instance.AddItem(row.gameCurrencyDt.itemID, (int)row.gameCurrencyDt.count);
+        }
     }
 
     /// <summary>
