@@ -512,6 +512,11 @@ public class ShopWindow : SingletonWindow<ShopWindow>
         {
             m_renovate_time_lab.text = "(" + UserMgr.instance.CurrentUser.RefreshShopNum + "/" + ShopManager.instance.MaxRefreshNum + ")";
         }
+        data_Shop _item_shop_table = ShopManager.instance.GetShopTable(UserMgr.instance.CurrentUser.RefreshShopNum + 1);
+        if (_item_shop_table != null)
+        {
+            m_refresh_num_lab.text = _item_shop_table.itemCount.ToString();
+        }
 
         InitItemGoodsData();
 
