@@ -84,7 +84,8 @@ public class ActivityManager : Singleton<ActivityManager>, IManager
             // When always open it returns -1, giving index -2, an empty string here.
             DateTime dt = Convert.ToDateTime(race_activity_time.GetStringTimeData(open_time_number - 1, false));
             string timeend = Utility.ConvertDateTimeInt(dt).ToString();
-            m_end_activity_time = Utility.GetCDTime(timeend);
+            // CheckContainTime still counts the end second as open, so the close lands a second later.
+            m_end_activity_time = Utility.GetCDTime(timeend) + 1;
 
             Singleton<RaceManager>.instance.CanjoinGame();
         }
