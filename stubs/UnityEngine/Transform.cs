@@ -110,8 +110,17 @@ namespace UnityEngine
             get { return children.Count; }
         }
 
+        /// <summary>The child at index. Under a placeholder the missing children up to it are made
+        /// (as placeholders named by their index) on first lookup, as Find makes missing paths.</summary>
         public Transform GetChild(int index)
         {
+            while (gameObject.isPlaceholder && children.Count <= index)
+            {
+                GameObject child = new GameObject(children.Count.ToString());
+                child.isPlaceholder = true;
+                child.layer = gameObject.layer;
+                child.transform.SetParent(this, false);
+            }
             return children[index];
         }
 
