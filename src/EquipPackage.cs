@@ -692,7 +692,7 @@ public class EquipPackage : Singleton<EquipPackage>
             return false;  
         }
 
-        // Gold is checked here but not deducted in this method.
+        // Gold is checked here and spent below with the materials.
         if(Singleton<UserMgr>.instance.CurrentUser.Gold < enhanceTb.costCurrencyCount)
         {
             Singleton<AwardManage>.instance.ShowBubble(70);
@@ -727,6 +727,7 @@ public class EquipPackage : Singleton<EquipPackage>
             {
                 Singleton<MainPackage>.instance.DecItem(data.itemID, data.count);
             }
+            Singleton<MainPackage>.instance.UseCurrency(enhanceTb.costCurrencyCount, GameDef.EMoneyType.Gold);
         }
 
         return isSucceed;
@@ -869,7 +870,7 @@ public class EquipPackage : Singleton<EquipPackage>
                 PlaySound(equipTb.succeedSound);
 
             }
-            else
+            else if (buffTb == null)
             {
                 SingletonMonoBehavior<Logger>.instance.Error(string.Format("找不到Buff配置：{0}",buffID));
             }

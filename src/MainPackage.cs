@@ -502,7 +502,7 @@ public class MainPackage : Singleton<MainPackage>
     /// <param name="item"></param>
     public void AddItems(Item item)
     {
-        if (m_all_items.Count > (data_PackageManager.instance.Size ))
+        if (m_all_items.Count >= (data_PackageManager.instance.Size ))
         {
             Singleton<AwardManage>.instance.ShowBubble(Utility.GetWordString("对不起，您的背包已满"));
             return;

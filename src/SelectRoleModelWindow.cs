@@ -275,7 +275,7 @@ public class SelectRoleModelWindow : SingletonWindow<SelectRoleModelWindow>
                 return;
             }
             SingletonWindow<MainPackageWindow>.Get().Open();
-            SingletonWindow<MainPackageWindow>.Get().DoOpenEuqipPanelFromSelectRoleWin();
+            SingletonWindow<MainPackageWindow>.Get().DoOpenEuqipPanelFromSelectRoleWin(false);
         }
     }
 #endregion
