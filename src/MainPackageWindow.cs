@@ -445,7 +445,7 @@ public class MainPackageWindow : SingletonWindow<MainPackageWindow>
         // the previous rewards.
         while (grid.transform.childCount > 0)
         {
-            Utility.Destroy(grid.transform.GetChild(0).gameObject);
+            UnityEngine.Object.DestroyImmediate(grid.transform.GetChild(0).gameObject);
         }
 
         // Each decompose ID can map to several award rows, and each row to several items. Items
@@ -1404,6 +1404,7 @@ public class MainPackageWindow : SingletonWindow<MainPackageWindow>
 
         if (this.m_wake_up_window != null)
         {
+            this.m_wake_up_window.ClearGameObject();
             this.m_wake_up_window = null;
         }
 

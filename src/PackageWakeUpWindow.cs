@@ -24,6 +24,15 @@ public class PackageWakeUpWindow
         parent.SetActive(false);
     }
 
+    /// <summary>Destroys the cloned material icons, as the other panels do when the bag closes.</summary>
+    public void ClearGameObject()
+    {
+        for (int i = 0; i < m_wake_up_grid.transform.childCount; i++)
+        {
+            Utility.Destroy(m_wake_up_grid.transform.GetChild(i).gameObject);
+        }
+    }
+
     /// <summary>
     /// Lists the awakening materials of the equipment's table row; a missing row throws at the list
     /// read.
