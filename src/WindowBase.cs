@@ -136,7 +136,7 @@ public abstract class WindowBase
         while (queue.Count > 0)
         {
             Transform node = queue.Dequeue();
-            Transform found = node.Find(path);
+            Transform found = _FindExisting(node, path);
             if (found != null)
             {
                 return found.gameObject;
@@ -146,7 +146,31 @@ public abstract class WindowBase
                 queue.Enqueue(node.GetChild(i));
             }
         }
-        return null;
+        // Only now may a placeholder make the node, so a deeper existing node is not shadowed.
+        Transform made = mWindowObject.transform.Find(path);
+        return made == null ? null : made.gameObject;
+    }
+
+    /// <summary>The node at the path under the node, without making placeholder children.</summary>
+    private static Transform _FindExisting(Transform node, string path)
+    {
+        foreach (string part in path.Split('/'))
+        {
+            Transform next = null;
+            for (int i = 0; i < node.childCount && next == null; i++)
+            {
+                if (node.GetChild(i).name == part)
+                {
+                    next = node.GetChild(i);
+                }
+            }
+            if (next == null)
+            {
+                return null;
+            }
+            node = next;
+        }
+        return node;
     }
 
     public T GetComponent<T>(string path)
