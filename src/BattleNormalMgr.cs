@@ -360,7 +360,7 @@ public class BattleNormalMgr :  Singleton<BattleNormalMgr>
             Singleton<ChallengeDataManage>.instance.CalculateCurGetAward(IsWin);
 
             Singleton<ChallengeDataManage>.instance.LessAllHp = Singleton<GameUnitMgr>.instance.Get_LocalPlayer().Attribute.Hp;
-            Singleton<ChallengeDataManage>.instance.OnApplicationQuit();
+            Singleton<ChallengeDataManage>.instance.OnApplicationQuit(false);
         }
         ClientRoot.instance.Client.ResetTimeScale();
 
