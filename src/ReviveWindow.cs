@@ -118,7 +118,10 @@ public class ReviveWindow : SingletonWindow<ReviveWindow>
             // These steps run only after the payment succeeded; every failed payment returns
             // before reaching them.
             Singleton<ChallengeDataManage>.instance.DoResetHp();
-            Singleton<UserMgr>.instance.CurrentUser.UserData.ChallengeModeleData.IsWinExit = true;
+            if (Singleton<UserMgr>.instance.CurrentUser.UserData.ChallengeModeleData != null)
+            {
+                Singleton<UserMgr>.instance.CurrentUser.UserData.ChallengeModeleData.IsWinExit = true;
+            }
             Singleton<ChallengeDataManage>.instance.IsWinExit = true;
             Singleton<ChallengeDataManage>.instance.IsShowTips = false;
             Singleton<ChallengeDataManage>.instance.Revive = true;
