@@ -225,7 +225,7 @@ namespace Game.Tests
         {
             using (HostProcess host = new HostProcess().PastTheGuide())
             {
-                Profile(host, 0, Run(2, 300, 0, 7, 8, 3, 4));
+                Profile(host, 0, Run(3, 300, 0, 7, 8, 3, 4));
                 string output = host.RunFromMenu(Join(Resume, new[] { "show " + Board + "Panel_count" }));
                 Assert.Contains("lab_num3  \"1\"", output);
                 Assert.Contains("btn_close (inactive)", output);
