@@ -20,6 +20,8 @@ namespace Host
         {
             // The app root comes first, so it wakes and starts before the rest (its execution order).
             ClientRoot root = new GameObject("ClientRoot").AddComponent<ClientRoot>();
+            // The behaviour-tree binding of the start scene; it lives on with the app root.
+            root.gameObject.AddComponent<BehaviacBind>();
             Camera mainCamera = new GameObject("Main Camera").AddComponent<Camera>();
             GameObject uiRoot = new GameObject("UI Root");
             uiRoot.AddComponent<UIRoot>();

@@ -54,6 +54,8 @@ public class BehaviacManager : Singleton<BehaviacManager>
     {
         Config.IsLogging = true;
         Agent.RegisterInstanceName<BehaviacBind>("BehaviacBind");
+        new BehaviacFileManager();
+        Workspace.Instance.FilePath = UnityEngine.Application.streamingAssetsPath + "/resources_0/" + WorkspaceExportPath;
 
         Workspace.Instance.ExportMetas(getMetaDataPath);
         // All mask bits set, so no agent id is filtered out.

@@ -1787,6 +1787,7 @@ public class GameActor : GameUnit ,IMoveListener
 			Utility.SetIdentityChild(transform, this.LockedTarget.transform);
 		}
 		SingletonWindow<BattleWindow>.Get().EnterQTEMode();
+		SingletonWindow<BattleQteControlWindow>.Get().Open(this);
 		SingletonWindow<BattleQteTipsWindow>.Get().Close();
 	}
 
@@ -2045,7 +2046,7 @@ public class GameActor : GameUnit ,IMoveListener
 
 	public data_SkillBase FindRoleSkillID(int skType)
 	{
-		role_skill role_skill = role_skillManager.instance.Find((uint)skType);
+		role_skill role_skill = role_skillManager.instance.Find((uint)this.TableID);
 		if (role_skill == null)
 		{
 			return null;
@@ -2255,14 +2256,13 @@ public class GameActor : GameUnit ,IMoveListener
 		}
 		if (!interrupt.AndCondition)
 		{
-			// OR mode needs either input and AND mode needs both. An unchecked input slot is still
-			// queried.
-			if ((!InputMgr.Instance.HasInput(interrupt.CheckInput1.InputKey, interrupt.CheckInput1.InputType, deltaTime)) && (!InputMgr.Instance.HasInput(interrupt.CheckInput2.InputKey, interrupt.CheckInput2.InputType, deltaTime)))
+			// OR mode needs either checked input and AND mode needs every checked one.
+			if ((!interrupt.IsCheckInput1 || !InputMgr.Instance.HasInput(interrupt.CheckInput1.InputKey, interrupt.CheckInput1.InputType, deltaTime)) && (!interrupt.IsCheckInput2 || !InputMgr.Instance.HasInput(interrupt.CheckInput2.InputKey, interrupt.CheckInput2.InputType, deltaTime)))
 			{
 				return false;
 			}
 		}
-		else if (!InputMgr.Instance.HasInput(interrupt.CheckInput1.InputKey, interrupt.CheckInput1.InputType, deltaTime) || !InputMgr.Instance.HasInput(interrupt.CheckInput2.InputKey, interrupt.CheckInput2.InputType, deltaTime))
+		else if ((interrupt.IsCheckInput1 && !InputMgr.Instance.HasInput(interrupt.CheckInput1.InputKey, interrupt.CheckInput1.InputType, deltaTime)) || (interrupt.IsCheckInput2 && !InputMgr.Instance.HasInput(interrupt.CheckInput2.InputKey, interrupt.CheckInput2.InputType, deltaTime)))
 		{
 			return false;
 		}

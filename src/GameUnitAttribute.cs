@@ -327,14 +327,13 @@ public class GameUnitAttribute
     }
 
     /// <summary>
-    /// Adds onto existing values rather than replacing them. A second call adds the role values
-    /// again.
+    /// Takes the hero's values (the role's), replacing the table values set at start.
     /// </summary>
     public void Parse()
     {
         for (int i = 0; i < mAttributs.Length; i++)
         {
-            mAttributs[i] += Singleton<UserMgr>.instance.CurRole.GetCharacterList[i];
+            mAttributs[i] = Singleton<UserMgr>.instance.CurRole.GetCharacterList[i];
         }
     }
 

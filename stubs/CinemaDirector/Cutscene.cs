@@ -6,8 +6,11 @@ namespace CinemaDirector
     /// <summary>A timed cutscene without tracks.</summary>
     public class Cutscene : MonoBehaviour
     {
-        /// <summary>Length in seconds (Cinema Director's default is 30).</summary>
-        public float Duration = 30f;
+        /// <summary>
+        /// Length in seconds. A placeholder cutscene has no tracks and no known length, so it is 0:
+        /// it finishes on its first update after Play.
+        /// </summary>
+        public float Duration;
 
         private float mRunningTime;
         private bool mPlaying;
