@@ -112,8 +112,9 @@ namespace Game.Tests
                 Assert.Contains("\n  spr_win\n", output);
                 Assert.Contains("spr_defeat (inactive)", output);
                 Assert.True(Numbers(output, "lab_score").Last() > 0, output);
+                // Back at the duels, the win has unlocked the next difficulty.
                 Assert.Contains("enter stage : select_scene", output);
-                Assert.Contains("lab_group_name", output);
+                Assert.Contains("\"Expert\"\n      spr_lock (inactive)", output);
             }
         }
 
@@ -128,7 +129,8 @@ namespace Game.Tests
                 Assert.Contains("Leave the battle? It will count as a loss.", output);
                 Assert.Contains("Slots\n", output);
                 Assert.Contains("enter stage : select_scene", output);
-                Assert.Contains("duel_model_windows(Clone)\n", output);
+                // A loss: the next difficulty stays locked.
+                Assert.Contains("\"Expert\"\n        spr_lock\n", output);
                 Assert.DoesNotContain("battle_window(Clone)\n", output.Substring(output.LastIndexOf("enter stage")));
             }
         }
