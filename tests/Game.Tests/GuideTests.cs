@@ -61,7 +61,7 @@ namespace Game.Tests
                 // A tap while the line types only finishes it; the next line is the enemy's.
                 Assert.Matches("text  \"E[^!\"]*\"\ntext  \"Enough talk\\. Have at you!\"", output);
                 Assert.Matches("\"Tap Attack to strike.\"[^!]*\"The enemy attacks: tap Dodge to evade.\"[^!]*" +
-                    "\"Keep attacking until the bandit falls!\"[^!]*\"Keep attacking until the bandit falls!\"", output);
+                    "\"Tap Skill for a morale strike until the bandit falls!\"[^!]*\"Tap Skill for a morale strike until the bandit falls!\"", output);
                 // The last step's mask does not go on: no start over at the dialogue.
                 Assert.Contains("no object at " + Dialogue, output.Substring(output.LastIndexOf("falls!")));
             }
