@@ -26,6 +26,8 @@ namespace Host
             GameObject uiRoot = new GameObject("UI Root");
             uiRoot.AddComponent<UIRoot>();
             GameObject uiCamera = Child(uiRoot, "Camera");
+            // In front of the UI plane (the stand-in camera is a perspective one), so widgets have a screen point.
+            uiCamera.transform.localPosition = new Vector3(0f, 0f, -1f);
             uiCamera.AddComponent<UICamera>();
 
             root.mainCamera = mainCamera;

@@ -6,8 +6,11 @@ namespace Host
 {
     /// <summary>
     /// Runs the typed lines: `click path` (NGUI's press, release and click on the object at that
-    /// hierarchy path), `wait seconds` (frames of 1/30 s), `show [path]` (the active objects under the
-    /// path with their label texts and slider values; an inactive one takes one line) and `quit`. Each command returns what it prints.
+    /// hierarchy path), `drag path dx dy seconds` (a finger held on it and moved), `wait seconds`
+    /// (frames of 1/30 s), `show [path]` (the active objects under the path with their label texts and
+    /// slider values, and the world position of the shown object when it is outside UI Root; an
+    /// inactive one takes one line) and
+    /// `quit`. A path part may end in #N for the N-th child of that name. Each command returns what it prints.
     /// </summary>
     public static class Shell
     {
@@ -22,7 +25,7 @@ namespace Host
             switch (verb)
             {
                 case "click":
-                    GameObject go = GameObject.Find(arg);
+                    GameObject go = Resolve(arg);
                     if (go == null || !go.activeInHierarchy)
                     {
                         return "no active object at " + arg + "\n";
@@ -32,6 +35,8 @@ namespace Host
                     go.SendMessage("OnClick");
                     EngineLoop.RunFrame(FrameTime);
                     return string.Empty;
+                case "drag":
+                    return Drag(arg);
                 case "wait":
                     Wait(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
                     return string.Empty;
@@ -69,37 +74,109 @@ namespace Host
             EngineLoop.QuitRequested = true;
         }
 
+        /// <summary>`drag path dx dy seconds`: presses the object, puts the finger at its screen point and
+        /// moves it by (dx, dy) pixels, holds it for the seconds, then lifts it and releases the press.</summary>
+        private static string Drag(string arg)
+        {
+            int last = arg.Length;
+            string[] numbers = new string[3];
+            for (int i = 2; i >= 0; i--)
+            {
+                int space = arg.LastIndexOf(' ', last - 1);
+                numbers[i] = arg.Substring(space + 1, last - space - 1);
+                last = space;
+            }
+            string path = arg.Substring(0, last).Trim();
+            GameObject go = Resolve(path);
+            if (go == null || !go.activeInHierarchy)
+            {
+                return "no active object at " + path + "\n";
+            }
+            Vector3 point = ClientRoot.instance.uiCamera.WorldToScreenPoint(go.transform.position);
+            go.SendMessage("OnPress", true);
+            Input.mousePosition = new Vector3(point.x, point.y, 0f);
+            Input.touching = true;
+            EngineLoop.RunFrame(FrameTime);
+            Input.mousePosition += new Vector3(Number(numbers[0]), Number(numbers[1]), 0f);
+            Wait(Number(numbers[2]));
+            Input.touching = false;
+            go.SendMessage("OnPress", false);
+            EngineLoop.RunFrame(FrameTime);
+            return string.Empty;
+        }
+
+        private static float Number(string text)
+        {
+            return float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>The object at a path as GameObject.Find finds it, where a part after the first may end
+        /// in #N: the N-th child of that name, counting from 1.</summary>
+        private static GameObject Resolve(string path)
+        {
+            int hash = path.IndexOf('#');
+            int slash = hash < 0 ? -1 : path.LastIndexOf('/', hash);
+            if (slash < 0)
+            {
+                return GameObject.Find(path);
+            }
+            GameObject go = GameObject.Find(path.Substring(0, slash));
+            foreach (string part in path.Substring(slash + 1).Split('/'))
+            {
+                int mark = part.IndexOf('#');
+                string name = mark < 0 ? part : part.Substring(0, mark);
+                int n = mark < 0 ? 1 : int.Parse(part.Substring(mark + 1));
+                Transform found = null;
+                for (int i = 0; go != null && i < go.transform.childCount && found == null; i++)
+                {
+                    Transform child = go.transform.GetChild(i);
+                    if (child.name == name && --n == 0)
+                    {
+                        found = child;
+                    }
+                }
+                go = found == null ? null : found.gameObject;
+            }
+            return go;
+        }
+
         private static string Show(string path)
         {
             StringBuilder text = new StringBuilder();
             if (path.Length > 0)
             {
-                GameObject go = GameObject.Find(path);
+                GameObject go = Resolve(path);
                 if (go == null)
                 {
                     return "no object at " + path + "\n";
                 }
-                Print(go.transform, 0, text);
+                Print(go.transform, 0, text, go.transform.root.name != "UI Root");
                 return text.ToString();
             }
             foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
             {
                 if (t.parent == null)
                 {
-                    Print(t, 0, text);
+                    Print(t, 0, text, false);
                 }
             }
             return text.ToString();
         }
 
-        /// <summary>An inactive object takes one line and hides what is under it.</summary>
-        private static void Print(Transform t, int depth, StringBuilder text)
+        /// <summary>An inactive object takes one line and hides what is under it; position adds the
+        /// object's world position to its line.</summary>
+        private static void Print(Transform t, int depth, StringBuilder text, bool position)
         {
             text.Append(' ', depth * 2).Append(t.name);
             if (!t.gameObject.activeSelf)
             {
                 text.Append(" (inactive)\n");
                 return;
+            }
+            if (position)
+            {
+                Vector3 p = t.position;
+                text.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, "  ({0:0.##}, {1:0.##}, {2:0.##})", p.x, p.y, p.z));
             }
             UILabel label = t.gameObject.GetComponent<UILabel>();
             if (label != null && !string.IsNullOrEmpty(label.text))
@@ -117,7 +194,7 @@ namespace Host
             text.Append('\n');
             for (int i = 0; i < t.childCount; i++)
             {
-                Print(t.GetChild(i), depth + 1, text);
+                Print(t.GetChild(i), depth + 1, text, false);
             }
         }
     }

@@ -80,7 +80,7 @@ public class InputMgr
         }
     }
 
-    /// <summary>The device's touch (the host passes it on): down with its screen position, or up.
+    /// <summary>The device's touch (read in Update): down with its screen position, or up.
     /// A new touch puts the joystick anchor where it starts.</summary>
     public void SetTouch(bool touching, Vector2 position)
     {
@@ -190,12 +190,13 @@ public class InputMgr
     }
 
     /// <summary>
-    /// Ages the keys by the player's scaled time and lets the player link actions from them. While
+    /// Reads the device's touch, ages the keys by the player's scaled time and lets the player link actions from them. While
     /// the player's time stands still (scale 0) the keys keep their state, so a press waits.
     /// The joystick directions are released when the finger leaves the stick.
     /// </summary>
     public void Update(float deltaTime, float scale)
     {
+        SetTouch(Input.GetMouseButton(0), Input.mousePosition);
         if (!bJoyStickPress || !mTouching)
         {
             OnKeyUp(EKeyList.KL_JoystickUp);

@@ -30,6 +30,9 @@ public abstract class WindowBase
     private float mPressStart;
     private GameObject mHardPressed;
 
+    /// <summary>The nodes registered under a bare name, by that name.</summary>
+    private readonly Dictionary<string, GameObject> mBareRegistered = new Dictionary<string, GameObject>();
+
     /// <summary>Old panel depth of each node lifted by ChangeDepth; int.MinValue when the panel was added.</summary>
     private readonly Dictionary<string, int> mGuideDepths = new Dictionary<string, int>();
 
@@ -182,10 +185,22 @@ public abstract class WindowBase
     /// <summary>Routes the node's clicks and presses to this window under the given path.</summary>
     protected GameObject RegisterComponent(string path)
     {
+        // A name registered both bare and under a path names two nodes: a placeholder made for the
+        // bare name stays where it is rather than becoming the other.
+        int slash = path.LastIndexOf('/');
+        GameObject bare;
+        if (slash >= 0 && mBareRegistered.TryGetValue(path.Substring(slash + 1), out bare))
+        {
+            bare.bareName = false;
+        }
         GameObject go = GetComponent(path);
         if (go == null)
         {
             return null;
+        }
+        if (slash < 0)
+        {
+            mBareRegistered[path] = go;
         }
         UIEventListener listener = UIEventListener.Get(go);
         listener.onClick = (obj) => _OnClick(path, obj);

@@ -1,4 +1,4 @@
-// Stand-in for FMOD.Studio.EventInstance (legacy Studio integration): one playable event, recorded when started.
+// Stand-in for FMOD.Studio.EventInstance (legacy Studio integration): one playable event, printed when started.
 using FMODUnity;
 
 namespace FMOD.Studio
@@ -19,21 +19,15 @@ namespace FMOD.Studio
 
         public void start()
         {
-            PlayedEvents.Started.Add(path);
-            if (!PlayedEvents.Playing.Contains(this))
-            {
-                PlayedEvents.Playing.Add(this);
-            }
+            PlayedEvents.Start(path);
         }
 
         public void stop(STOP_MODE mode)
         {
-            PlayedEvents.Playing.Remove(this);
         }
 
         public void release()
         {
-            PlayedEvents.Playing.Remove(this);
         }
 
         public void set3DAttributes(ATTRIBUTES_3D attributes)

@@ -1,9 +1,9 @@
-// Stand-in for FMOD_StudioSystem (legacy Studio integration): makes event instances and records one-shots.
+// Stand-in for FMOD_StudioSystem (legacy Studio integration): makes event instances and plays one-shots.
 using FMOD.Studio;
 using FMODUnity;
 using UnityEngine;
 
-/// <summary>The Studio system; its events are recorded in FMODUnity.PlayedEvents.</summary>
+/// <summary>The Studio system; its events sound through FMODUnity.PlayedEvents.</summary>
 public class FMOD_StudioSystem
 {
     private static FMOD_StudioSystem sInstance;
@@ -20,7 +20,7 @@ public class FMOD_StudioSystem
         if (e != null)
         {
             e.set3DAttributes(UnityUtil.to3DAttributes(position));
-            PlayedEvents.Started.Add(path);
+            PlayedEvents.Start(path);
         }
     }
 

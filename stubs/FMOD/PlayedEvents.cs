@@ -1,21 +1,12 @@
-// Stand-in for the FMOD sound device: records which events play instead of playing them.
-using System.Collections.Generic;
-
+// Stand-in for the FMOD sound device: prints which events start instead of playing them.
 namespace FMODUnity
 {
-    /// <summary>What the sound device was asked to play, for tests and the host to read.</summary>
+    /// <summary>The sound device's output: a line "sound &lt;event path&gt;" for each event that starts.</summary>
     public static class PlayedEvents
     {
-        /// <summary>Event path of every start and one-shot, in order.</summary>
-        public static readonly List<string> Started = new List<string>();
-
-        /// <summary>Instances started and not yet stopped or released.</summary>
-        public static readonly List<FMOD.Studio.EventInstance> Playing = new List<FMOD.Studio.EventInstance>();
-
-        public static void Clear()
+        public static void Start(string path)
         {
-            Started.Clear();
-            Playing.Clear();
+            System.Console.WriteLine("sound " + path);
         }
     }
 }

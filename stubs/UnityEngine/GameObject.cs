@@ -17,6 +17,10 @@ namespace UnityEngine
         /// the object. Under it, Transform.Find makes missing children and GetComponent adds a missing T.</summary>
         public bool isPlaceholder;
 
+        /// <summary>Extra (not Unity): true for a placeholder made at the top of its tree for a bare-name
+        /// lookup, which the first path that places the name elsewhere moves there (see Transform.Find).</summary>
+        public bool bareName;
+
         public GameObject() : this("New Game Object")
         {
         }

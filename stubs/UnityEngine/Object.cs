@@ -154,6 +154,7 @@ namespace UnityEngine
             GameObject go = new GameObject(src.name);
             go.layer = src.layer;
             go.isPlaceholder = src.isPlaceholder;
+            go.bareName = src.bareName;
             go.active = src.active;
             Transform t = go.transform, st = src.transform;
             t.localPosition = st.localPosition;

@@ -125,16 +125,15 @@ namespace UnityEngine
         }
 
         /// <summary>Finds a descendant by slash path ("a/b/c"). Under a placeholder the missing children
-        /// are made (as placeholders) on first lookup.</summary>
+        /// are made (as placeholders) on first lookup. A node made at the top of a placeholder tree for a
+        /// bare name stands for that name anywhere in the tree, so the first path that places the name
+        /// elsewhere moves it there: one node per name.</summary>
         public Transform Find(string path)
         {
             Transform cur = this;
-            foreach (string part in path.Split('/'))
+            string[] parts = path.Split(new[] { '/' }, System.StringSplitOptions.RemoveEmptyEntries);
+            foreach (string part in parts)
             {
-                if (part.Length == 0)
-                {
-                    continue;
-                }
                 Transform next = cur.children.Find(c => c.name == part);
                 if (next == null)
                 {
@@ -142,15 +141,35 @@ namespace UnityEngine
                     {
                         return null;
                     }
-                    GameObject child = new GameObject(part);
-                    child.isPlaceholder = true;
-                    child.layer = cur.gameObject.layer;
-                    next = child.transform;
+                    Transform top = cur;
+                    while (top.parentT != null && top.parentT.gameObject.isPlaceholder)
+                    {
+                        top = top.parentT;
+                    }
+                    next = top.children.Find(c => c.name == part && c.gameObject.bareName && !cur.IsUnder(c));
+                    if (next != null)
+                    {
+                        next.gameObject.bareName = false;
+                    }
+                    else
+                    {
+                        GameObject child = new GameObject(part);
+                        child.isPlaceholder = true;
+                        child.bareName = parts.Length == 1 && cur == top;
+                        child.layer = cur.gameObject.layer;
+                        next = child.transform;
+                    }
                     next.SetParent(cur, false);
                 }
                 cur = next;
             }
             return cur;
+        }
+
+        /// <summary>True when t is this transform or one of its parents.</summary>
+        bool IsUnder(Transform t)
+        {
+            return this == t || (parentT != null && parentT.IsUnder(t));
         }
 
         public Vector3 TransformDirection(Vector3 direction)

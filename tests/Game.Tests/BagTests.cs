@@ -106,7 +106,7 @@ namespace Game.Tests
         {
             using (HostProcess host = With("20101:1:a"))
             {
-                string output = host.RunFromMenu(OpenBag, "wait 2", FirstSlot, "wait 1", "click " + Bag + "btn_change", "wait 2",
+                string output = host.RunFromMenu(OpenBag, "wait 2", FirstSlot, "wait 1", "click " + Bag + "Panel/Panel_inbag/btn_change", "wait 2",
                     "show " + Bag + "back/equip_btn", "show " + Bag + "Panel/Panel_inbag/icon_inuse/inuse_name");
                 Assert.Contains("equip_btn\n  lab_equip_name  \"[3c9cff]Swordsman's Sword[-]\"", output);
                 Assert.Contains("inuse_name  \"[ffffff]Swordsman's Sword + 0[-]\"", output);
@@ -121,7 +121,7 @@ namespace Game.Tests
         {
             using (HostProcess host = With("10101:3"))
             {
-                string output = host.RunFromMenu(OpenBag, "wait 2", "click " + Bag + "equip_btn", "wait 1",
+                string output = host.RunFromMenu(OpenBag, "wait 2", "click " + Bag + "back/equip_btn", "wait 1",
                     "click " + InUse + "Panel_btn/btn_qianghua", "wait 1", "click " + InUse + "Panel_qianghua/qianghua_sure", "wait 1",
                     "show " + InUse + "icon_inuse/inuse_name", "show " + InUse + "Panel_qianghua/item_grid");
                 Assert.Contains("\"[ffffff]Swordsman's Sword + 1[-]\"", output);
@@ -137,8 +137,8 @@ namespace Game.Tests
         {
             using (HostProcess host = With("10102:2", "10000:500", "20101:1:a"))
             {
-                string output = host.RunFromMenu(OpenBag, "wait 2", FirstSlot, "wait 1", "click " + Bag + "btn_change", "wait 2",
-                    "click " + Bag + "equip_btn", "wait 1", "click " + InUse + "Panel_btn/btn_shengpin", "wait 1",
+                string output = host.RunFromMenu(OpenBag, "wait 2", FirstSlot, "wait 1", "click " + Bag + "Panel/Panel_inbag/btn_change", "wait 2",
+                    "click " + Bag + "back/equip_btn", "wait 1", "click " + InUse + "Panel_btn/btn_shengpin", "wait 1",
                     "click " + InUse + "Panel_shengpin/shengpin_sure", "wait 1", "show " + InUse + "Panel_shengpin");
                 Assert.Contains("money_cost  \"300Gold\"", output);
                 Assert.Contains("attribute_before  \"10%\"", output);
@@ -154,8 +154,8 @@ namespace Game.Tests
         {
             using (HostProcess host = With("10103:1"))
             {
-                string output = host.RunFromMenu(OpenBag, "wait 2", "click " + Bag + "cloak_btn", "wait 1", "click " + InUse + "Panel_btn/btn_juexing",
-                    "wait 1", "click " + Bag + "btn_close", "wait 1", OpenBag, "wait 2", "click " + Bag + "cloak_btn", "wait 1",
+                string output = host.RunFromMenu(OpenBag, "wait 2", "click " + Bag + "back/cloak_btn", "wait 1", "click " + InUse + "Panel_btn/btn_juexing",
+                    "wait 1", "click " + Bag + "btn_close", "wait 1", OpenBag, "wait 2", "click " + Bag + "back/cloak_btn", "wait 1",
                     "click " + InUse + "Panel_btn/btn_juexing", "wait 1", "show " + Bag + "Panel/Panel_juexing/Panel/GameObject",
                     "click " + Bag + "Panel/Panel_juexing/Panel/btn_sure", "wait 1", "show " + InUse + "lab_awaken_title");
                 Assert.Single(Regex.Matches(output, "Awaken Stone"));
@@ -189,7 +189,7 @@ namespace Game.Tests
         {
             using (HostProcess host = With("20101:1:a"))
             {
-                string output = host.RunFromMenu(OpenBag, "wait 2", FirstSlot, "wait 1", "click " + Bag + "btn_change", "wait 2",
+                string output = host.RunFromMenu(OpenBag, "wait 2", FirstSlot, "wait 1", "click " + Bag + "Panel/Panel_inbag/btn_change", "wait 2",
                     "click " + Bag + "Panel/Panel_inbag/Panel_btn/btn_fenjie", "wait 1", "show UI Root/tips_window(Clone)/lab_content",
                     "click UI Root/tips_window(Clone)/btn_ok", "wait 1", "show " + Bag + "back/lab_blank");
                 Assert.Contains("\"Discard Swordsman's Sword?\"", output);
@@ -266,7 +266,7 @@ namespace Game.Tests
         {
             using (HostProcess host = With("20101:1:a"))
             {
-                Assert.Contains("\"Bag: 1/18\"", host.RunFromMenu(OpenBag, "wait 2", FirstSlot, "wait 1", "click " + Bag + "btn_change", "wait 2",
+                Assert.Contains("\"Bag: 1/18\"", host.RunFromMenu(OpenBag, "wait 2", FirstSlot, "wait 1", "click " + Bag + "Panel/Panel_inbag/btn_change", "wait 2",
                     "show " + Bag + "back/lab_blank"));
                 string output = host.RunFromMenu(OpenBag, "wait 2", "show " + Bag + "back");
                 Assert.Contains("\"Bag: 0/18\"", output);
@@ -280,7 +280,7 @@ namespace Game.Tests
             using (HostProcess host = With("20101:1:a"))
             {
                 string output = host.RunFromMenu(OpenBag, "wait 2", "show " + Bag + "back/monsterNode", FirstSlot, "wait 1",
-                    "click " + Bag + "btn_change", "wait 2", "show select_scene/juese");
+                    "click " + Bag + "Panel/Panel_inbag/btn_change", "wait 2", "show select_scene/juese");
                 Assert.Contains("role_1(Clone)\n      ui_weapon_1(Clone)\n      ui_cloak_1(Clone)", output);
                 string hero = output.Substring(output.LastIndexOf("juese"));
                 Assert.Single(Regex.Matches(hero, "ui_weapon_1"));
@@ -349,7 +349,7 @@ namespace Game.Tests
         {
             using (HostProcess host = With("20201:1:a"))
             {
-                string output = host.RunFromMenu(OpenBag, "wait 2", FirstSlot, "wait 1", "click " + Bag + "btn_change", "wait 1",
+                string output = host.RunFromMenu(OpenBag, "wait 2", FirstSlot, "wait 1", "click " + Bag + "Panel/Panel_inbag/btn_change", "wait 1",
                     "show UI Root/tips_window(Clone)/lab_content", "show " + Bag + "back/equip_btn");
                 Assert.Contains("lab_content  \"The current character can't equip this item.\"", output);
                 Assert.Contains("lab_equip_name  \"Swordsman's Sword\"", output);
@@ -362,7 +362,7 @@ namespace Game.Tests
         {
             using (HostProcess host = With("10103:1", "20101:1:a"))
             {
-                host.RunFromMenu(OpenBag, "wait 2", FirstSlot, "wait 1", "click " + Bag + "btn_change", "wait 2", "click " + Bag + "wuqi_btn",
+                host.RunFromMenu(OpenBag, "wait 2", FirstSlot, "wait 1", "click " + Bag + "Panel/Panel_inbag/btn_change", "wait 2", "click " + Bag + "wuqi_btn",
                     FirstSlot, "wait 1", "click " + Bag + "Panel/Panel_inbag/Panel_btn/btn_juexing", "wait 1",
                     "click " + Bag + "Panel/Panel_juexing/Panel/btn_sure", "wait 1");
                 Assert.Contains("\"Bag: 1/18\"", host.RunFromMenu(OpenBag, "wait 2", "show " + Bag + "back/lab_blank"));

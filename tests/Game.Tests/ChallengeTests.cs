@@ -112,7 +112,7 @@ namespace Game.Tests
             using (HostProcess host = new HostProcess().PastTheGuide())
             {
                 Profile(host, 0, Run(1, 200, 7, 7, 8, 3, 4));
-                string output = host.RunFromMenu(Join(Resume, new[] { "click " + Board + "btn_bribe", "wait 1", "show " + Tips + "lab_content",
+                string output = host.RunFromMenu(Join(Resume, new[] { "click " + Board + "Panel_fight/btn_bribe", "wait 1", "show " + Tips + "lab_content",
                     "click " + Tips + "btn_ok", "wait 6", "show " + Board }));
                 Assert.Contains("Spend 50 gold to bribe this opponent?", output);
                 Assert.Contains("lab_1  \"2\"", output);
@@ -128,7 +128,7 @@ namespace Game.Tests
                 ChallengeData run = Run(1, 200, 4, 7, 8, 3, 4);
                 run.AwardList.Add(new Awards { groupId = 4, awardItems = { new AwardItems { ItemId = 20101, Count = 1 } } });
                 Profile(host, 0, run);
-                string output = host.RunFromMenu(Join(Resume, new[] { "show " + Board + "Panel_box/box_show", "click " + Board + "btn_open", "wait 1",
+                string output = host.RunFromMenu(Join(Resume, new[] { "show " + Board + "Panel_box/box_show", "click " + Board + "Panel_box/btn_open", "wait 1",
                     "click " + Tips + "btn_ok", "wait 4", "show " + Tips + "Panel_award", "click " + Tips + "btn_ok", "wait 6", "show " + Board }));
                 Assert.Contains("lab_tips  \"Equipment Chest\"", output);
                 Assert.Contains("lab_name  \"Swordsman's Sword\"", output);
@@ -204,7 +204,7 @@ namespace Game.Tests
             using (HostProcess host = new HostProcess().PastTheGuide())
             {
                 Profile(host, 0, Run(1, 50, 8, 7, 8, 3, 4));
-                string output = host.RunFromMenu(Join(Resume, new[] { "click " + Board + "btn_bribe", "wait 1", "show " + Tips + "lab_content",
+                string output = host.RunFromMenu(Join(Resume, new[] { "click " + Board + "Panel_fight/btn_bribe", "wait 1", "show " + Tips + "lab_content",
                     "click " + Tips + "btn_ok", "wait 1", "show " + Board + "Panel_now" }));
                 Assert.Contains("Not enough gold.", output);
                 Assert.Contains("lab_1  \"1\"", output);

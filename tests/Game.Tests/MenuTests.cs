@@ -24,7 +24,7 @@ namespace Game.Tests
         [Theory]
         [InlineData("challenge_btn", "arena_stage", "challenge_mode_window(Clone)")]
         [InlineData("common_btn", "arena_stage", "duel_model_windows(Clone)")]
-        [InlineData("race_btn", "race_stage", "competition_window(Clone)")]
+        [InlineData("Panel1/race_btn", "race_stage", "competition_window(Clone)")]
         public void AModeButtonAsksThenEntersItsStage(string button, string stage, string window)
         {
             using (HostProcess host = new HostProcess().PastTheGuide())

@@ -17,7 +17,7 @@ namespace Game.Tests
         private const string Battle = "UI Root/battle_window(Clone)/";
         private const string Bubbles = "show UI Root/bubble_window(Clone)";
 
-        private static readonly string[] Enter = { "click " + Menu + "race_btn", "wait 1", "click UI Root/tips_window(Clone)/btn_ok", "wait 5" };
+        private static readonly string[] Enter = { "click " + Menu + "Panel1/race_btn", "wait 1", "click UI Root/tips_window(Clone)/btn_ok", "wait 5" };
 
         /// <summary>Starts the next round, presses skill and attack until the enemy falls (or stands idle and falls),
         /// then leaves the settlement.</summary>
@@ -79,7 +79,7 @@ namespace Game.Tests
                 string patch = Directory.CreateDirectory(Path.Combine(host.DataDir, "patchable_resources_0", "table")).FullName;
                 File.WriteAllBytes(Path.Combine(patch, "data_globalsetup.tbl"), table);
 
-                string output = host.RunFromMenu("click " + Menu + "race_btn", "wait 1", Bubbles, "click UI Root/tips_window(Clone)/btn_ok", "wait 5");
+                string output = host.RunFromMenu("click " + Menu + "Panel1/race_btn", "wait 1", Bubbles, "click UI Root/tips_window(Clone)/btn_ok", "wait 5");
                 Assert.Contains("The tournament hasn't started yet.", output);
                 Assert.DoesNotContain("enter stage : race_stage", output);
             }
@@ -241,7 +241,7 @@ namespace Game.Tests
                 Assert.Contains("gold\n  txt  \"0\"", output);
                 Assert.Equal(2, output.Split("choose\n  monsterNode").Length - 1);
                 Assert.Contains("enter stage : challenge_select_stage", output.Substring(output.IndexOf("enter stage : race_stage")));
-                Assert.Contains("juese\n  dog_01_skin (inactive)\n  role_1_show(Clone)", output);
+                Assert.Contains("\n  dog_01_skin (inactive)\n  role_1_show(Clone)", output);
             }
         }
     }

@@ -18,7 +18,7 @@ namespace Game.Tests
         private static readonly string[] ToStore =
         {
             "click " + Menu + "challenge_btn", "wait 1", "click UI Root/tips_window(Clone)/btn_ok", "wait 15",
-            "click " + Board + "btn_recharge", "wait 1",
+            "click " + Board + "back/btn_recharge", "wait 1",
         };
 
         private static string[] Then(params string[] lines)
@@ -85,7 +85,7 @@ namespace Game.Tests
         {
             using (HostProcess host = new HostProcess().PastTheGuide())
             {
-                string[] visit = { "click " + Menu + "race_btn", "wait 1", "click UI Root/tips_window(Clone)/btn_ok", "wait 5",
+                string[] visit = { "click " + Menu + "Panel1/race_btn", "wait 1", "click UI Root/tips_window(Clone)/btn_ok", "wait 5",
                     "click UI Root/competition_window(Clone)/btn_close", "wait 5" };
                 string[] lines = new string[visit.Length * 3];
                 for (int i = 0; i < 3; i++)

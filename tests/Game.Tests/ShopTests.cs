@@ -22,7 +22,7 @@ namespace Game.Tests
                 EngineLoop.Reset();
 
                 string buy = "click " + Shop + "Panel_buy/btn_buy";
-                string output = host.RunFromMenu("click UI Root/challenge_mode_select_window(Clone)/race_btn", "wait 1",
+                string output = host.RunFromMenu("click UI Root/challenge_mode_select_window(Clone)/Panel1/race_btn", "wait 1",
                     "click UI Root/tips_window(Clone)/btn_ok", "wait 5", "click UI Root/competition_window(Clone)/btn_exchange", "wait 1",
                     "click " + Shop + "shop/shop_1(Clone)", buy, "wait 0.5", buy, "wait 0.5", buy, "wait 1",
                     "show " + Shop + "gold", "show " + Shop + "shop/shop_1(Clone)/exchange", "show UI Root/bubble_window(Clone)",
