@@ -66,6 +66,20 @@ namespace Game.Tests
                 // The attack takes morale (a floating number), the morale strike takes health.
                 Assert.Matches("_damage\n    Label  \"\\d+\"", output);
                 Assert.True(Numbers(output, "HP_c").Last() < 1600, output);
+                // The swings and the hits sound (the fighter's action data).
+                Assert.Contains("sound event:/battle/swing\nsound event:/battle/hit\n", output);
+                Assert.Contains("sound event:/battle/skill\nsound event:/battle/hit\n", output);
+            }
+        }
+
+        [Fact]
+        public void DraggingTheJoystickMovesTheFighter()
+        {
+            using (HostProcess host = new HostProcess().PastTheGuide())
+            {
+                string output = Duel(host, "show Swordsman", "drag " + Hud + "JoystickBack -150 0 1", "show Swordsman");
+                List<float> x = Regex.Matches(output, "Swordsman  \\((-?[\\d.]+),").Select(m => float.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture)).ToList();
+                Assert.True(x[1] < x[0] - 1f, output);
             }
         }
 

@@ -92,6 +92,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ButtonsAnswerWhereTheirPanelsShowThem()
+        {
+            using (HostProcess host = new HostProcess().PastTheGuide())
+            {
+                // Taps on the bare names reach no copy at the window root.
+                string output = host.RunFromMenu(Join(new[] { "click " + Menu + "btn_kt" }, Enter, new[] { "click " + Board + "btn_advert", "wait 1",
+                    "click template_btn_0", "wait 3", "click " + Board + "Panel_fight/btn_bribe", "wait 1", "show " + Tips + "lab_content" }));
+                Assert.DoesNotContain("send Show KT play msg", output);
+                Assert.DoesNotContain("Exception", output);
+                Assert.Contains("lab_content  \"Not enough gold.\"", output);
+            }
+        }
+
+        [Fact]
         public void AWonFightShowsItsGoldRaisesTheStreakAndTheBestThenRedeals()
         {
             using (HostProcess host = new HostProcess().PastTheGuide())

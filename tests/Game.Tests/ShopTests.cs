@@ -26,11 +26,14 @@ namespace Game.Tests
                     "click UI Root/tips_window(Clone)/btn_ok", "wait 5", "click UI Root/competition_window(Clone)/btn_exchange", "wait 1",
                     "click " + Shop + "shop/shop_1(Clone)", buy, "wait 0.5", buy, "wait 0.5", buy, "wait 1",
                     "show " + Shop + "gold", "show " + Shop + "shop/shop_1(Clone)/exchange", "show UI Root/bubble_window(Clone)",
-                    "wait 3600", "click " + Shop + "shop/shop_1(Clone)", buy, "wait 1", "show " + Shop + "gold");
+                    "wait 3600", "click " + Shop + "shop/shop_1(Clone)", buy, "wait 1", "show " + Shop + "gold",
+                    "click " + Shop + "shop/shop_1(Clone)#2", buy, "wait 1", "show " + Shop + "gold");
                 Assert.Contains("gold\n  txt  \"300\"", output);
                 Assert.Contains("txt  \"Exchanged: 2 / 2\"", output);
                 Assert.Contains("\"No exchanges left for this item.\"", output);
                 Assert.Contains("gold\n  txt  \"200\"", output);
+                // The second shelf sells for its own price.
+                Assert.Contains("gold\n  txt  \"50\"", output);
             }
         }
 
