@@ -678,13 +678,13 @@ public class HitDefinition : IPoolable
                 
                 mSelfEffectGo = effect;
 
-                AutoDestroy autoDest = mSelfEffectGo.GetComponent<AutoDestroy>();
+                DelayDestroy autoDest = mSelfEffectGo.GetComponent<DelayDestroy>();
                 if (autoDest != null)
                 {
                     autoDest.mResName = mData.SelfEffect;
                     // An effect that destroys itself returns through the pool with its resource
                     // name.
-                    autoDest.OnDestroyFunc = DestroySelfEffect;
+                    autoDest.onDestroy = DestroySelfEffect;
                 }
 
             }

@@ -65,7 +65,7 @@ public class MainPlayer : GameActor
         // Keeps animating even when offscreen.
         ani.cullingMode = AnimatorCullingMode.AlwaysAnimate;
 
-        // Adds role values onto attributes set earlier.
+        // Replaces the attributes set earlier with the role's values.
         Attribute.Parse();
 
         //填充武器数据

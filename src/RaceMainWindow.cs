@@ -141,7 +141,7 @@ public class RaceMainWindow : SingletonWindow<RaceMainWindow>
             if (Singleton<RaceManager>.instance.FightInfo.Count > 0)
             {
                 m_choose_panel.SetActive(false);
-                m_vs_windows.InitPanel(m_vs_panel,float.Parse(data_GlobalSetupManager.instance.Find(0).competitiveModeWaitTime));
+                m_vs_windows.InitPanel(m_vs_panel,int.Parse(data_GlobalSetupManager.instance.Find(0).competitiveModeWaitTime));
             }
             else
             {            

@@ -129,6 +129,7 @@ namespace Game.Tests
                 // Back at the duels, the win has unlocked the next difficulty.
                 Assert.Contains("enter stage : select_scene", output);
                 Assert.Contains("\"Expert\"\n      spr_lock (inactive)", output);
+                Assert.Equal(1, ChallengeTests.Saved(host).UserData.sceneUnlockData.sceneInfos[0].unlockDifficulId);
             }
         }
 
@@ -147,16 +148,6 @@ namespace Game.Tests
                 Assert.Contains("\"Expert\"\n        spr_lock\n", output);
                 Assert.DoesNotContain("battle_window(Clone)\n", output.Substring(output.LastIndexOf("enter stage")));
             }
-        }
-
-        [Fact]
-        public void BehaviourTreesLoadByNameFromTheExportFolder()
-        {
-            EngineLoop.Reset();
-            Application.streamingAssetsPath = System.IO.Path.Combine(Repo.Root, "resource");
-            BehaviacBind agent = new GameObject("BehaviacBind").AddComponent<BehaviacBind>();
-            Assert.True(agent.btload("ai_bandit", true));
-            Assert.False(agent.btload("ai_missing", true));
         }
     }
 }

@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The challenge run (menu challenge_btn: the card board) and the duel (menu common_btn), played through the host.
+    /// The challenge run (menu challenge_btn: the card board), played through the host.
     /// Card ids (data_challenge): streak 0 deals fights 1, 2, 5, 6; later streaks fights 7 (price 50), 8 (80) and
     /// chests 3 (50), 4 (100).
     /// </summary>
@@ -16,7 +16,6 @@ namespace Game.Tests
         private const string Tips = "UI Root/tips_window(Clone)/";
         private const string Board = "UI Root/challenge_mode_window(Clone)/";
         private const string Revive = "UI Root/revive_window(Clone)/";
-        private const string Duel = "UI Root/duel_model_windows(Clone)/";
 
         /// <summary>The menu's challenge button, confirmed: the board with a fresh deal.</summary>
         private static readonly string[] Enter = { "click " + Menu + "challenge_btn", "wait 1", "click " + Tips + "btn_ok", "wait 6" };
@@ -67,7 +66,7 @@ namespace Game.Tests
         }
 
         /// <summary>The profile the host saved.</summary>
-        private static User Saved(HostProcess host)
+        internal static User Saved(HostProcess host)
         {
             InProcess.LoadClientFiles(host.DataDir);
             EngineLoop.Reset();
@@ -194,21 +193,6 @@ namespace Game.Tests
                 User user = Saved(host);
                 Assert.Equal(2u, user.Currency);
                 Assert.False(user.UserData.ChallengeModeleData.IsException);
-            }
-        }
-
-        [Fact]
-        public void AWonDuelOpensTheNextDifficulty()
-        {
-            using (HostProcess host = new HostProcess().PastTheGuide())
-            {
-                string output = host.RunFromMenu(Join(Fight("click " + Menu + "common_btn", "wait 1", "click " + Tips + "btn_ok", "wait 6",
-                    "click " + Duel + "Grid/btn_difficulty1", "wait 1", "show " + Duel + "Grid", "click " + Duel + "Grid/btn_difficulty0"),
-                    new[] { "show " + Duel + "Grid" }));
-                Assert.Contains("lab_name  \"Expert\"\n    spr_lock\n", output);
-                Assert.Contains("enter stage : select_scene", output);
-                Assert.Contains("lab_name  \"Expert\"\n    spr_lock (inactive)", output.Substring(output.IndexOf("enter stage : select_scene")));
-                Assert.Equal(1, Saved(host).UserData.sceneUnlockData.sceneInfos[0].unlockDifficulId);
             }
         }
 

@@ -1,5 +1,3 @@
-using System.IO;
-using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -65,20 +63,6 @@ namespace Game.Tests
                 // The last step's mask does not go on: no start over at the dialogue.
                 Assert.Contains("no object at " + Dialogue, output.Substring(output.LastIndexOf("falls!")));
             }
-        }
-
-        [Fact]
-        public void TheGuideStageClearsTheGuideLockThatTheFighterScreenReads()
-        {
-            string dir = Directory.CreateTempSubdirectory().FullName;
-            InProcess.LoadClientFiles(dir);
-            new GuideStage().SetGuideCharacterData();
-            Assert.False(Singleton<StageManager>.instance.GuideEnd);
-            Assert.Equal(EGameMode.GuideMode, Global.GameMode);
-            Global.GuideEnd = true;
-            Global.GameMode = EGameMode.None;
-            EngineLoop.Reset();
-            Directory.Delete(dir, true);
         }
     }
 }

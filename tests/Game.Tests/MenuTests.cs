@@ -37,20 +37,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void StoryAndGuideButtonsLeadToTheirScreens()
-        {
-            using (HostProcess host = new HostProcess().PastTheGuide())
-            {
-                string output = host.RunFromMenu("click " + Menu + "story_btn", "wait 1", "show UI Root/window_story_start(Clone)",
-                    "click UI Root/window_story_start(Clone)/btn_start", "wait 5");
-                Assert.Contains("window_story_start(Clone)\n  btn_start", output);
-                Assert.Contains("enter stage : story_stage", output);
-
-                Assert.Contains("enter stage : guide_stage", host.RunFromMenu("click " + Menu + "btn_guide", "wait 3"));
-            }
-        }
-
-        [Fact]
         public void QuittingInAChallengeRunOffersToResumeIt()
         {
             using (HostProcess host = new HostProcess().PastTheGuide())

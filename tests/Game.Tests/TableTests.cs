@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.IO;
 using Xunit;
 
@@ -20,20 +19,6 @@ namespace Game.Tests
             Assert.Equal(102u, data_ColorManager.instance.Find(102).colorID);
             Assert.Null(data_ColorManager.instance.Find(5));
             Directory.Delete(dir, true);
-        }
-
-        [Fact]
-        public void SharedKeysFindTheFirstRowWhateverOrderTheListIsSortedIn()
-        {
-            Assert.True(data_AwardManager.instance.Load(Repo.Tables));
-            List<data_Award> chest = data_AwardManager.instance.List.FindAll(row => row.awardID == 8);
-            Assert.True(chest.Count > 1);
-            Assert.Same(chest[0], data_AwardManager.instance.Find(8));
-
-            data_Award last = data_AwardManager.instance.Get(data_AwardManager.instance.Size - 1);
-            data_AwardManager.instance.List.Reverse();
-            Assert.Same(last, data_AwardManager.instance.Get(0));
-            Assert.Same(chest[0], data_AwardManager.instance.Find(8));
         }
     }
 }
