@@ -16,6 +16,8 @@ public class Client
     /// <summary>
     /// Loads every table, the setup XML and the action and camera tables, one at a time and
     /// synchronously (each table's Register clears the shared factory map), then the saved profile.
+    /// Localised widgets that read the text table before it was loaded (after a patch) are told to
+    /// read it again.
     /// </summary>
     public void InitClientFiles()
     {
@@ -77,6 +79,7 @@ public class Client
         Singleton<ActionSetupController>.instance.Reload();
 
         Singleton<UserMgr>.instance.CreateUser(SystemInfo.deviceUniqueIdentifier);
+        Singleton<Utils.MessageBus.GameMessageBus>.instance.Post(new LanguageChangedMessage(UserSettings.LanguageType));
     }
 
     /// <summary>

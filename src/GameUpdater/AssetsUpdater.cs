@@ -126,7 +126,11 @@ namespace GameUpdater
                     break;
                 case EStage.extract_file:
                     DownloadProgress = (mCurrent + mFiles[mCurrent].ExtractProgress) / mFiles.Count;
-                    if (mFiles[mCurrent].ExtractDone)
+                    if (mFiles[mCurrent].ExtractFailed)
+                    {
+                        _Finish(false);
+                    }
+                    else if (mFiles[mCurrent].ExtractDone)
                     {
                         mCurrent++;
                         _Extract();
@@ -190,9 +194,9 @@ namespace GameUpdater
         }
 
         /// <summary>
-        /// Records the patch version when all files were applied; on a failed request the game
-        /// starts with the files it has and the next start tries again. Then hands over to the
-        /// start window.
+        /// Records the patch version when all files were applied; on a failed request or
+        /// extraction the game starts with the files it has and the next start tries again. Then
+        /// hands over to the start window.
         /// </summary>
         private void _Finish(bool patched)
         {

@@ -20,6 +20,7 @@ namespace GameUpdater
 
         public bool Done { get; private set; }
         public bool ExtractDone { get; private set; }
+        public bool ExtractFailed { get; private set; }
         public string FolderName { get; set; }
         public float ExtractProgress { get; private set; }
         public float DownloadProgress { get; private set; }
@@ -114,7 +115,7 @@ namespace GameUpdater
 
         /// <summary>
         /// Runs synchronously. The downloaded archive is deleted and ExtractDone is set even when
-        /// extraction throws; the exception is only logged.
+        /// extraction throws; the exception is logged and ExtractFailed set.
         /// </summary>
         public void Extract()
         {
@@ -142,6 +143,7 @@ namespace GameUpdater
             catch(Exception somekindofexception)
             {
                 Debug.LogException(somekindofexception);
+                ExtractFailed = true;
             }
             _DeletCacheFile();
             ExtractDone = true;

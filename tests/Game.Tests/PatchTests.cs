@@ -49,7 +49,7 @@ namespace Game.Tests
             string cdn = MakeCdn();
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
-            string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+            string url = "http://localhost:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
             probe.Stop();
             using (HttpListener server = new HttpListener())
             using (HostProcess host = new HostProcess())
@@ -76,6 +76,7 @@ namespace Game.Tests
                 Assert.Contains("GameUpdateWindow\n  RootGo (inactive)\n", output);
                 Assert.Contains("Label  \"" + Patched + "\"", output);
                 Assert.Contains("VersionLabel  \"Version : 1.0.1\"", output);
+                Assert.Contains("Label2 (2)  \"Play in moderation; say no to pirated games.\"", output);
                 Assert.DoesNotContain("Exception", output);
             }
             Directory.Delete(cdn, true);
@@ -113,6 +114,25 @@ namespace Game.Tests
                 Assert.Contains("Label  \"Start Game\"", output);
                 Assert.False(File.Exists(Path.Combine(host.DataDir, "patch_version.txt")));
             }
+        }
+
+        [Fact]
+        public void AZipThatFailsToExtractLeavesTheVersionAndIsFetchedAgainOnTheNextStart()
+        {
+            string cdn = MakeCdn();
+            File.WriteAllText(Path.Combine(cdn, "1.0.1", "table.zip"), "not a zip");
+            using (HostProcess host = new HostProcess())
+            {
+                UseUpdater(host, cdn + "/");
+                for (int start = 0; start < 2; start++)
+                {
+                    string output = host.Run("wait 7", "show UI Root/GameStartWindow");
+                    Assert.Contains("table.zip", output);
+                    Assert.Contains("Patch update failed", output);
+                    Assert.Contains("VersionLabel  \"Version : 1.0.0\"", output);
+                }
+            }
+            Directory.Delete(cdn, true);
         }
 
         [Fact]
