@@ -142,6 +142,9 @@ public class BattleSettlementWindow : SingletonWindow<BattleSettlementWindow>
                 mspr_level.gameObject.SetActive(false);
             }
         }
+
+        // The rate prompt opens over the result when this battle's count is one the setup names.
+        Singleton<BattleNormalMgr>.instance.OpenRateWindow();
     }
 
     //------------------------------------------------------------------------

@@ -297,9 +297,6 @@ public class User
         _userDataProto.StrengthList.Clear();
     }
 
-    /// <summary>
-    /// RateTimes is not written back here.
-    /// </summary>
     public void SaveUserData()
     {
         _userDataProto.Gold = _gold;
@@ -307,6 +304,7 @@ public class User
         _userDataProto.LanguageType = _languageType;
         _userDataProto.ContolType = _contolType;
         _userDataProto.BattleTimes = _battleTimes;
+        _userDataProto.RateTimes = _rateTimes;
         _userDataProto.MaxWinTimes = _maxWinTimes;
         _userDataProto.Currency = _currency;
     }

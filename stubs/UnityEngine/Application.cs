@@ -34,10 +34,11 @@ namespace UnityEngine
             EngineLoop.QuitRequested = true;
         }
 
-        /// <summary>Records the URL (no browser here).</summary>
+        /// <summary>Records the URL and prints "open url &lt;url&gt;" (no browser here).</summary>
         public static void OpenURL(string url)
         {
             openedURLs.Add(url);
+            Console.WriteLine("open url " + url);
         }
 
         /// <summary>Old name of SceneManager.LoadScene.</summary>

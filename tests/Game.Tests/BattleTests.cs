@@ -17,6 +17,7 @@ namespace Game.Tests
         private const string PlayerHp = Hud + "State/Panel/self_state/Hp_self/back_ground/";
         private const string Settlement = "UI Root/battle_settlement(Clone)";
         private const string Tips = "UI Root/tips_window(Clone)/";
+        private const string Rate = "UI Root/rated_window(Clone)";
 
         /// <summary>From the main menu into the first duel, then the lines.</summary>
         private static string Duel(HostProcess host, params string[] lines)
@@ -115,6 +116,21 @@ namespace Game.Tests
                 // Back at the duels, the win has unlocked the next difficulty.
                 Assert.Contains("enter stage : select_scene", output);
                 Assert.Contains("\"Expert\"\n      spr_lock (inactive)", output);
+            }
+        }
+
+        [Fact]
+        public void TheThirdBattleEndsWithTheRatePromptWhoseRateButtonOpensThePage()
+        {
+            using (HostProcess host = new HostProcess().PastTheGuide())
+            {
+                string[] lose = { "wait 60", "show " + Rate, "click " + Settlement + "/btn_Restart", "wait 5",
+                    "click UI Root/duel_model_windows(Clone)/Grid/btn_difficulty0", "wait 3" };
+                string output = Duel(host, Repeat(2, lose).Concat(new[] { "wait 60", "show " + Rate, "click " + Rate + "/btn_sure", "wait 1",
+                    "show " + Rate }).ToArray());
+                // No prompt after battles one and two; after the third the rate button opens game_setup.xml's page and closes it.
+                Assert.Matches("(?s)(no object at UI Root/rated_window\\(Clone\\)\n.*){2}\nrated_window\\(Clone\\)\n  btn_close\n.*" +
+                    "open url https://example.com/rate\nno object at UI Root/rated_window", output);
             }
         }
 
