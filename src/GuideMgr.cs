@@ -296,10 +296,14 @@ public class GuideMgr
         // The guided window is dimmed to half alpha while the dialogue shows. CloseDialogue
         // restores it to 1.
         SingletonMonoBehavior<WindowManager>.instance.ChangePanelAlpha(a,0.5f);
+        // The step's effects run with no node, so a TimeScale holds the fight while it is read.
+        ApplyEffect(null);
     }
 
     public void CloseDialogue(bool goNext = false)
     {
+        // Undoes the dialogue step's TimeScale as a masked step's close does.
+        CloseGuideWindow();
         WindowBase a = SingletonMonoBehavior<WindowManager>.instance.GetWindow<WindowBase>((EWindowType)System.Enum.Parse(typeof(EWindowType), m_data.windowID.ToString()));
         SingletonMonoBehavior<WindowManager>.instance.ChangePanelAlpha(a, 1f);
 

@@ -59,7 +59,7 @@ public class GuideXmlClass
         /// <summary>Window children shown and raised above the mask.</summary>
         [XmlElement]
         public List<string> childName = new List<string>();
-        /// <summary>Effects on those children, "Name(args)", e.g. "ChangeAlpha(0.2, 1, 0.5, true)" or "TimeScale(0.1)".</summary>
+        /// <summary>Effects on those children (a dialogue step's run on none), "Name(args)", e.g. "ChangeAlpha(0.2, 1, 0.5, true)" or "TimeScale(0.1)".</summary>
         [XmlElement]
         public List<string> effectFunc = new List<string>();
         [XmlElement("hintChild")]

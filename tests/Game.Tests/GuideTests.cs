@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -64,6 +65,23 @@ namespace Game.Tests
                     "\"Tap Skill for a morale strike until the bandit falls!\"[^!]*\"Tap Skill for a morale strike until the bandit falls!\"", output);
                 // The last step's mask does not go on: no start over at the dialogue.
                 Assert.Contains("no object at " + Dialogue, output.Substring(output.LastIndexOf("falls!")));
+            }
+        }
+
+        [Fact]
+        public void ReadAtAPlayersPaceTheGuideHoldsTheFightUntilTheSkillStepThatWinsIt()
+        {
+            using (HostProcess host = new HostProcess())
+            {
+                string hp = "show UI Root/battle_window(Clone)/State/Panel/self_state/Hp_self/back_ground";
+                string[] skill = { "click UI Root/battle_window(Clone)/Button_Skill", "wait 0.9" };
+                string output = host.Run(Then(new[] { "wait 4", "click " + Dialogue + "/texture", "wait 4", "click " + Dialogue + "/texture",
+                    "wait 30", Hint, hp, Mask, "wait 30", Hint, hp, Mask }.Concat(Enumerable.Repeat(skill, 12).SelectMany(l => l))
+                    .Concat(new[] { "wait 3", "show UI Root/battle_settlement(Clone)" }).ToArray()));
+                // Four seconds a line, half a minute a masked step: at the Attack and the Dodge hint the fighter is untouched.
+                Assert.Matches("\"Tap Attack to strike.\"\nback_ground\n  HP_m  \"(\\d+)\"\n  HP_c  \"\\1\"\n", output);
+                Assert.Matches("evade.\"\nback_ground\n  HP_m  \"(\\d+)\"\n  HP_c  \"\\1\"\n", output);
+                Assert.Contains("\n  spr_win\n", output);
             }
         }
 
