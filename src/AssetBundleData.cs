@@ -5,14 +5,10 @@ using UnityEngine;
 /// </summary>
 public class AssetBundleData
 {
-    public AssetBundleData(string name, Object asset)
+    public AssetBundleData(Object asset)
     {
-        Name = name;
         Asset = asset;
     }
-
-    /// <summary>The name it was pushed under.</summary>
-    public string Name { get; private set; }
 
     /// <summary>The loaded original.</summary>
     public Object Asset { get; private set; }

@@ -47,8 +47,6 @@ public class CameraCon : MonoBehaviour
     private GameActor mLookAtUnit;
     private bool mExEffect;
 
-    private ProtoBuf.CameraGroup mEffect;
-
     private string mAnimation;
     private float mAnimationLeft;
     private bool mResetAfterAnimation;
@@ -93,16 +91,14 @@ public class CameraCon : MonoBehaviour
         mExEffect = on;
     }
 
-    /// <summary>Records the camera effect group; it ends with ResetCameraSetting or Stop.</summary>
+    /// <summary>A camera effect group: its camera moves are not played (no renderer here).</summary>
     public void AddCameraEffectData(ProtoBuf.CameraGroup group)
     {
-        mEffect = group;
     }
 
     /// <summary>Ends the camera effect: the default framing is back.</summary>
     public void ResetCameraSetting()
     {
-        mEffect = null;
     }
 
     /// <summary>
@@ -127,7 +123,6 @@ public class CameraCon : MonoBehaviour
     {
         mFollowUnit = null;
         mLookAtUnit = null;
-        mEffect = null;
         _StopShake();
     }
 

@@ -136,7 +136,7 @@ public class SceneLoader
             {
                 return;
             }
-            entry.Data = new AssetBundleData(entry.Name, asset);
+            entry.Data = new AssetBundleData(asset);
             m_loaded++;
         });
     }

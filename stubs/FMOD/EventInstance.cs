@@ -14,9 +14,6 @@ namespace FMOD.Studio
         /// <summary>The event path this instance plays.</summary>
         public string path { get; private set; }
 
-        /// <summary>Last position given by set3DAttributes.</summary>
-        public ATTRIBUTES_3D attributes { get; private set; }
-
         public void start()
         {
             PlayedEvents.Start(path);
@@ -30,9 +27,9 @@ namespace FMOD.Studio
         {
         }
 
+        /// <summary>Where the event sounds from: nothing is mixed, so it is not kept.</summary>
         public void set3DAttributes(ATTRIBUTES_3D attributes)
         {
-            this.attributes = attributes;
         }
     }
 }

@@ -9,7 +9,6 @@ namespace UnityStandardAssets.ImageEffects
         public enum BlurType
         {
             Standard,
-            Sliding,
         }
 
         public float threshold = 0.25f;

@@ -1,19 +1,23 @@
-// Replacement for NGUI: helpers to add children and set layers.
+// Replacement for NGUI: helpers to add prefab children and set layers.
 using UnityEngine;
 
 /// <summary>NGUI's hierarchy helpers.</summary>
 public static class NGUITools
 {
-    /// <summary>Adds an empty child with an identity local transform on the parent's layer.</summary>
-    public static GameObject AddChild(GameObject parent)
-    {
-        return Attach(parent, new GameObject());
-    }
-
     /// <summary>Instantiates the prefab under the parent with an identity local transform on the parent's layer.</summary>
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
-        return Attach(parent, (GameObject)Object.Instantiate(prefab));
+        GameObject go = (GameObject)Object.Instantiate(prefab);
+        if (parent != null)
+        {
+            Transform t = go.transform;
+            t.parent = parent.transform;
+            t.localPosition = Vector3.zero;
+            t.localRotation = Quaternion.identity;
+            t.localScale = Vector3.one;
+            go.layer = parent.layer;
+        }
+        return go;
     }
 
     /// <summary>Sets the layer of the object and all objects below it.</summary>
@@ -25,19 +29,5 @@ public static class NGUITools
         {
             SetLayer(t.GetChild(i).gameObject, layer);
         }
-    }
-
-    private static GameObject Attach(GameObject parent, GameObject go)
-    {
-        if (parent != null)
-        {
-            Transform t = go.transform;
-            t.parent = parent.transform;
-            t.localPosition = Vector3.zero;
-            t.localRotation = Quaternion.identity;
-            t.localScale = Vector3.one;
-            go.layer = parent.layer;
-        }
-        return go;
     }
 }

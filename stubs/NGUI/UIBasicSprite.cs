@@ -9,8 +9,6 @@ public abstract class UIBasicSprite : UIWidget
     {
         Nothing,
         Horizontally,
-        Vertically,
-        Both,
     }
 
     /// <summary>How the image is mirrored.</summary>

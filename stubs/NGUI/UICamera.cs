@@ -7,9 +7,7 @@ public class UICamera : MonoBehaviour
     /// <summary>Which objects the camera sends events to.</summary>
     public enum EventType
     {
-        World_3D,
         UI_3D,
-        World_2D,
         UI_2D,
     }
 

@@ -7,11 +7,8 @@ public class UIEventListener : MonoBehaviour
     /// <summary>An event without a value.</summary>
     public delegate void VoidDelegate(GameObject go);
 
-    /// <summary>An event with a state (pressed, hovered, selected).</summary>
+    /// <summary>An event with a state (pressed).</summary>
     public delegate void BoolDelegate(GameObject go, bool state);
-
-    /// <summary>An event with a movement.</summary>
-    public delegate void VectorDelegate(GameObject go, Vector2 delta);
 
     /// <summary>Called on a click.</summary>
     public VoidDelegate onClick;
@@ -21,15 +18,6 @@ public class UIEventListener : MonoBehaviour
 
     /// <summary>Called on press (true) and release (false).</summary>
     public BoolDelegate onPress;
-
-    /// <summary>Called when the pointer enters (true) or leaves (false).</summary>
-    public BoolDelegate onHover;
-
-    /// <summary>Called when the object gains (true) or loses (false) the selection.</summary>
-    public BoolDelegate onSelect;
-
-    /// <summary>Called on each drag movement.</summary>
-    public VectorDelegate onDrag;
 
     /// <summary>The listener of an object, added when missing.</summary>
     public static UIEventListener Get(GameObject go)
@@ -63,30 +51,6 @@ public class UIEventListener : MonoBehaviour
         if (onPress != null)
         {
             onPress(gameObject, isPressed);
-        }
-    }
-
-    private void OnHover(bool isOver)
-    {
-        if (onHover != null)
-        {
-            onHover(gameObject, isOver);
-        }
-    }
-
-    private void OnSelect(bool selected)
-    {
-        if (onSelect != null)
-        {
-            onSelect(gameObject, selected);
-        }
-    }
-
-    private void OnDrag(Vector2 delta)
-    {
-        if (onDrag != null)
-        {
-            onDrag(gameObject, delta);
         }
     }
 }

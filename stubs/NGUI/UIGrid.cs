@@ -5,18 +5,11 @@ using UnityEngine;
 
 /// <summary>
 /// Places its children in cells of <see cref="cellWidth"/> x <see cref="cellHeight"/>, left to right
-/// (or top to bottom) and <see cref="maxPerLine"/> to a line, on start, on <see cref="Reposition"/>
+/// and <see cref="maxPerLine"/> to a line, on start, on <see cref="Reposition"/>
 /// and after <see cref="repositionNow"/> is set.
 /// </summary>
 public class UIGrid : MonoBehaviour
 {
-    /// <summary>Direction in which a line fills.</summary>
-    public enum Arrangement
-    {
-        Horizontal,
-        Vertical,
-    }
-
     /// <summary>Order of the children in the grid.</summary>
     public enum Sorting
     {
@@ -25,9 +18,6 @@ public class UIGrid : MonoBehaviour
         Horizontal,
         Vertical,
     }
-
-    /// <summary>Direction in which a line fills.</summary>
-    public Arrangement arrangement = Arrangement.Horizontal;
 
     /// <summary>Order of the children: hierarchy order, by name (ordinal), or by current x or y.</summary>
     public Sorting sorting = Sorting.None;
@@ -76,15 +66,7 @@ public class UIGrid : MonoBehaviour
         {
             int along = maxPerLine > 0 ? i % maxPerLine : i;
             int line = maxPerLine > 0 ? i / maxPerLine : 0;
-            Vector3 pos = children[i].localPosition;
-            if (arrangement == Arrangement.Horizontal)
-            {
-                children[i].localPosition = new Vector3(cellWidth * along, -cellHeight * line, pos.z);
-            }
-            else
-            {
-                children[i].localPosition = new Vector3(cellWidth * line, -cellHeight * along, pos.z);
-            }
+            children[i].localPosition = new Vector3(cellWidth * along, -cellHeight * line, children[i].localPosition.z);
         }
     }
 

@@ -1,8 +1,8 @@
-// Replacement for NGUI: a slider keeping a 0..1 value, moved by drags, reporting changes.
+// Replacement for NGUI: a slider keeping a 0..1 value, reporting changes.
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>A 0..1 value; a drag moves it by the drag's x over the widget width; a change runs onChange.</summary>
+/// <summary>A 0..1 value; a change runs onChange.</summary>
 public class UISlider : MonoBehaviour
 {
     /// <summary>The slider whose onChange list is running.</summary>
@@ -30,12 +30,5 @@ public class UISlider : MonoBehaviour
             EventDelegate.Execute(onChange);
             current = previous;
         }
-    }
-
-    private void OnDrag(Vector2 delta)
-    {
-        UIWidget widget = GetComponent<UIWidget>();
-        float length = widget != null && widget.width > 0 ? widget.width : 100f;
-        value = mValue + delta.x / length;
     }
 }

@@ -107,12 +107,6 @@ public abstract class UITweener : MonoBehaviour
         Play(true);
     }
 
-    /// <summary>Plays backward from the current factor.</summary>
-    public void PlayReverse()
-    {
-        Play(false);
-    }
-
     /// <summary>Puts the tween at the start of its current direction, applies it, and makes the delay count again.</summary>
     public void ResetToBeginning()
     {

@@ -1,4 +1,4 @@
-// Stand-in for the device's native SDK (ads, billing, sign-in, analytics): keeps what the game sends, rewards an ad, leaves purchases unpaid.
+// Stand-in for the device's native SDK (ads, billing, sign-in, analytics): rewards an ad, leaves purchases unpaid.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -14,9 +14,6 @@ namespace NativeSDK
     /// </summary>
     public static class Bridge
     {
-        /// <summary>Every message the game sent, in order.</summary>
-        public static readonly List<string> Sent = new List<string>();
-
         /// <summary>Order ids of purchases asked for and not paid.</summary>
         public static readonly List<string> PendingOrders = new List<string>();
 
@@ -25,7 +22,6 @@ namespace NativeSDK
 
         public static void Send(string json)
         {
-            Sent.Add(json);
             JsonNode message = JsonNode.Parse(json);
             switch ((string)message["type"])
             {

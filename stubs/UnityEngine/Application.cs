@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Application: platform, paths, language, quit and URL requests.
 using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -25,19 +24,15 @@ namespace UnityEngine
         /// <summary>Kept only; the host decides the frame pace.</summary>
         public static int targetFrameRate { get; set; } = -1;
 
-        /// <summary>Extra (not Unity): every URL passed to OpenURL, in order.</summary>
-        public static readonly List<string> openedURLs = new List<string>();
-
         /// <summary>Asks the host to end: sets EngineLoop.QuitRequested.</summary>
         public static void Quit()
         {
             EngineLoop.QuitRequested = true;
         }
 
-        /// <summary>Records the URL and prints "open url &lt;url&gt;" (no browser here).</summary>
+        /// <summary>Prints "open url &lt;url&gt;" (no browser here).</summary>
         public static void OpenURL(string url)
         {
-            openedURLs.Add(url);
             Console.WriteLine("open url " + url);
         }
 

@@ -20,9 +20,6 @@ namespace UnityEngine
         /// <summary>While above zero (a scene being built, a tree being copied) no Awake/OnEnable is sent.</summary>
         internal static int hold;
 
-        /// <summary>True while a frame or a scene load runs; a LoadScene then waits for its end.</summary>
-        internal static bool busy;
-
         /// <summary>Set by Application.Quit.</summary>
         public static bool QuitRequested { get; set; }
 
@@ -32,43 +29,34 @@ namespace UnityEngine
         public static void RunFrame(float dt)
         {
             Time.Advance(dt);
-            busy = true;
-            try
+            MonoBehaviour[] starting = pendingStart.ToArray();
+            pendingStart.Clear();
+            foreach (MonoBehaviour mb in starting)
             {
-                MonoBehaviour[] starting = pendingStart.ToArray();
-                pendingStart.Clear();
-                foreach (MonoBehaviour mb in starting)
+                if (!mb.destroyed && mb.onState && !mb.started)
                 {
-                    if (!mb.destroyed && mb.onState && !mb.started)
+                    mb.started = true;
+                    if (Message(mb, "Start") is IEnumerator routine)
                     {
-                        mb.started = true;
-                        if (Message(mb, "Start") is IEnumerator routine)
-                        {
-                            mb.StartCoroutine(routine);
-                        }
+                        mb.StartCoroutine(routine);
                     }
                 }
-                Tick("Update");
-                RunCoroutines(false);
-                Tick("LateUpdate");
-                RunCoroutines(true);
-                for (int pass = 0; pass < 8 && ProcessDestroys(); pass++)
-                {
-                }
             }
-            finally
+            Tick("Update");
+            RunCoroutines(false);
+            Tick("LateUpdate");
+            RunCoroutines(true);
+            for (int pass = 0; pass < 8 && ProcessDestroys(); pass++)
             {
-                busy = false;
             }
             SceneManagement.SceneManager.LoadPending();
         }
 
         /// <summary>For tests: destroys every object (OnDisable/OnDestroy are sent), forgets scene builders,
-        /// loaded assets, opened URLs and pending work, and resets Time and QuitRequested.</summary>
+        /// loaded assets and pending work, and resets Time and QuitRequested.</summary>
         public static void Reset()
         {
             hold = 0;
-            busy = false;
             foreach (GameObject go in objects.ToArray())
             {
                 if (!go.destroyed && go.transform.parent == null)
@@ -84,7 +72,6 @@ namespace UnityEngine
             SceneManagement.SceneManager.Clear();
             Resources.Clear();
             Time.Reset();
-            Application.openedURLs.Clear();
             QuitRequested = false;
         }
 

@@ -4,7 +4,6 @@ namespace UnityEngine
     /// <summary>Texture filtering.</summary>
     public enum FilterMode
     {
-        Point = 0,
         Bilinear = 1
     }
 }

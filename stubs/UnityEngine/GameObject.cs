@@ -21,10 +21,6 @@ namespace UnityEngine
         /// lookup, which the first path that places the name elsewhere moves there (see Transform.Find).</summary>
         public bool bareName;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;

@@ -5,7 +5,6 @@ namespace UnityEngine
     [System.Flags]
     public enum HideFlags
     {
-        None = 0,
         DontSave = 52
     }
 }

@@ -8,10 +8,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
-        internal Material()
-        {
-        }
-
         public Material(Shader shader)
         {
             this.shader = shader;

@@ -19,27 +19,16 @@ namespace UnityEngine
             return StartCoroutine(routine, null);
         }
 
-        /// <summary>Starts the coroutine method of that name (public or not, no argument).</summary>
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartByName(methodName, false, null);
-        }
-
         /// <summary>Starts the coroutine method of that name with one argument.</summary>
         public Coroutine StartCoroutine(string methodName, object value)
         {
-            return StartByName(methodName, true, value);
-        }
-
-        Coroutine StartByName(string methodName, bool hasArg, object value)
-        {
-            MethodInfo m = EngineLoop.FindMethod(GetType(), methodName, value, hasArg);
+            MethodInfo m = EngineLoop.FindMethod(GetType(), methodName, value, true);
             if (m == null)
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            IEnumerator routine = EngineLoop.Invoke(this, m, hasArg ? new[] { value } : null) as IEnumerator;
+            IEnumerator routine = EngineLoop.Invoke(this, m, new[] { value }) as IEnumerator;
             return routine == null ? null : StartCoroutine(routine, methodName);
         }
 
@@ -65,26 +54,6 @@ namespace UnityEngine
                 {
                     co.done = true;
                 }
-            }
-        }
-
-        /// <summary>Stops the coroutine running that enumerator.</summary>
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in EngineLoop.coroutines)
-            {
-                if (co.owner == this && co.routine == routine)
-                {
-                    co.done = true;
-                }
-            }
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.owner == this)
-            {
-                routine.done = true;
             }
         }
     }

@@ -77,12 +77,6 @@ namespace UnityEngine
             EngineLoop.ScheduleDestroy(obj, 0f);
         }
 
-        /// <summary>Destroys the object at the end of the frame once t (scaled) seconds have passed.</summary>
-        public static void Destroy(Object obj, float t)
-        {
-            EngineLoop.ScheduleDestroy(obj, t);
-        }
-
         /// <summary>Destroys the object at once (OnDisable/OnDestroy are sent now).</summary>
         public static void DestroyImmediate(Object obj)
         {

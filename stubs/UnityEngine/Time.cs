@@ -13,12 +13,6 @@ namespace UnityEngine
 
         public static float unscaledDeltaTime { get; private set; }
 
-        /// <summary>Scaled seconds since start.</summary>
-        public static float time
-        {
-            get { return (float)now; }
-        }
-
         /// <summary>Unscaled seconds of all frames run.</summary>
         public static float realtimeSinceStartup
         {

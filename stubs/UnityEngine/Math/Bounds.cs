@@ -1,22 +1,14 @@
-// Stand-in for UnityEngine.Bounds: an axis-aligned box (centre and size).
+// Stand-in for UnityEngine.Bounds: an axis-aligned box; only its half size is read.
 namespace UnityEngine
 {
     /// <summary>Axis-aligned bounding box.</summary>
     public struct Bounds
     {
-        public Vector3 center;
         public Vector3 extents;
 
         public Bounds(Vector3 center, Vector3 size)
         {
-            this.center = center;
             extents = size * 0.5f;
-        }
-
-        public Vector3 size
-        {
-            get { return extents * 2f; }
-            set { extents = value * 0.5f; }
         }
     }
 }

@@ -48,61 +48,53 @@ namespace UnityEngine.SceneManagement
 
         static void Load(string name)
         {
-            EngineLoop.busy = true;
+            foreach (GameObject go in EngineLoop.objects.ToArray())
+            {
+                if (!go.destroyed && !go.asset && !go.keepOnLoad && go.transform.parent == null)
+                {
+                    EngineLoop.DestroyNow(go);
+                }
+            }
+            HashSet<GameObject> before = new HashSet<GameObject>(EngineLoop.objects);
+            EngineLoop.hold++;
             try
             {
-                foreach (GameObject go in EngineLoop.objects.ToArray())
+                placeholderRoot = null;
+                if (builders.TryGetValue(name, out Action build))
                 {
-                    if (!go.destroyed && !go.asset && !go.keepOnLoad && go.transform.parent == null)
-                    {
-                        EngineLoop.DestroyNow(go);
-                    }
+                    build();
                 }
-                HashSet<GameObject> before = new HashSet<GameObject>(EngineLoop.objects);
-                EngineLoop.hold++;
-                try
+                else
                 {
-                    placeholderRoot = null;
-                    if (builders.TryGetValue(name, out Action build))
-                    {
-                        build();
-                    }
-                    else
-                    {
-                        placeholderRoot = new GameObject(name);
-                        placeholderRoot.isPlaceholder = true;
-                    }
-                }
-                finally
-                {
-                    EngineLoop.hold--;
-                }
-                List<GameObject> created = EngineLoop.objects.FindAll(o => !before.Contains(o) && !o.destroyed && !o.IsAsset);
-                EngineLoop.hold++;
-                try
-                {
-                    foreach (GameObject go in created)
-                    {
-                        FillFields(go);
-                    }
-                }
-                finally
-                {
-                    EngineLoop.hold--;
-                }
-                HashSet<GameObject> set = new HashSet<GameObject>(created);
-                foreach (GameObject go in created)
-                {
-                    Transform p = go.transform.parent;
-                    if (p == null || !set.Contains(p.gameObject))
-                    {
-                        EngineLoop.Refresh(go);
-                    }
+                    placeholderRoot = new GameObject(name);
+                    placeholderRoot.isPlaceholder = true;
                 }
             }
             finally
             {
-                EngineLoop.busy = false;
+                EngineLoop.hold--;
+            }
+            List<GameObject> created = EngineLoop.objects.FindAll(o => !before.Contains(o) && !o.destroyed && !o.IsAsset);
+            EngineLoop.hold++;
+            try
+            {
+                foreach (GameObject go in created)
+                {
+                    FillFields(go);
+                }
+            }
+            finally
+            {
+                EngineLoop.hold--;
+            }
+            HashSet<GameObject> set = new HashSet<GameObject>(created);
+            foreach (GameObject go in created)
+            {
+                Transform p = go.transform.parent;
+                if (p == null || !set.Contains(p.gameObject))
+                {
+                    EngineLoop.Refresh(go);
+                }
             }
         }
 
