@@ -38,7 +38,7 @@ namespace Host
                 case "drag":
                     return Drag(arg);
                 case "wait":
-                    Wait(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
+                    Wait(Number(arg));
                     return string.Empty;
                 case "show":
                     return Show(arg);
@@ -78,15 +78,10 @@ namespace Host
         /// moves it by (dx, dy) pixels, holds it for the seconds, then lifts it and releases the press.</summary>
         private static string Drag(string arg)
         {
-            int last = arg.Length;
-            string[] numbers = new string[3];
-            for (int i = 2; i >= 0; i--)
-            {
-                int space = arg.LastIndexOf(' ', last - 1);
-                numbers[i] = arg.Substring(space + 1, last - space - 1);
-                last = space;
-            }
-            string path = arg.Substring(0, last).Trim();
+            // The path may hold spaces; the three numbers are the last words.
+            string[] words = arg.Split(' ');
+            int n = words.Length;
+            string path = string.Join(" ", words, 0, n - 3);
             GameObject go = Resolve(path);
             if (go == null || !go.activeInHierarchy)
             {
@@ -97,8 +92,8 @@ namespace Host
             Input.mousePosition = new Vector3(point.x, point.y, 0f);
             Input.touching = true;
             EngineLoop.RunFrame(FrameTime);
-            Input.mousePosition += new Vector3(Number(numbers[0]), Number(numbers[1]), 0f);
-            Wait(Number(numbers[2]));
+            Input.mousePosition += new Vector3(Number(words[n - 3]), Number(words[n - 2]), 0f);
+            Wait(Number(words[n - 1]));
             Input.touching = false;
             go.SendMessage("OnPress", false);
             EngineLoop.RunFrame(FrameTime);

@@ -1,9 +1,8 @@
 // Stand-in for FMOD_StudioSystem (legacy Studio integration): makes event instances and plays one-shots.
 using FMOD.Studio;
-using FMODUnity;
 using UnityEngine;
 
-/// <summary>The Studio system; its events sound through FMODUnity.PlayedEvents.</summary>
+/// <summary>The Studio system; its events start as instances do.</summary>
 public class FMOD_StudioSystem
 {
     private static FMOD_StudioSystem sInstance;
@@ -20,7 +19,7 @@ public class FMOD_StudioSystem
         if (e != null)
         {
             e.set3DAttributes(UnityUtil.to3DAttributes(position));
-            PlayedEvents.Start(path);
+            e.start();
         }
     }
 

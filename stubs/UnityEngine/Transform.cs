@@ -116,12 +116,19 @@ namespace UnityEngine
         {
             while (gameObject.isPlaceholder && children.Count <= index)
             {
-                GameObject child = new GameObject(children.Count.ToString());
-                child.isPlaceholder = true;
-                child.layer = gameObject.layer;
-                child.transform.SetParent(this, false);
+                AddPlaceholder(children.Count.ToString());
             }
             return children[index];
+        }
+
+        /// <summary>A new placeholder child on this object's layer, last among the children.</summary>
+        Transform AddPlaceholder(string name)
+        {
+            GameObject child = new GameObject(name);
+            child.isPlaceholder = true;
+            child.layer = gameObject.layer;
+            child.transform.SetParent(this, false);
+            return child.transform;
         }
 
         /// <summary>Finds a descendant by slash path ("a/b/c"). Under a placeholder the missing children
@@ -150,16 +157,13 @@ namespace UnityEngine
                     if (next != null)
                     {
                         next.gameObject.bareName = false;
+                        next.SetParent(cur, false);
                     }
                     else
                     {
-                        GameObject child = new GameObject(part);
-                        child.isPlaceholder = true;
-                        child.bareName = parts.Length == 1 && cur == top;
-                        child.layer = cur.gameObject.layer;
-                        next = child.transform;
+                        next = cur.AddPlaceholder(part);
+                        next.gameObject.bareName = parts.Length == 1 && cur == top;
                     }
-                    next.SetParent(cur, false);
                 }
                 cur = next;
             }
