@@ -1261,6 +1261,9 @@ public class ActionController : IPoolable {
             //设置杀猪旋转
             case EEventType.SetDirectSpeed: {
                     GameActor target = this.mCachedActor.LockedTarget;
+                    if (target == null) {
+                        break;
+                    }
                     Vector3 toTarget = this.mCachedActor.Position - target.Position;
                     toTarget.y = 0;
                     toTarget = toTarget.normalized;
@@ -1331,6 +1334,9 @@ public class ActionController : IPoolable {
     /// </summary>
     private Vector3 _GetRushDir2() {
         GameActor target = this.mCachedActor.LockedTarget;
+        if (target == null) {
+            return Vector3.zero;
+        }
 
         Vector3 dstTrans = target.Position;
         Vector3 srcTrans = this.mCachedActor.Position;
