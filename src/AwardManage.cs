@@ -165,8 +165,8 @@ public class AwardManage : Singleton<AwardManage> {
                     {
                         return value.m_ItemID == item_data.itemID;
                     });
-                // A repeated item adds 1 to its count; it does not add the newly rolled count.
-                itemData.m_Count += 1;
+                // A repeated item adds the newly rolled count to its count.
+                itemData.m_Count += m_random.Next((int)item_data.min, (int)item_data.max);
                 awardItemDataList[index] = itemData;
             }
         }
