@@ -78,8 +78,8 @@ public class BattleBuffEffect :IPoolable
 
                 if(AutoReset)
                 {
-                    // The negated amount is stored so BreakEffect can undo exactly what was added.
-                    mResetVal = -value;
+                    // The negated amounts are accumulated so BreakEffect can undo everything that was added.
+                    mResetVal -= value;
                 }
                 else
                     mResetVal = 0;
@@ -128,8 +128,9 @@ public class BattleBuffEffect :IPoolable
                     string[] pstrs = mParamStr.Split(", ".ToCharArray(), System.StringSplitOptions.RemoveEmptyEntries);
                     EAttrType type = (EAttrType)(int.Parse(pstrs[0]));
 
-                    // Reverts on Owner, while ActiveEffect may have applied to another actor.
-                    Owner.Attribute.AddAttribute(type, mResetVal);
+                    // Reverts on the actor ActiveEffect applied to.
+                    RealActor.Attribute.AddAttribute(type, mResetVal);
+                    mResetVal = 0;
                     
                     break;
                 case EffectCmd.CMD_02:
