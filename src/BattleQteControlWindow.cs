@@ -198,7 +198,7 @@ public class BattleQteControlWindow : SingletonWindow<BattleQteControlWindow>
                 }
             case QTEButton.EType.Sld_TimeLimit:
                 {
-                    qte = ObjectPool.New<QTEClickButtonTimeLimit>();
+                    qte = ObjectPool.New<QTESliderTimeLimit>();
                     template = mBtn6;
                     break;
                 }
