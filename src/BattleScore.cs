@@ -193,7 +193,7 @@ public class BattleScore
         {
             string tp = ((EScoreType)i).ToString();
             int val = PreviewLabs.PlayerPrefs.GetInt(tp);
-            int var = mScores[i];
+            int var = GetScore((EScoreType)i);
             if (var > val)
             {
                 PreviewLabs.PlayerPrefs.SetInt(tp, var);
