@@ -557,12 +557,13 @@ public class BattleWindow : SingletonWindow<BattleWindow>
         {
             mAward_lose.text = ((int)addVal).ToString();
 
-            _SpawnNGUIEffect(mAward_lose.gameObject, KEY_NAME_AWARD_LOSE);
+            GameObject awardGo = _SpawnNGUIEffect(mAward_lose.gameObject, KEY_NAME_AWARD_LOSE);
+            awardGo.GetComponent<UILabel>().text = ((int)addVal).ToString();
         }
 
         // The break number shows addVal, not damage, and always uses the break pool for the
         // actor's side.
-        ShowDamageUIEffect(addVal, attacker, true);
+        ShowDamageUIEffect(addVal, actor, true);
     }
 
     public void OutBreak(GameActor actor)
