@@ -44,7 +44,7 @@ public class BehaviacManager : Singleton<BehaviacManager>
                 // Desktop reads metadata from a path relative to the Unity data folder; mobile
                 // uses the export folder path.
                 path = UnityEngine.Application.dataPath;
-                path += "../../../../resource/resources_0/xml/btexported/ProjectVMeta.xml";
+                path += "/../../../../resource/resources_0/xml/btexported/ProjectVMeta.xml";
             }
             return path;
         }
