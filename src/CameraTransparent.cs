@@ -75,6 +75,10 @@ public class CameraTransparent : MonoBehaviour
                 continue;
             }
             var render = hit.collider.gameObject.GetComponent<Renderer>();
+            if (mRendererDic.Exists(x => x.RendererData == render))
+            {
+                continue;
+            }
 
             ObjectRendererInfo info = ObjectPool.New<ObjectRendererInfo>();
             info.RendererData = render;
