@@ -456,11 +456,12 @@ public class ChallengeDataManage : Singleton<ChallengeDataManage>
         for (int i = 0; i < Singleton<MainPackage>.instance.allItems.Count; i++)
         {
             Item item = Singleton<MainPackage>.instance.allItems[i];
-            // Items with Flg unset are removed. After a removal the index still moves forward, so
-            // the item that slides into slot i is not checked.
+            // Items with Flg unset are removed. After a removal the index steps back, so the item
+            // that slides into slot i is checked too.
             if (!item.Flg)
             {
                 Singleton<MainPackage>.instance.RemoveItems(item);
+                i--;
             }
         }
         m_buff_list.Clear();
@@ -538,11 +539,11 @@ public class ChallengeDataManage : Singleton<ChallengeDataManage>
         if (data.param1 == 0) return;
         BuffBase buffData = BuffBaseManager.instance.Find((uint)data.param1);
 
-        // Buffs are grouped by the current card, not by buff id. Later buff events from the same
-        // card add to that entry's count, and the first event's buff, target and trigger are kept.
+        // Buffs are grouped by the current card and buff id. Later events of the same buff from
+        // the same card add to that entry's count, and the first event's target and trigger are kept.
         BuffData findBuff = m_buff_list.Find((BuffData b) =>
         {
-            return b.ChallengeId == CurChallengeData.iD;
+            return b.ChallengeId == CurChallengeData.iD && b.bf.buffId == buffData.buffId;
         });
         if (findBuff != null)
         {
@@ -672,7 +673,7 @@ public class ChallengeDataManage : Singleton<ChallengeDataManage>
                     {
                         target.AddBuff((int)m_buff_list[i].bf.buffId);
                         m_buff_list[i].bfCount--;
-                        if (m_buff_list[i].bfCount == 0)//翻到底就移除
+                        if (m_buff_list[i].bfCount <= 0)//翻到底就移除
                         {
                             m_buff_list.RemoveAt(i);
                             i--;
@@ -763,7 +764,7 @@ public class ChallengeDataManage : Singleton<ChallengeDataManage>
         {
             if (type == EAttrType.TypeCurrentHp)//当前血量特殊处理
             {
-                m_temp_less_hp = m_temp_less_hp + m_temp_less_hp * value / 10000.0f;
+                m_temp_less_hp = m_temp_less_hp + m_temp_max_hp * value / 10000.0f;
                 // Current HP is kept between 1 and the run's max HP.
                 if (m_temp_less_hp <= 1)
                 {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using ProtoBuf;
 using UnityEngine;
 using Xunit;
@@ -239,6 +240,21 @@ namespace Game.Tests
             Assert.Equal(8, run.GetAddStone(true));
             Assert.Equal(4, run.GetAddStone(false));
             run.SingleCumulativeGold = 0;
+            EngineLoop.Reset();
+        }
+
+        [Fact]
+        public void ClearingTheRunsWinningsDropsEveryPlainPieceAndKeepsTheAwakenedOne()
+        {
+            InProcess.LoadClientFiles(System.IO.Directory.CreateTempSubdirectory().FullName);
+            Singleton<UserMgr>.instance.DoSetDefaultBattleRoleID();
+            MainPackage bag = Singleton<MainPackage>.instance;
+            bag.allItems.Clear();
+            bag.AddItem(20101, 1, false, false);
+            bag.AddItem(20101, 1, false, false);
+            bag.AddItem(20102, 1, true, false);
+            Singleton<ChallengeDataManage>.instance.ClearAwardItems();
+            Assert.True(bag.allItems.Single().Flg);
             EngineLoop.Reset();
         }
     }
