@@ -243,6 +243,7 @@ public class ChallengeModeWindow : SingletonWindow<ChallengeModeWindow>
                     Debug.LogError("equip is null ??? i== " + i);
                     continue;
                 }
+                mAwakeEquipObjList[i].SetActive(true);
                 Utility.FindNode<UILabel>(mAwakeEquipObjList[i], "lab_equip_name").text = TempEquip.EquipName;
                 UITexture equip_icon = Utility.FindNode<UITexture>(mAwakeEquipObjList[i], "tex_equip");
                 Utility.SetUITex(equip_icon, TempEquip.Icon, false);
@@ -609,6 +610,7 @@ public class ChallengeModeWindow : SingletonWindow<ChallengeModeWindow>
                 moItemObj.SetActive(false);
                 continue;
             }
+            moItemObj.SetActive(true);
             tmpTexture = Utility.FindNode<UITexture>(moItemObj, "tex_award_icon");
             if (null != tmpTexture)
             {
