@@ -60,6 +60,8 @@ public class ChallengeTipsWindow : SingletonWindow<ChallengeTipsWindow>
         UILabel characterLab = GetComponent<UILabel>("Panel1/lab_character");
         if (info.type == 1)
         {
+            fameLab.gameObject.SetActive(true);
+            characterLab.gameObject.SetActive(true);
             fameLab.text = string.Format("名声：{0}", Singleton<ChallengeDataManage>.instance.GetPrestigeStr(value.prestigeType));
             characterLab.text = string.Format("性格：{0}", Singleton<ChallengeDataManage>.instance.GetCharacterStr( value.characterType));
         }
