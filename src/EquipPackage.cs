@@ -293,9 +293,11 @@ public class EquipPackage : Singleton<EquipPackage>
             Singleton<UserMgr>.instance.CurrentUser.RemoveEquip(curItem.EquipmentId, curItem.EquipIndex);
         }
 
-        // preItem may be null when nothing was worn before. The arena and story branches below
-        // then dereference it.
-        Singleton<MainPackage>.instance.AddItems(preItem);
+        // preItem may be null when nothing was worn before.
+        if (preItem != null)
+        {
+            Singleton<MainPackage>.instance.AddItems(preItem);
+        }
 
         // Worn equipment is persisted only when it is awakened or in story mode. SaveCurCloakEquip
         // repeats this same gate.
@@ -303,6 +305,15 @@ public class EquipPackage : Singleton<EquipPackage>
             Global.GameMode == EGameMode.StoryMode)
         {
             Singleton<EquipPackage>.instance.SaveCurCloakEquip(curItem);
+        }
+
+        if (preItem == null)
+        {
+            if (Global.GameMode == EGameMode.StoryMode)
+            {
+                m_no_wake_equip_list.Remove(curItem);
+            }
+            return;
         }
 
         if (Global.GameMode == EGameMode.ArenaMode)
@@ -591,6 +602,10 @@ public class EquipPackage : Singleton<EquipPackage>
                 Singleton<MainPackage>.instance.DecItem(data.itemID, data.count);
                 isSuccess = true;
             }
+        }
+        else if (isSucceed)
+        {
+            isSuccess = true;
         }
 
         return isSuccess;
@@ -979,6 +994,7 @@ public class EquipPackage : Singleton<EquipPackage>
     private float GetCurEquipAttri(GameDef.EAttrType type, Equipment weaponEquip, Equipment cloakEquip)
     {
         float totalvalue = 0;
+        if (weaponEquip != null)
         foreach (KeyValuePair<GameDef.EAttrType, Item.AttributsArrClass> item in weaponEquip.GetBaseAttribute)
         {
             if (item.Key == type)
@@ -989,6 +1005,7 @@ public class EquipPackage : Singleton<EquipPackage>
              
             }
         }
+        if (cloakEquip != null)
         foreach (KeyValuePair<GameDef.EAttrType, Item.AttributsArrClass> item in cloakEquip.GetBaseAttribute)
         {
             if (item.Key == type)
@@ -1035,7 +1052,7 @@ public class EquipPackage : Singleton<EquipPackage>
         float attriValue = 0;
         BuffBase buffTb = null;
         Role role = null;
-        if (equip.IsWake)
+        if (equip != null && equip.IsWake)
         {
             foreach (uint item in equip.WakeUpBuff)
             {
@@ -1090,6 +1107,10 @@ public class EquipPackage : Singleton<EquipPackage>
         }
 
         data_EquipEnhance enhanceTb = GetEquipEnhanceTable(equip.equipType, enhanceLevel, equip.table.role);
+        if (enhanceTb == null)
+        {
+            return attriValue;
+        }
 
 
         foreach (KeyValuePair<GameDef.EAttrType, Item.AttributsArrClass> item in equip.GetBaseAttribute)
@@ -1097,8 +1118,7 @@ public class EquipPackage : Singleton<EquipPackage>
             if (item.Key == attrType)
             {
                 Item.AttributsArrClass value = item.Value;
-                // Same floor rule as AddEquipStrengthAttr. There is no null check here, so a
-                // missing enhance row throws.
+                // Same floor rule as AddEquipStrengthAttr. A missing enhance row adds nothing.
                 attriValue += Math.Max((int)enhanceTb.level, value.AttriValue * enhanceTb.proAddRate / 10000);
             }
         }
