@@ -23,6 +23,7 @@ public class Equipment : Item
     uint m_equip_id;
     List<uint> m_wakeup_buff_list = new List<uint>();
     data_EquipQuality m_qualityBase;
+    static System.Random s_random = new System.Random();
     public Equipment() { }
 
     public Equipment(uint equipId):base(equipId)
@@ -97,7 +98,7 @@ public class Equipment : Item
         {
             sumWeight += list[i].weight;
         }
-        System.Random random = new System.Random();
+        System.Random random = s_random;
         // rd is in [0, sum). For weights 70,30, rd 0..70 picks the first entry. A zero total makes
         // Next(0) return 0, so the first entry is picked.
         int rd = random.Next((int)sumWeight);
