@@ -91,7 +91,7 @@ public class FunctionWindow : SingletonWindow<FunctionWindow>
             if(m_adv_main_cd_time <= 0.0f)
             {
                 m_adv_main_cd_time = 0.0f;
-                ShowCDTime(true);
+                ShowCDTime(false);
             }
         }
     }
