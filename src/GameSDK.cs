@@ -291,7 +291,7 @@ public class GameSDK
         JsonData jsonObject = JsonMapper.ToObject(msg);
 
         string strState = (string)jsonObject["ReplayKit"];
-        canUseReplay = strState.Equals("FALSE");
+        canUseReplay = strState.Equals("TRUE");
 
         SingletonMonoBehavior<Logger>.instance.Log("replaykit :: " + canUseReplay);
     }
