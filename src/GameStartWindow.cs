@@ -482,7 +482,10 @@ public class GameStartWindow : MonoBehaviour
         StartParent = null;
         VersionLabel = null;
 
-        instance = null;
+        if (instance == this)
+        {
+            instance = null;
+        }
     }
 
     private void SendInitSDKMessage()
