@@ -123,8 +123,7 @@ public static class Global
                 _OnChangeStage(stateType);
                 if (OnChangedCallBack != null)
                 {
-                    // OnChangedCallBack runs only on the loading path, after the stage switch has
-                    // been requested.
+                    // OnChangedCallBack runs after the stage switch has been requested.
                     OnChangedCallBack();
                 }
             });
@@ -132,6 +131,10 @@ public static class Global
         else
         {
             _OnChangeStage(stateType, false);
+            if (OnChangedCallBack != null)
+            {
+                OnChangedCallBack();
+            }
         }
 
     }
