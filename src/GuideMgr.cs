@@ -307,7 +307,10 @@ public class GuideMgr
         WindowBase a = SingletonMonoBehavior<WindowManager>.instance.GetWindow<WindowBase>((EWindowType)System.Enum.Parse(typeof(EWindowType), m_data.windowID.ToString()));
         SingletonMonoBehavior<WindowManager>.instance.ChangePanelAlpha(a, 1f);
 
-        SingletonWindow<AlertDialogueWindow>.Get().Close();
+        if (SingletonWindow<AlertDialogueWindow>.Get() != null)
+        {
+            SingletonWindow<AlertDialogueWindow>.Get().Close();
+        }
 
         if (goNext)
         {
