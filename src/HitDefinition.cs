@@ -115,7 +115,7 @@ public class HitDefinition : IPoolable
         }
         else
         {
-            matCapture = Matrix4x4.TRS(mPos, Quaternion.Euler(0, mEuler.y * Mathf.Deg2Rad, 0), Vector3.one);
+            matCapture = Matrix4x4.TRS(mPos, Quaternion.Euler(0, mEuler.y, 0), Vector3.one);
         }      
     }
 
@@ -703,7 +703,7 @@ public class HitDefinition : IPoolable
         mPlayedSelfSound = true;
         if (!String.IsNullOrEmpty(mData.SelfSound))
         {
-            FModAudioManager.instance.PlayBgm(mData.SelfSound);
+            FMOD_StudioSystem.instance.PlayOneShot(mData.SelfSound, mPos);
         }
     }
 
