@@ -97,6 +97,10 @@ public class MainPackage : Singleton<MainPackage>
                 if (item1 == null)
                 {
                     AddItems(item);
+                    if (!m_all_items.Contains(item))
+                    {
+                        return;
+                    }
                 }
                 else
                 {

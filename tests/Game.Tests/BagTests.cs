@@ -325,6 +325,9 @@ namespace Game.Tests
         {
             MainPackage bag = Grant(Directory.CreateTempSubdirectory().FullName, Enumerable.Repeat("20101:1", 19).ToArray());
             Assert.Equal(18, bag.allItems.Count);
+            bag.AddItem(10101, 1, false, false);
+            Assert.Equal(18, bag.allItems.Count);
+            Assert.DoesNotContain(Singleton<UserMgr>.instance.CurrentUser.ItemList, i => i.ItemId == 10101);
             Directory.Delete(Application.persistentDataPath, true);
         }
 
