@@ -677,6 +677,7 @@ public class MainPackageWindow : SingletonWindow<MainPackageWindow>
         if (item_real_index >= m_cur_page_item_list.Count)
         {
             ui_item.BindItemData = null;
+			mItemObjects[item_idx] = ui_item;
 			ui_item.SetEmptySlot();
             return;
         }
@@ -685,6 +686,7 @@ public class MainPackageWindow : SingletonWindow<MainPackageWindow>
         var item_data = m_cur_page_item_list[item_real_index];
         ui_item.SetChildShow(true);
 		ui_item.OnRefreshItem(item_data);
+		mItemObjects[item_idx] = ui_item;
 	}
 
 	// When item clicked
@@ -785,6 +787,7 @@ public class MainPackageWindow : SingletonWindow<MainPackageWindow>
             ui_item.SetChildShow(true);
             ui_item.OnRefreshItem(item);
 			ui_item.SetNewFlg();
+			mItemObjects[obj_equip_index] = ui_item;
         }
 	}
 
