@@ -298,7 +298,7 @@ public class Monster : GameActor
         // along its local forward, and the retreat ends on distance, not on arrival.
         transform.eulerAngles = new Vector3(transform.eulerAngles.x, -LockedTarget.transform.eulerAngles.y, transform.eulerAngles.z);
         Vector3 werewolfVector3 = new Vector3(0.0f, 0.0f, 30.0f);
-        werewolfVector3 = transform.TransformDirection(werewolfVector3);
+        werewolfVector3 = transform.position + transform.TransformDirection(werewolfVector3);
         ChangeAction(actionID);
         this.LookAtTarget(180);
         OwnMoveController.MoveTo(werewolfVector3,false);
@@ -334,6 +334,7 @@ public class Monster : GameActor
         }
         mMoveDistance = dis;
         StartRunning = true;
+        mStartWaitNextMove = false;
         mMoveWaitTime = waitTime;
         this.LookAtTarget(0);
         ChangeAction(actionID);
@@ -382,13 +383,13 @@ public class Monster : GameActor
             }
             flag = 0;
             sceneBullet = Singleton<BattleNormalMgr>.instance.BulletList[0];
-            latelyDis = Vector3.Distance(this.transform.position, sceneBullet.transform.position);
+            latelyDis = sceneBullet == null ? float.MaxValue : Vector3.Distance(this.transform.position, sceneBullet.transform.position);
             for (int i = 1; i < mBulletCount; ++i)
             {
                 sceneBullet = Singleton<BattleNormalMgr>.instance.BulletList[i];
-                // Bullets with a null transform are skipped, but element 0 is used without that
-                // check.
-                if (sceneBullet.transform == null)
+                // Null bullets or bullets with a null transform are skipped, and a null element 0
+                // counts as farthest.
+                if (sceneBullet == null || sceneBullet.transform == null)
                 { 
                     continue;
                 }
