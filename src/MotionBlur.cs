@@ -70,8 +70,12 @@ public class MotionBlur : UnityStandardAssets.ImageEffects.ImageEffectBase
 			material.SetTexture ("BlendSampler", MotionBlurPre);
 		    // Pass 0 mixes this frame with the stored one by fBlur and writes the result back as
 		    // the next frame's history.
-		    Graphics.Blit (source, MotionBlurPre, material, 0);
-		    Graphics.Blit(MotionBlurPre, destination);
+		    RenderTexture blended = RenderTexture.GetTemporary(MotionBlurPre.width, MotionBlurPre.height, 0, MotionBlurPre.format);
+		    blended.filterMode = FilterMode.Bilinear;
+		    Graphics.Blit (source, blended, material, 0);
+		    Graphics.Blit(blended, MotionBlurPre);
+		    Graphics.Blit(blended, destination);
+		    RenderTexture.ReleaseTemporary(blended);
 
 		}    
 	}
