@@ -167,6 +167,9 @@ public class MoveController : MonoBehaviour
 			this.Get_GameActor().Orientation = angle;
 		}
 
+        Vector3 toTarget = m_waypoints[m_currentPathIndex] - ((Vector3)this.Get_GameActor().Position);
+        this.Get_GameActor().Orientation = Mathf.Atan2(toTarget.x, toTarget.z);
+
         Vector3 newPos = (Vector3)this.Get_GameActor().transform.forward * m_currentSpeed;
 
         this.Get_GameActor().Move(newPos);
