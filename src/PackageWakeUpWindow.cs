@@ -44,6 +44,10 @@ public class PackageWakeUpWindow
 
         data_ItemBase base_table = null;
         data_Equip.AwakenCostData table = null;
+        foreach (Transform child in m_wake_up_grid.transform)
+        {
+            child.gameObject.SetActive(false);
+        }
         for (int i = 0; i < data_equip.awakenCostLs.list.Count; i++)
         {
             base_table = data_ItemBaseManager.instance.Find(data_equip.awakenCostLs.list[i].itemID);
@@ -52,8 +56,8 @@ public class PackageWakeUpWindow
                 continue;
             }
             table = data_equip.awakenCostLs.list[i];
-            // Pooled icons are neither hidden nor reactivated here, so slots from a longer earlier
-            // list stay visible.
+            // Pooled icons are hidden above and reactivated when refreshed, so slots from a longer
+            // earlier list are not shown.
             if (i < m_wake_up_go_list.Count)
             {
                 m_wake_up_go_list[i].Refresh(base_table, table);
@@ -67,6 +71,7 @@ public class PackageWakeUpWindow
             }
 
         }
+        m_wake_up_grid.Reposition();
     }
 
 
@@ -105,10 +110,11 @@ public struct WakeUpItemIcon
     }
 
     /// <summary>
-    /// Unlike the other icon types this does not reactivate the object.
+    /// Like the other icon types this reactivates the object.
     /// </summary>
     public void Refresh(data_ItemBase item, data_Equip.AwakenCostData table)
     {
+        _parent.SetActive(true);
         _item = item;
         _table = table;
         Init();
