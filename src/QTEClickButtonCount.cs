@@ -18,6 +18,7 @@ public class QTEClickButtonCount : QTEButton
     protected override void _SetParam(QTEBase table)
     {
         mTotalCount = table.count;
+        mCount = 0;
         ControlType = EType.Btn_ClickCount;
         mSprTime = Utility.FindNode<UISprite>(GameObj, "count");
 
@@ -25,8 +26,8 @@ public class QTEClickButtonCount : QTEButton
         UIEventListener l = Utility.ScriptGet<UIEventListener>(btn);
         l.onClick = (value) =>
         {
-            // mCount is not reset in _SetParam or Delete, so on a reused pooled instance it
-            // continues from the value it had before.
+            // mCount is reset in _SetParam, so on a reused pooled instance it
+            // starts again from zero.
             ++mCount;
             if (mCount >= mTotalCount)
             {
