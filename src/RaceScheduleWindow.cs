@@ -197,6 +197,7 @@ public class RaceScheduleWindow
                 m_wait_time = 0;
                 SingletonWindow<RaceMainWindow>.Get().CloseChildCallBack();
                 parent.SetActive(false);
+                Close();
                 //开始战斗
                 Singleton<RaceManager>.instance.SatrtFight();
             }
