@@ -72,6 +72,10 @@ public class RaceTeamWindow
             if (fp.FightMonster)
             {
                 var monster = data_MonsterManager.instance.Find(fp.MonsterId);
+                if (null == monster)
+                {
+                    return;
+                }
                 name.text = Singleton<RaceManager>.instance.GetMonsterName(fp.FristNameKey, fp.LastNameKey, monster.role != 2);
                 head.spriteName = monster.competitionHead;
             }
