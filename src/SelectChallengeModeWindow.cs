@@ -130,7 +130,7 @@ public class SelectChallengeModeWindow : SingletonWindow<SelectChallengeModeWind
         tempShow.Length = 0;
 
         // Minutes under 10 get a leading zero, so 9:5–10:30 is shown as "(9:05-10:30)". A slot
-        // where both minutes are 10 or more matches no branch and is left out.
+        // where both minutes are 10 or more is shown without any padding.
         for (int i = 0; i < acTime.CycleTime.Count; ++i)
         {
             if (acTime.CycleTime[i].beginTime.minute < 10 && acTime.CycleTime[i].endTime.minute < 10)
@@ -155,6 +155,14 @@ public class SelectChallengeModeWindow : SingletonWindow<SelectChallengeModeWind
                     .Append(acTime.CycleTime[i].beginTime.hour).Append(":").Append(acTime.CycleTime[i].beginTime.minute)
                     .Append("-")
                     .Append(acTime.CycleTime[i].endTime.hour).Append(":").Append("0").Append(acTime.CycleTime[i].endTime.minute)
+                    .Append(")");
+            }
+            else
+            {
+                tempShow.Append("(")
+                    .Append(acTime.CycleTime[i].beginTime.hour).Append(":").Append(acTime.CycleTime[i].beginTime.minute)
+                    .Append("-")
+                    .Append(acTime.CycleTime[i].endTime.hour).Append(":").Append(acTime.CycleTime[i].endTime.minute)
                     .Append(")");
             }
         }
