@@ -328,7 +328,7 @@ public class SelectCharacterWindow : SingletonWindow<SelectCharacterWindow>
 
 	/// <summary>
 	/// Conditions are alternatives, and the first one met unlocks the role. Type 1 spends currency
-	/// and type 2 compares against the best win count. Unlocking here is not written to the
+	/// and type 2 compares against the best win count. Unlocking here is written to the
 	/// "lock"+roleID preference.
 	/// </summary>
 	private bool CheckUnlock(data_ChallengeRole info)
@@ -363,6 +363,11 @@ public class SelectCharacterWindow : SingletonWindow<SelectCharacterWindow>
 					break;
 				}
 			}
+		}
+
+		if(unlock)
+		{
+			PreviewLabs.PlayerPrefs.SetInt("lock" + info.roleID, 1);
 		}
 
 		return unlock;
