@@ -380,6 +380,7 @@ public class SelectRoleModelWindow : SingletonWindow<SelectRoleModelWindow>
 
         
         data_ChallengeRole lCurrentDataChallengeRole = null;
+        System.Array.Clear(mDataChallengeRolesArray, 0, mDataChallengeRolesArray.Length);
         for (int i = 0; i < data_ChallengeRoleManager.instance.Size; i++)
         {
             lCurrentDataChallengeRole = data_ChallengeRoleManager.instance.Get(i);
@@ -411,6 +412,8 @@ public class SelectRoleModelWindow : SingletonWindow<SelectRoleModelWindow>
         {
             lCurrentDataChallengeRole = mDataChallengeRolesArray[j];
             GameObject lGo = mP2HeadIconBtnArray[j];
+            if (null != lGo)
+                lGo.SetActive(lCurrentDataChallengeRole != null);
             if (lCurrentDataChallengeRole != null && null != lGo)
             {
                 bool isUnlock = DoCheckIsUnLock(lCurrentDataChallengeRole);
@@ -664,6 +667,7 @@ public class SelectRoleModelWindow : SingletonWindow<SelectRoleModelWindow>
         }
         for (int i = 0; i < lSkillsList.Count; i++)
         {
+            mSkillObjList[i].SetActive(true);
             Utility.FindNode<UILabel>(mSkillObjList[i], "lab_skill_name").text = Utility.GetWordString(lSkillsList[i].nameIndex);
             Utility.FindNode<UISprite>(mSkillObjList[i], "spr_teji").spriteName = lSkillsList[i].location;
 
