@@ -143,6 +143,7 @@ public class ShopItemIcon
         // Only the icon currently shown for this shop entry ID gets marked.
         if (_parent.activeSelf && _table.id == id)
         {
+            _isSellOut = true;
             sellout_go.SetActive(true);
         }
     }
