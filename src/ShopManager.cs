@@ -372,6 +372,7 @@ public class ShopManager : Singleton<ShopManager>, IManager
             {
                 value.RefreshDate = Utility.ConvertDateTimeInt(System.DateTime.Now.AddMinutes(item.resumedTime)).ToString();
                 value.exchangeNumber = 0;
+                timeData.exchangeNum = 0;
                 timeData.time = Utility.GetCDTime(value.RefreshDate);
             }
             switch (type)

@@ -77,6 +77,8 @@ namespace Game.Tests
             Assert.Equal(0, user.RefreshShopNum);
             Assert.Equal(0, user.ShopRaceData[0].exchangeNumber);
             Assert.True(Utility.GetCDTime(user.ShopRaceData[0].RefreshDate) > 0);
+            Singleton<ShopManager>.instance.Update(3601);
+            Assert.Equal(0, user.ShopRaceData[0].exchangeNumber);
             EngineLoop.Reset();
             Directory.Delete(dir, true);
         }
