@@ -114,9 +114,18 @@ public class ShopWindow : SingletonWindow<ShopWindow>
                     _sell_out = false;
                 }
 
-                // A missing shop table entry skips the slot without hiding its icon, so the icon
-                // keeps what it showed before.
-                if (_data == null) continue;
+                // A missing shop table entry hides the slot's icon, creating it first so that slot i
+                // still maps to m_shop_item_icon_list[i].
+                if (_data == null)
+                {
+                    if (i >= m_shop_item_icon_list.Count)
+                    {
+                        GameObject _go = NGUITools.AddChild(m_good_grid.gameObject, m_good_go);
+                        m_shop_item_icon_list.Add(new ShopItemIcon(_go));
+                    }
+                    m_shop_item_icon_list[i].SetActive(false);
+                    continue;
+                }
                 // 底部货币图标
                 if (i == 0)
                 {
