@@ -49,6 +49,7 @@ public class SimpleActionController {
 
         mUnit = null;
         for (int i = 0; i < mEffectList.Count; ++i) {
+            mEffectList[i].StopEffect();
             ActionSystemPool.EffectEvtPool.Release(mEffectList[i]);
         }
         mEffectList.Clear();
