@@ -85,6 +85,8 @@ public class StoryBattleEvent : StoryEventBase
 		if (num3 < 0)
 		{
 			SingletonMonoBehavior<Logger>.instance.Error("错误的战斗场景ID {0} ！\n", new object[]{num3});
+			this.Success = false;
+			this.SetSuccess = true;
 			return;
 		}
 
