@@ -128,6 +128,7 @@ public abstract class StoryEventBase : IPoolable
 	public void EndEvent()
 	{
 		this.Done = true;
+		this._EndEvent();
 		// Success queues finishAddEventDt; failure may move back to the previous city and queues
 		// lossAddEventDt.
 		if (this.Success)
