@@ -811,6 +811,7 @@ public class ChangePartnerStoryEventStage : StoryEventStageBase
         if (_btnGo)
             _btnGo.SetActive(true);
 
+        _ReplaceIndex = 0;
         _SlotSp.SetData((uint)Window.ReplaceRoleID, null);
         // More than three roles in the list would overrun the three slots.
         for (int i = 0; i < Singleton<StoryManager>.instance.StoryData.roleAttrList.Count; ++i)
