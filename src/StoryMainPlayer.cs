@@ -193,6 +193,7 @@ public class StoryMainPlayer : IPoolable, IActionUnit, IAnimator
         // Order matters: the character controller copies from Model, so _SetModel must assign it
         // first; if model was null, Model may still be null here.
         _SetModel(model);
+        if (Model == null) return;
         _SetCharacterController();
         Utility.SetObjectLayer(gameObject, LayerMask.NameToLayer("Unit"));
         // MoveControl becomes non-null only here, which is what enables MoveTo.
@@ -381,10 +382,11 @@ public class StoryMainPlayer : IPoolable, IActionUnit, IAnimator
         CrossFade(IdleAnim, blendtime: 0.3f, normalizedTime: 0, curAnimTime: 0);
         if (_owner_MoveEndCallback != null)
         {
-            _owner_MoveEndCallback();
-            // Cleared after invoking so the callback fires once per move and a later MoveEnd
+            Utility.VoidDelegate callback = _owner_MoveEndCallback;
+            // Cleared before invoking so the callback fires once per move and a later MoveEnd
             // without a new MoveTo does not repeat it.
             MoveEndCallback = null;
+            callback();
         }
     }
 
