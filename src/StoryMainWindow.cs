@@ -416,8 +416,18 @@ public class StoryMainWindow : SingletonWindow<StoryMainWindow>
             }
         }
 
-        // The grid is repositioned only when something was added, and only once per call however
-        // many entries were added.
+        // Entries whose buff is no longer held are removed.
+        for (int i = _buffUiDatas.Count - 1; i >= 0; --i)
+        {
+            if (_HasBuff(data, _buffUiDatas[i].BuffId))
+                continue;
+            Utility.Destroy(_buffUiDatas[i].Go);
+            _buffUiDatas.RemoveAt(i);
+            change = true;
+        }
+
+        // The grid is repositioned only when something was added or removed, and only once per
+        // call however many entries changed.
         if (change && _buffGrid)
             _buffGrid.repositionNow = true;
     }
@@ -451,6 +461,21 @@ public class StoryMainWindow : SingletonWindow<StoryMainWindow>
         data.SetData(bid, Utility.Instantiate(_buffGo), _buffGrid.gameObject);
 
         _buffUiDatas.Add(data);
+    }
+
+    bool _HasBuff(StoryDataProto data, uint bid)
+    {
+        for (int i = 0; i < data.SelfBuffList.Count; ++i)
+        {
+            if ((uint)data.SelfBuffList[i].BuffId == bid)
+                return true;
+        }
+        for (int i = 0; i < data.TimelinessBuff.Count; ++i)
+        {
+            if ((uint)data.TimelinessBuff[i].BuffId == bid)
+                return true;
+        }
+        return false;
     }
 
     int _FindBuffUIData(uint bufid)
