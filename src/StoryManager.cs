@@ -283,6 +283,10 @@ public class StoryManager : Singleton<StoryManager>, IManager
             StoryData.activeStoryEvent = null;
         }
 
+        // Progress is recalculated before saving, so any newly reached progress level fires its
+        // events first and they are written with the queue.
+        ReCalcProcess();
+
         StoryData.eventList.Clear();
         for (int i = 0; i < StoryEventManager.instance.EventQueue.Count; i++)
         {
@@ -315,10 +319,6 @@ public class StoryManager : Singleton<StoryManager>, IManager
             if (PrevStronghold != null)
                 StoryData.PrevStayCity = PrevStronghold.TableId;
         }
-
-        // Progress is recalculated before saving, so any newly reached progress level fires its
-        // events first.
-        ReCalcProcess();
 
         var itr = _strongholds.GetEnumerator();
         while (itr.MoveNext())
@@ -1019,7 +1019,7 @@ public class StoryManager : Singleton<StoryManager>, IManager
                 }
             }
         }
-        else if (ctype == EChangeCityType.RandomClearup || ctype == EChangeCityType.Stay || ctype == EChangeCityType.SelectID)
+        else if (ctype == EChangeCityType.RandomClearup || ctype == EChangeCityType.RandomUnClearup || ctype == EChangeCityType.Stay || ctype == EChangeCityType.SelectID)
         {
             List<Stronghold> randomList = GD.ResouceSystem.ListPool<Stronghold>.Get();
 
@@ -1189,6 +1189,13 @@ public class StoryManager : Singleton<StoryManager>, IManager
             {
                 roleids.Add(roleId);
             }
+        }
+
+        if (roleids.Count == 0)
+        {
+            addid = 0;
+            GD.ResouceSystem.ListPool<int>.Release(roleids);
+            return false;
         }
 
         int rndIdx = UnityEngine.Random.Range(0, roleids.Count);
@@ -1480,10 +1487,10 @@ public class StoryManager : Singleton<StoryManager>, IManager
             int oldMax = StoryData.MaxProgress;
             StoryData.MaxProgress = newMaxProgress;
 
-            // Walks every percentage level from the stored maximum up to and including the new
-            // one, and inserts each level's event groups. Example: stored 10 and new 25 visit
-            // levels 10 through 25.
-            for (; oldMax <= newMaxProgress; oldMax++)
+            // Walks every percentage level above the stored maximum (from 0 when none is stored)
+            // up to and including the new one, and inserts each level's event groups. Example:
+            // stored 10 and new 25 visit levels 11 through 25.
+            for (oldMax = oldMax > 0 ? oldMax + 1 : 0; oldMax <= newMaxProgress; oldMax++)
             {
                 data_StoryProgress table = data_StoryProgressManager.instance.Find((uint) oldMax);
                 if (table != null)
@@ -1873,7 +1880,7 @@ public class StoryManager : Singleton<StoryManager>, IManager
 
         // Indices refer to the order of _strongholds.Values at this point.
         cityList.AddRange(this._strongholds.Values);
-        for (int i = 0; i < sign.Count; i++)
+        for (int i = 0; i < sign.Count && i < randomCount; i++)
         {
             Stronghold hold = cityList[sign[i]];
 
