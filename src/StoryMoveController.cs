@@ -141,7 +141,7 @@ public class StoryMoveController : MonoBehaviour
                         {
                             break;
                         }
-                        resultCount = i;
+                        resultCount = tmpPath.Count - 1;
                     }
                 }
             }
@@ -213,10 +213,10 @@ public class StoryMoveController : MonoBehaviour
             _currentPathIndex++;
         }
 
-        // Each frame moves exactly MoveSpeed*deltaTime toward the current node, so a large step
-        // can overshoot; the 2 and 0.5 radii absorb this.
+        // Each frame moves MoveSpeed*deltaTime toward the current node, capped at the distance
+        // to it so a large step never overshoots.
         diff.Normalize();
-        Vector3 movement = diff * remainingDistanceToDest;
+        Vector3 movement = diff * Mathf.Min(remainingDistanceToDest, dist);
 
         Player.transform.position += movement;
     }
