@@ -37,7 +37,7 @@ public class SummonUnitEvent : GameEvent
     /// </summary>
     public void AttackInit(EventData data, GameActor parentUnit, GameActor targetUnit)
     {
-        Init(data, targetUnit, null, null);
+        Init(data, targetUnit, parentUnit, null);
     }
 
     public void Init(EventData data, GameActor ownerUnit = null, 
