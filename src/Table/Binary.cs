@@ -32,6 +32,7 @@ namespace Table
         {
             m_pos = pos;
             m_data = data;
+            m_load = false;
         }
 
         public override string ToString()
