@@ -8,10 +8,10 @@ public class TriggerBind : MonoBehaviour
 
 	void OnTriggerEnter(Collider collider)
 	{
-		// Assumes every collider that enters is a registered GameActor; anything else makes the
-		// call below throw.
+		// Colliders that are not registered GameActors are ignored.
 		mTrigger = Singleton<GameUnitMgr>.instance.Get_GameUnit(collider.gameObject) as GameActor;
-		mTrigger.ApplyTriggerFunc(TriggerID, GameDef.ETriggerEventType.OnEnter);
+		if (mTrigger != null)
+			mTrigger.ApplyTriggerFunc(TriggerID, GameDef.ETriggerEventType.OnEnter);
 	}
 
 	void OnTriggerStay(Collider collider)
@@ -23,6 +23,7 @@ public class TriggerBind : MonoBehaviour
 	{
 		mTrigger = Singleton<GameUnitMgr>.instance.Get_GameUnit(collider.gameObject) as GameActor;
 		// On exit, trigger functions are stopped by exit type rather than by TriggerID.
-		mTrigger.StopTroggerFunc(GameDef.ERemoveTriggerType.OnExit);
+		if (mTrigger != null)
+			mTrigger.StopTroggerFunc(GameDef.ERemoveTriggerType.OnExit);
 	}
 }
