@@ -12,6 +12,7 @@ public class ChallengeDataManage : Singleton<ChallengeDataManage>
 
     int m_cumulative_gold;//此轮累积金币 Ps:外面接口传过来 值是实际的 800
     int _reviveCount;
+    System.Random m_random = new System.Random();
 
     /// <summary> 复活时用石头的次数 </summary>
     public int ReviveCount
@@ -162,9 +163,9 @@ public class ChallengeDataManage : Singleton<ChallengeDataManage>
         // throw, the loop cannot finish normally.
         for (int i = 0; i < m_monster_count; i++)
         {
-            // The roll is in [0, maxValue). A new System.Random is built for every draw, so draws
-            // made within the same clock tick can give the same roll.
-            int wh = new System.Random().Next((int)maxValue);
+            // The roll is in [0, maxValue). One generator serves every draw, so draws made within
+            // the same clock tick still differ.
+            int wh = m_random.Next((int)maxValue);
             for (int k = 0; k < m_current_challenge_data_list.Count; k++)
             {
                 // A roll equal to a card's weight picks that card, because only a strictly greater
