@@ -205,27 +205,27 @@ public class BattleBuff : IPoolable
         mAttackCD -= deltaTime;
         for (int i = 0; i < Singleton<GameUnitMgr>.instance.HitUnits.Count; ++i)
         {
-            GameActor test = (GameActor)Singleton<GameUnitMgr>.instance.HitUnits[i];
-            if (null == test)
+            GameActor unit = (GameActor)Singleton<GameUnitMgr>.instance.HitUnits[i];
+            if (null == unit)
                 continue;
-            if (test.UnitType != GameDef.EUnitType.Monster)
+            if (unit.UnitType != GameDef.EUnitType.Monster)
                 continue;
             // Only monsters are tracked. One that stops being in HitUnits never gets an exit
             // event.
-            if (Vector3.Distance(test.Position, Owner.Position) <= mRingRadius)
+            if (Vector3.Distance(unit.Position, Owner.Position) <= mRingRadius)
             {
-                if (!mInRingIDs.ContainsKey(test.ID))
+                if (!mInRingIDs.ContainsKey(unit.ID))
                 {
-                    ActiveEffect(test, GameDef.EBuffEffectActiveType.TypeRingEnter);
-                    mInRingIDs.Add(test.ID, test);
+                    ActiveEffect(unit, GameDef.EBuffEffectActiveType.TypeRingEnter);
+                    mInRingIDs.Add(unit.ID, unit);
                 }
             }
             else
             {
-                if (mInRingIDs.ContainsKey(test.ID))
+                if (mInRingIDs.ContainsKey(unit.ID))
                 {
-                    ActiveEffect(test, GameDef.EBuffEffectActiveType.TypeRingExit);
-                    mInRingIDs.Remove(test.ID);
+                    ActiveEffect(unit, GameDef.EBuffEffectActiveType.TypeRingExit);
+                    mInRingIDs.Remove(unit.ID);
                 }
             }
         }

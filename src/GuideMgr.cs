@@ -86,13 +86,13 @@ public class GuideMgr
         m_guide_clone_list.Clear();
 
         // windowID must spell an EWindowType member name, otherwise Enum.Parse throws.
-        WindowBase a = SingletonMonoBehavior<WindowManager>.instance.GetWindow<WindowBase>((EWindowType)System.Enum.Parse(typeof(EWindowType), m_data.windowID.ToString()));
-        if (a != null)
+        WindowBase guidedWindow = SingletonMonoBehavior<WindowManager>.instance.GetWindow<WindowBase>((EWindowType)System.Enum.Parse(typeof(EWindowType), m_data.windowID.ToString()));
+        if (guidedWindow != null)
         {
             for (int i = 0; i < m_step.childName.Count; i++)
             {
-                a.ResetDepth(m_step.childName[i]);
-                StopEffect(Utility.FindNode(a.WindowObject, m_step.childName[i]));
+                guidedWindow.ResetDepth(m_step.childName[i]);
+                StopEffect(Utility.FindNode(guidedWindow.WindowObject, m_step.childName[i]));
             }
         }
 
@@ -163,34 +163,34 @@ public class GuideMgr
         SingletonMonoBehavior<WindowManager>.instance.Create(EWindowType.FilterWindow, () =>
         {
             SingletonWindow<FilterWindow>.Get().Open(m_step.endAction);
-            WindowBase a = SingletonMonoBehavior<WindowManager>.instance.GetWindow<WindowBase>((EWindowType)System.Enum.Parse(typeof(EWindowType), m_data.windowID.ToString()));
-            if (a != null)
+            WindowBase guidedWindow = SingletonMonoBehavior<WindowManager>.instance.GetWindow<WindowBase>((EWindowType)System.Enum.Parse(typeof(EWindowType), m_data.windowID.ToString()));
+            if (guidedWindow != null)
             {
                 for (int i = 0; i < m_data.hiddenChild.Count; i++)
                 {
-                    a.ShowOrHideChild(m_data.hiddenChild[i], false);
+                    guidedWindow.ShowOrHideChild(m_data.hiddenChild[i], false);
                 }
 
                 // onceHiddenChild is hidden only on the first guide shown in this window instance.
-                if (a.FirstGuide == false)
+                if (guidedWindow.FirstGuide == false)
                 {
                     for (int i = 0; i < m_data.onceHiddenChild.Count; i++)
                     {
-                        a.ShowOrHideChild(m_data.onceHiddenChild[i], false);
+                        guidedWindow.ShowOrHideChild(m_data.onceHiddenChild[i], false);
                     }
-                    a.FirstGuide = true;
+                    guidedWindow.FirstGuide = true;
                 }
 
                 for (int i = 0; i < m_step.childName.Count; i++)
                 {
-                    a.ShowOrHideChild(m_step.childName[i], true);
-                    a.ChangeDepth(m_step.childName[i]);
+                    guidedWindow.ShowOrHideChild(m_step.childName[i], true);
+                    guidedWindow.ChangeDepth(m_step.childName[i]);
                     // The "hint" child is shown and raised but gets no effects.
                     if (!m_step.childName[i].Equals("hint"))
-                        ApplyEffect(Utility.FindNode(a.WindowObject, m_step.childName[i]));
+                        ApplyEffect(Utility.FindNode(guidedWindow.WindowObject, m_step.childName[i]));
                 }
             }
-            OpenGuideWindow(a);
+            OpenGuideWindow(guidedWindow);
         });
     }
 
@@ -292,10 +292,10 @@ public class GuideMgr
             SingletonWindow<AlertDialogueWindow>.Get().Open(dialogID);
         });
 
-        WindowBase a = SingletonMonoBehavior<WindowManager>.instance.GetWindow<WindowBase>((EWindowType)System.Enum.Parse(typeof(EWindowType), m_data.windowID.ToString()));
+        WindowBase guidedWindow = SingletonMonoBehavior<WindowManager>.instance.GetWindow<WindowBase>((EWindowType)System.Enum.Parse(typeof(EWindowType), m_data.windowID.ToString()));
         // The guided window is dimmed to half alpha while the dialogue shows. CloseDialogue
         // restores it to 1.
-        SingletonMonoBehavior<WindowManager>.instance.ChangePanelAlpha(a,0.5f);
+        SingletonMonoBehavior<WindowManager>.instance.ChangePanelAlpha(guidedWindow,0.5f);
         // The step's effects run with no node, so a TimeScale holds the fight while it is read.
         ApplyEffect(null);
     }
@@ -304,8 +304,8 @@ public class GuideMgr
     {
         // Undoes the dialogue step's TimeScale as a masked step's close does.
         CloseGuideWindow();
-        WindowBase a = SingletonMonoBehavior<WindowManager>.instance.GetWindow<WindowBase>((EWindowType)System.Enum.Parse(typeof(EWindowType), m_data.windowID.ToString()));
-        SingletonMonoBehavior<WindowManager>.instance.ChangePanelAlpha(a, 1f);
+        WindowBase guidedWindow = SingletonMonoBehavior<WindowManager>.instance.GetWindow<WindowBase>((EWindowType)System.Enum.Parse(typeof(EWindowType), m_data.windowID.ToString()));
+        SingletonMonoBehavior<WindowManager>.instance.ChangePanelAlpha(guidedWindow, 1f);
 
         if (SingletonWindow<AlertDialogueWindow>.Get() != null)
         {

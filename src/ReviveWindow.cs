@@ -80,8 +80,8 @@ public class ReviveWindow : SingletonWindow<ReviveWindow>
             if (itemtable.mainType == 1 && itemtable.subType == 0)
             {
                
-                bool b = Singleton<MainPackage>.instance.UseCurrency(_table.count, GameDef.EMoneyType.Stone,null,false);
-                if (!b)
+                bool paid = Singleton<MainPackage>.instance.UseCurrency(_table.count, GameDef.EMoneyType.Stone,null,false);
+                if (!paid)
                 {
                     string str = Utility.GetWordString(73);
                     TipsWindow.ShowTips(str, string.Empty, (int)TipsWindow.ShowType.TipsWindow);
@@ -94,8 +94,8 @@ public class ReviveWindow : SingletonWindow<ReviveWindow>
             else if (itemtable.mainType == 1 && itemtable.subType == 1)
             {
 
-                bool b = Singleton<MainPackage>.instance.UseCurrency(_table.count, GameDef.EMoneyType.Gold,null,false);
-                if (!b)
+                bool paid = Singleton<MainPackage>.instance.UseCurrency(_table.count, GameDef.EMoneyType.Gold,null,false);
+                if (!paid)
                 {
                     string str = Utility.GetWordString(70);
                     TipsWindow.ShowTips(str, string.Empty, (int)TipsWindow.ShowType.TipsWindow);
@@ -104,8 +104,8 @@ public class ReviveWindow : SingletonWindow<ReviveWindow>
             }
             else
             {
-                bool b = Singleton<MainPackage>.instance.DecItem(_table.itemID, (int)_table.count);
-                if (!b)
+                bool paid = Singleton<MainPackage>.instance.DecItem(_table.itemID, (int)_table.count);
+                if (!paid)
                 {
                     string str = Utility.GetWordString("道具不足 " + string.Format("{0} {1}/{2}",
                         Utility.GetWordString(itemtable.nameIndex),

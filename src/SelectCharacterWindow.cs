@@ -970,12 +970,12 @@ public class SelectCharacterWindow : SingletonWindow<SelectCharacterWindow>
 				float arrow_x = 0;
 				for (int j = 0; j < skillList[i].infoLs.list.Count; j++)
 				{
-					GameObject a = Utility.FindNode(mSkillObjList[i], "spr_arrow_" + (j + 1));
-					a.SetActive(true);
-					a.GetComponent<UISprite>().spriteName = (string)skillList[i].infoLs.list[j];
+					GameObject arrow = Utility.FindNode(mSkillObjList[i], "spr_arrow_" + (j + 1));
+					arrow.SetActive(true);
+					arrow.GetComponent<UISprite>().spriteName = (string)skillList[i].infoLs.list[j];
 					// Arrows are spaced by the sprite width plus 10. For example, width 40 puts
 					// them at x, x+50, x+100.
-					a.transform.localPosition = new Vector3(vert.x + j * (width + 10), vert.y, vert.z);
+					arrow.transform.localPosition = new Vector3(vert.x + j * (width + 10), vert.y, vert.z);
 					if (j == skillList[i].infoLs.list.Count - 1)
 					{
 						// The skill icon anchor uses a wider 30 spacing than the arrows

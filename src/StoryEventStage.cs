@@ -721,8 +721,8 @@ public class ChangePartnerStoryEventStage : StoryEventStageBase
 
             // Selecting an unselected slot records its index and clears every other mark; clicking
             // a selected slot only unmarks it and leaves _ReplaceIndex unchanged.
-            bool ooo = main_selected.activeSelf;
-            if (!ooo)
+            bool wasSelected = main_selected.activeSelf;
+            if (!wasSelected)
             {
                 ChangePartnerStoryEventStage p = SingletonWindow<StoryEventWindow>.Get().GetActiveStage<ChangePartnerStoryEventStage>();
                 p._ReplaceIndex = Index;
@@ -732,7 +732,7 @@ public class ChangePartnerStoryEventStage : StoryEventStageBase
                         p._Slots[i].main_selected.SetActive(false);
                 }
             }
-            main_selected.SetActive(!ooo);
+            main_selected.SetActive(!wasSelected);
         }
         public void SetData(ProtoBuf.RoleProto data)
         {
