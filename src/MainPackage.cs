@@ -57,7 +57,7 @@ public class MainPackage : Singleton<MainPackage>
 
         // Looked up before branching; it is used only on the plain-prop path to merge into an
         // existing stack.
-        Item item1 = m_all_items.Find((Item value) =>
+        Item stack = m_all_items.Find((Item value) =>
         {
             return (value.table.baseID==itemId);
         });
@@ -94,7 +94,7 @@ public class MainPackage : Singleton<MainPackage>
             //道具
             else
             {
-                if (item1 == null)
+                if (stack == null)
                 {
                     AddItems(item);
                     if (!m_all_items.Contains(item))
@@ -104,7 +104,7 @@ public class MainPackage : Singleton<MainPackage>
                 }
                 else
                 {
-                    item1.Count += count;
+                    stack.Count += count;
                 }
 
                 // Save data is always raised by count, whether a new stack was added or an
