@@ -168,20 +168,20 @@ public abstract class StoryEventBase : IPoolable
 
 			if (this.EventTable.lossAddEventDt.param > 0)
 			{
-				EEventIDType type2 = (EEventIDType)this.EventTable.lossAddEventDt.type;
-				uint param2 = (uint)this.EventTable.lossAddEventDt.param;
+				EEventIDType lossType = (EEventIDType)this.EventTable.lossAddEventDt.type;
+				uint lossParam = (uint)this.EventTable.lossAddEventDt.param;
 				SingletonMonoBehavior<Logger>.instance.Log("失败事件 {0} {1}\n", new object[]
 				{
-					type2,
-					param2
+					lossType,
+					lossParam
 				});
-				if (type2 == EEventIDType.Normal)
+				if (lossType == EEventIDType.Normal)
 				{
-					Singleton<StoryManager>.instance.ProcessEvent(param2, this.City, true);
+					Singleton<StoryManager>.instance.ProcessEvent(lossParam, this.City, true);
 				}
 				else
 				{
-					Singleton<StoryManager>.instance.ProcessStoryEventGroup(param2, this.City, true);
+					Singleton<StoryManager>.instance.ProcessStoryEventGroup(lossParam, this.City, true);
 				}
 			}
 		}
@@ -220,25 +220,25 @@ public abstract class StoryEventBase : IPoolable
 	/// </summary>
 	public data_StoryEventString GetRewardText(int type, int p1 = 0, int p2 = 0, int p3 = 0)
 	{
-		int num = type * 1000000 + p1 * 10000 + p2 * 100 + p3;
-		data_StoryEventString data_StoryEventString = data_StoryEventStringManager.instance.Find((uint)num);
-		if (data_StoryEventString == null)
+		int textId = type * 1000000 + p1 * 10000 + p2 * 100 + p3;
+		data_StoryEventString textConf = data_StoryEventStringManager.instance.Find((uint)textId);
+		if (textConf == null)
 		{
 			// A missing text is logged and null is returned; callers pass the null on.
-			SingletonMonoBehavior<Logger>.instance.Error("找不到 data_StoryEventString id {0}\n", new object[]{num});
+			SingletonMonoBehavior<Logger>.instance.Error("找不到 data_StoryEventString id {0}\n", new object[]{textId});
 		}
-		return data_StoryEventString;
+		return textConf;
 	}
 
 	public data_StoryEventString GetRewardText(data_StoryEvent.RewardPunishData data, int p1 = 0, int p2 = 0, int p3 = 0)
 	{
-		int num = data.type * 1000000 + p1 * 10000 + p2 * 100 + p3;
-		data_StoryEventString data_StoryEventString = data_StoryEventStringManager.instance.Find((uint)num);
-		if (data_StoryEventString == null)
+		int textId = data.type * 1000000 + p1 * 10000 + p2 * 100 + p3;
+		data_StoryEventString textConf = data_StoryEventStringManager.instance.Find((uint)textId);
+		if (textConf == null)
 		{
-			SingletonMonoBehavior<Logger>.instance.Error("找不到 data_StoryEventString id {0}\n", new object[]{num});
+			SingletonMonoBehavior<Logger>.instance.Error("找不到 data_StoryEventString id {0}\n", new object[]{textId});
 		}
-		return data_StoryEventString;
+		return textConf;
 	}
 
 	public void ProcessReward()
@@ -252,24 +252,24 @@ public abstract class StoryEventBase : IPoolable
 		for (int i = 0; i < this.EventTable.rewardPunishLs.list.Count; i++)
 		{
 			data_StoryEvent.RewardPunishData rewardPunishData = this.EventTable.rewardPunishLs.list[i];
-			EStoryAwardType estoryAwardType = (EStoryAwardType)rewardPunishData.type;
-			data_StoryEventString data_StoryEventString = null;
-			switch (estoryAwardType)
+			EStoryAwardType awardType = (EStoryAwardType)rewardPunishData.type;
+			data_StoryEventString textConf = null;
+			switch (awardType)
 			{
 			case EStoryAwardType.None:
 				break;
 			case EStoryAwardType.AddPartner:
 			{
 				int roleID = 0;
-				data_StoryEventString = this.GetRewardText(rewardPunishData, 0, 0, 0);
-				bool flag = Singleton<StoryManager>.instance.AddPartner(rewardPunishData, data_StoryEventString, out roleID);
+				textConf = this.GetRewardText(rewardPunishData, 0, 0, 0);
+				bool added = Singleton<StoryManager>.instance.AddPartner(rewardPunishData, textConf, out roleID);
 				SingletonMonoBehavior<Logger>.instance.Log("添加伙伴 {0} {1}", new object[]
 				{
 					roleID,
-					flag
+					added
 				});
 				// A true result adds the role; false marks it as a replacement in the window.
-				if (flag)
+				if (added)
 				{
 					if (SingletonWindow<StoryEventWindow>.Get() != null)
 					{
@@ -285,28 +285,28 @@ public abstract class StoryEventBase : IPoolable
 			case EStoryAwardType.ChangeAsset:
 				SingletonMonoBehavior<Logger>.instance.Log("资源改变", new object[0]);
 				// Last key part is 0 for a positive amount, 1 otherwise.
-				data_StoryEventString = this.GetRewardText(rewardPunishData, rewardPunishData.paramLs.list[0], rewardPunishData.paramLs.list[1], (rewardPunishData.paramLs.list[2] > 0) ? 0 : 1);
-				Singleton<StoryManager>.instance.ChangeGlobalAsset((EStoryAssetType)rewardPunishData.paramLs.list[0], (EStoryChangeType)rewardPunishData.paramLs.list[1], rewardPunishData.paramLs.list[2], data_StoryEventString);
+				textConf = this.GetRewardText(rewardPunishData, rewardPunishData.paramLs.list[0], rewardPunishData.paramLs.list[1], (rewardPunishData.paramLs.list[2] > 0) ? 0 : 1);
+				Singleton<StoryManager>.instance.ChangeGlobalAsset((EStoryAssetType)rewardPunishData.paramLs.list[0], (EStoryChangeType)rewardPunishData.paramLs.list[1], rewardPunishData.paramLs.list[2], textConf);
 				break;
 			case EStoryAwardType.ChangeCityAttr:
 				SingletonMonoBehavior<Logger>.instance.Log("城市属性改变 {0}", new object[]{this.CityID});
-				data_StoryEventString = this.GetRewardText(rewardPunishData, rewardPunishData.paramLs.list[0], rewardPunishData.paramLs.list[1], (rewardPunishData.paramLs.list[2] > 0) ? 0 : 1);
-				Singleton<StoryManager>.instance.ChangeCityAttribute((EChangeCityType)rewardPunishData.paramLs.list[0], (EChangeCityAttrType)rewardPunishData.paramLs.list[1], rewardPunishData.paramLs.list[2], rewardPunishData.paramLs.list[3], data_StoryEventString, this.City);
+				textConf = this.GetRewardText(rewardPunishData, rewardPunishData.paramLs.list[0], rewardPunishData.paramLs.list[1], (rewardPunishData.paramLs.list[2] > 0) ? 0 : 1);
+				Singleton<StoryManager>.instance.ChangeCityAttribute((EChangeCityType)rewardPunishData.paramLs.list[0], (EChangeCityAttrType)rewardPunishData.paramLs.list[1], rewardPunishData.paramLs.list[2], rewardPunishData.paramLs.list[3], textConf, this.City);
 				break;
 			case EStoryAwardType.AddBuff:
 				SingletonMonoBehavior<Logger>.instance.Log("添加buff", new object[0]);
-				data_StoryEventString = this.GetRewardText(rewardPunishData, 0, 0, 0);
-				Singleton<StoryManager>.instance.AddRoleBuff(rewardPunishData.paramLs.list[0], rewardPunishData.paramLs.list[1], false, data_StoryEventString);
+				textConf = this.GetRewardText(rewardPunishData, 0, 0, 0);
+				Singleton<StoryManager>.instance.AddRoleBuff(rewardPunishData.paramLs.list[0], rewardPunishData.paramLs.list[1], false, textConf);
 				break;
 			case EStoryAwardType.AddItem:
 			{
-				data_StoryEventString = this.GetRewardText(rewardPunishData, 0, 0, 0);
+				textConf = this.GetRewardText(rewardPunishData, 0, 0, 0);
 				uint id = (uint)rewardPunishData.paramLs.list[0];
 				SingletonMonoBehavior<Logger>.instance.Log("添加奖励 {0}\n", new object[]{id});
 				List<AwardManage.awardItemData> award = Singleton<AwardManage>.instance.GetAward(id, false, null);
-				if (data_StoryEventString != null && award.Count > 0)
+				if (textConf != null && award.Count > 0)
 				{
-					string format = Utility.GetWordString(data_StoryEventString.textIndex);
+					string format = Utility.GetWordString(textConf.textIndex);
 					for (int j = 0; j < award.Count; j++)
 					{
 						AwardManage.awardItemData awardItemData = award[j];
@@ -314,13 +314,13 @@ public abstract class StoryEventBase : IPoolable
 						{
 							Singleton<StoryManager>.instance.AddWakeEquipId((int)awardItemData.m_ItemID, awardItemData.Index);
 						}
-						data_ItemBase data_ItemBase = data_ItemBaseManager.instance.Find(awardItemData.m_ItemID);
-						if (data_ItemBase != null)
+						data_ItemBase itemBase = data_ItemBaseManager.instance.Find(awardItemData.m_ItemID);
+						if (itemBase != null)
 						{
-							string text = string.Format(format, Singleton<MainPackage>.instance.GetItemColorName(data_ItemBase, awardItemData.Quality), awardItemData.m_Count);
+							string text = string.Format(format, Singleton<MainPackage>.instance.GetItemColorName(itemBase, awardItemData.Quality), awardItemData.m_Count);
 							if (SingletonWindow<StoryEventWindow>.Get() != null)
 							{
-								SingletonWindow<StoryEventWindow>.Get().AddRewardData(data_StoryEventString.iD, text, data_ItemBase.icon, StoryEventWindow.RewardUIData.Type.Item, awardItemData.m_ItemID);
+								SingletonWindow<StoryEventWindow>.Get().AddRewardData(textConf.iD, text, itemBase.icon, StoryEventWindow.RewardUIData.Type.Item, awardItemData.m_ItemID);
 							}
 						}
 					}
@@ -330,24 +330,24 @@ public abstract class StoryEventBase : IPoolable
 			case EStoryAwardType.ChangeRoleAttr:
 				SingletonMonoBehavior<Logger>.instance.Log("角色属性改变", new object[0]);
 				// Text key uses param 3 first, unlike the call below which takes param 0 first.
-				data_StoryEventString = this.GetRewardText(rewardPunishData, rewardPunishData.paramLs.list[3], rewardPunishData.paramLs.list[1], (rewardPunishData.paramLs.list[2] > 0) ? 0 : 1);
-				Singleton<StoryManager>.instance.ChangeRoleAttribute(rewardPunishData.paramLs.list[0], (EStoryChangeType)rewardPunishData.paramLs.list[1], rewardPunishData.paramLs.list[2], (EChangeCityType)rewardPunishData.paramLs.list[3], data_StoryEventString);
+				textConf = this.GetRewardText(rewardPunishData, rewardPunishData.paramLs.list[3], rewardPunishData.paramLs.list[1], (rewardPunishData.paramLs.list[2] > 0) ? 0 : 1);
+				Singleton<StoryManager>.instance.ChangeRoleAttribute(rewardPunishData.paramLs.list[0], (EStoryChangeType)rewardPunishData.paramLs.list[1], rewardPunishData.paramLs.list[2], (EChangeCityType)rewardPunishData.paramLs.list[3], textConf);
 				break;
 			case EStoryAwardType.TimeBuff:
 				SingletonMonoBehavior<Logger>.instance.Log("时效性", new object[0]);
-				data_StoryEventString = this.GetRewardText(rewardPunishData, 0, 0, 0);
-				Singleton<StoryManager>.instance.AddRoleTimeBuff(rewardPunishData.paramLs.list[0], rewardPunishData.paramLs.list[1], data_StoryEventString);
+				textConf = this.GetRewardText(rewardPunishData, 0, 0, 0);
+				Singleton<StoryManager>.instance.AddRoleTimeBuff(rewardPunishData.paramLs.list[0], rewardPunishData.paramLs.list[1], textConf);
 				break;
 			case EStoryAwardType.DelPartner:
 				SingletonMonoBehavior<Logger>.instance.Log("删除伙伴", new object[0]);
-				data_StoryEventString = this.GetRewardText(rewardPunishData, 0, 0, 0);
+				textConf = this.GetRewardText(rewardPunishData, 0, 0, 0);
 				// Table index is 1-based; DelPartnerByIndex takes it 0-based.
-				Singleton<StoryManager>.instance.DelPartnerByIndex(rewardPunishData.paramLs.list[0] - 1, data_StoryEventString);
+				Singleton<StoryManager>.instance.DelPartnerByIndex(rewardPunishData.paramLs.list[0] - 1, textConf);
 				break;
 			case EStoryAwardType.DelTimeEvent:
-				data_StoryEventString = this.GetRewardText(rewardPunishData, 0, 0, 0);
+				textConf = this.GetRewardText(rewardPunishData, 0, 0, 0);
 				SingletonMonoBehavior<Logger>.instance.Log("删除事件 {0}", new object[]{rewardPunishData.paramLs.list[0]});
-				Singleton<StoryManager>.instance.DelTimeEvent(rewardPunishData.paramLs.list[0], data_StoryEventString);
+				Singleton<StoryManager>.instance.DelTimeEvent(rewardPunishData.paramLs.list[0], textConf);
 				break;
 			case EStoryAwardType.TimeEvent:
 				SingletonMonoBehavior<Logger>.instance.Log("添加时效事件 {0} , {1}", new object[]
@@ -356,23 +356,23 @@ public abstract class StoryEventBase : IPoolable
 					rewardPunishData.paramLs.list[1]
 				});
 				// No text is looked up here, so null is always passed.
-				Singleton<StoryManager>.instance.AddTimeEvent(rewardPunishData.paramLs.list[0], rewardPunishData.paramLs.list[1], data_StoryEventString);
+				Singleton<StoryManager>.instance.AddTimeEvent(rewardPunishData.paramLs.list[0], rewardPunishData.paramLs.list[1], textConf);
 				break;
 			case EStoryAwardType.Win:
 			{
 				SingletonMonoBehavior<Logger>.instance.Log("胜利事件", new object[0]);
-				StoryWinOrLoseEvent storyWinOrLoseEvent = (StoryWinOrLoseEvent)Singleton<StoryManager>.instance.CreateEvent(EStoryTargetType.WinOrLose);
-				storyWinOrLoseEvent.Win = true;
+				StoryWinOrLoseEvent winEvent = (StoryWinOrLoseEvent)Singleton<StoryManager>.instance.CreateEvent(EStoryTargetType.WinOrLose);
+				winEvent.Win = true;
 				// Insert puts the ending at the front of the queue so it runs next.
-				Singleton<StoryEventManager>.instance.Insert(storyWinOrLoseEvent);
+				Singleton<StoryEventManager>.instance.Insert(winEvent);
 				break;
 			}
 			case EStoryAwardType.Lose:
 			{
 				SingletonMonoBehavior<Logger>.instance.Log("失败事件", new object[0]);
-				StoryWinOrLoseEvent storyWinOrLoseEvent2 = (StoryWinOrLoseEvent)Singleton<StoryManager>.instance.CreateEvent(EStoryTargetType.WinOrLose);
-				storyWinOrLoseEvent2.Win = false;
-				Singleton<StoryEventManager>.instance.Insert(storyWinOrLoseEvent2);
+				StoryWinOrLoseEvent loseEvent = (StoryWinOrLoseEvent)Singleton<StoryManager>.instance.CreateEvent(EStoryTargetType.WinOrLose);
+				loseEvent.Win = false;
+				Singleton<StoryEventManager>.instance.Insert(loseEvent);
 				break;
 			}
 			case EStoryAwardType.Counter:
@@ -384,7 +384,7 @@ public abstract class StoryEventBase : IPoolable
 				Singleton<StoryManager>.instance.AddCounter(rewardPunishData.paramLs.list[0], rewardPunishData.paramLs.list[1]);
 				break;
 			default:
-				SingletonMonoBehavior<Logger>.instance.Error("没有处理的奖励类型 {0}!\n", new object[]{estoryAwardType});
+				SingletonMonoBehavior<Logger>.instance.Error("没有处理的奖励类型 {0}!\n", new object[]{awardType});
 				break;
 			}
 		}
