@@ -15,7 +15,7 @@ public class StoryCounterCompareEvent : StoryEventBase
 	protected override void _DoEvent()
 	{
 		data_StoryEvent.TargetTypeData targetTypeDt = base.EventTable.targetTypeDt;
-		int id = (int)targetTypeDt.paramLs.list[0];
+		int id = targetTypeDt.paramLs.list[0];
 		int val = targetTypeDt.paramLs.list[1];
 		// Param 0 is the counter id, param 1 the signed threshold.
 		this.Success = this._CheckCounter(id, val);
@@ -24,7 +24,7 @@ public class StoryCounterCompareEvent : StoryEventBase
 
 	private bool _CheckCounter(int id, float val)
 	{
-		float num = Mathf.Abs(val);
+		float threshold = Mathf.Abs(val);
 		CounterDataProto counter = Singleton<StoryManager>.instance.GetCounter(id);
 		if (counter != null)
 		{
@@ -32,9 +32,9 @@ public class StoryCounterCompareEvent : StoryEventBase
 			// at most its absolute value, e.g. -3 means count 3 or less.
 			if (val > 0f)
 			{
-				return (float)counter.Count >= num;
+				return counter.Count >= threshold;
 			}
-			return (float)counter.Count <= num;
+			return counter.Count <= threshold;
 		}
 		else
 		{

@@ -106,8 +106,8 @@ public class StoryEventManager : Singleton<StoryEventManager>, IManager
 
 	public void Update(float deltaTime)
 	{
-		// Flag marks that a new event may start this frame.
-		bool flag = false;
+		// Set when a new event may start this frame.
+		bool canStartNext = false;
 		if (this.ActiveEvent != null)
 		{
 			this.ActiveEvent.UpdateEvent(deltaTime);
@@ -117,14 +117,14 @@ public class StoryEventManager : Singleton<StoryEventManager>, IManager
 				// and queued follow-ups.
 				this.DeleteEvent(this.ActiveEvent);
 				this.ActiveEvent = null;
-				flag = true;
+				canStartNext = true;
 			}
 		}
 		else
 		{
-			flag = true;
+			canStartNext = true;
 		}
-		if (flag && this._eventQueue.Count > 0)
+		if (canStartNext && this._eventQueue.Count > 0)
 		{
 			StoryEventBase activeEvent = this._eventQueue[0];
 			// ActiveEvent is set before the window opens, so win or lose events running at once
