@@ -989,7 +989,7 @@ public class GameActor : GameUnit ,IMoveListener
 		if (angle != 0)
 		{
 			// The extra angle is in degrees and is added to the facing in radians.
-			float num = 0.017453292f * (float)angle;
+			float num = Mathf.Deg2Rad * (float)angle;
 			base.Orientation = this.Get_GameActor().Orientation + num;
 		}
 		return behaviac.EBTStatus.BT_SUCCESS;
@@ -2165,7 +2165,7 @@ public class GameActor : GameUnit ,IMoveListener
 			position4.y = 0f;
 			// MaxTargetAngle is the full cone width, so half of it is compared. For example, 90
 			// accepts targets within 45 degrees of forward.
-			float num7 = Mathf.Cos((float)interrupt.MaxTargetAngle * 0.5f * 0.017453292f);
+			float num7 = Mathf.Cos((float)interrupt.MaxTargetAngle * 0.5f * Mathf.Deg2Rad);
 			UnityEngine.Vector3 vector2 = (position4 - position3).normalized;
 			float num8 = UnityEngine.Vector3.Dot(vector2, from);
 			if (num8 > num7)
@@ -2187,7 +2187,7 @@ public class GameActor : GameUnit ,IMoveListener
 				position5.y = 0f;
 				UnityEngine.Vector3 position6 = this.Position;
 				position6.y = 0f;
-				float num9 = Mathf.Cos((float)interrupt.OwnerWorldAngleMax * 0.5f * 0.017453292f);
+				float num9 = Mathf.Cos((float)interrupt.OwnerWorldAngleMax * 0.5f * Mathf.Deg2Rad);
 				UnityEngine.Vector3 vector3 = (position6 - position5).normalized;
 				float num10 = UnityEngine.Vector3.Dot(vector3, from2);
 				if (num10 > num9)
@@ -2213,11 +2213,11 @@ public class GameActor : GameUnit ,IMoveListener
 		position += OffsetPoint;
 		position.y = 0f;
 		// Unlike SenseTarget, ListAngle is used here as a half-angle.
-		float num3 = Mathf.Cos(ListAngle * 0.017453292f);
+		float num3 = Mathf.Cos(ListAngle * Mathf.Deg2Rad);
 		GameActor gameActor = null;
 		GameActor gameActor2 = null;
-		float num4 = 3.40282347E+38f;
-		float num5 = 3.40282347E+38f;
+		float num4 = float.MaxValue;
+		float num5 = float.MaxValue;
 		UnityEngine.Vector3 position2 = this.LockedTarget.Position;
 		position2.y = 0f;
 		float num6 = UnityEngine.Vector3.SqrMagnitude(position2 - position);
