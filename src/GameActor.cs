@@ -121,7 +121,7 @@ public class GameActor : GameUnit ,IMoveListener
 
 	private bool mCanSelector;
 
-	private long mCharacterStateMask = (long)0;
+	private long mCharacterStateMask = 0L;
 
 	private UnityEngine.Transform mHudBone;
 
@@ -1468,7 +1468,7 @@ public class GameActor : GameUnit ,IMoveListener
 			BattleBuff battleBuff = this.mBuffs[i];
 			// The new buff is refused if any active buff matches its beRejectedDt id, or its
 			// non-empty beRejectedDt group.
-			if ((long)battleBuff.Table.buffId == (long)((ulong)buffBase.beRejectedDt.id) || (battleBuff.Table.buffGroup == buffBase.beRejectedDt.buffGroup && !string.IsNullOrEmpty(buffBase.beRejectedDt.buffGroup)))
+			if (battleBuff.Table.buffId == buffBase.beRejectedDt.id || (battleBuff.Table.buffGroup == buffBase.beRejectedDt.buffGroup && !string.IsNullOrEmpty(buffBase.beRejectedDt.buffGroup)))
 			{
 				SingletonMonoBehavior<Logger>.instance.Log("00ffff", string.Format("BUFF {0} 被排斥!\n", buffBase.buffId));
 				return;
@@ -1481,7 +1481,7 @@ public class GameActor : GameUnit ,IMoveListener
 			for (int j = 0; j < this.mBuffs.Count; j++)
 			{
 				BattleBuff battleBuff2 = this.mBuffs[j];
-				if ((long)battleBuff2.Table.buffId == (long)((ulong)buffBase.buffId))
+				if (battleBuff2.Table.buffId == buffBase.buffId)
 				{
 					SingletonMonoBehavior<Logger>.instance.Log("00ffff", string.Format("BUFF {0} 被顶掉!\n", buffBase.buffId));
 					return;
@@ -1495,7 +1495,7 @@ public class GameActor : GameUnit ,IMoveListener
 			{
 				// The new buff removes existing grouped buffs that match its rejectDt id or group,
 				// but only those marked canRemove.
-				if ((long)battleBuff3.Table.buffId == (long)((ulong)buffBase.rejectDt.id) || battleBuff3.Table.buffGroup == buffBase.rejectDt.buffGroup)
+				if (battleBuff3.Table.buffId == buffBase.rejectDt.id || battleBuff3.Table.buffGroup == buffBase.rejectDt.buffGroup)
 				{
 					if (battleBuff3.Table.canRemove > 0)
 					{
@@ -1514,9 +1514,9 @@ public class GameActor : GameUnit ,IMoveListener
 			for (int l = 0; l < this.mBuffs.Count; l++)
 			{
 				BattleBuff battleBuff4 = this.mBuffs[l];
-				if ((long)battleBuff4.Table.buffId == (long)((ulong)buffBase.buffId))
+				if (battleBuff4.Table.buffId == buffBase.buffId)
 				{
-					if (battleBuff4.AddtiveLevel >= (long)((ulong)buffBase.addNum))
+					if (battleBuff4.AddtiveLevel >= buffBase.addNum)
 					{
 						SingletonMonoBehavior<Logger>.instance.Log("00ffff", string.Format("BUFF {0} 层数达上限!\n", buffBase.buffId));
 						return;
@@ -1550,7 +1550,7 @@ public class GameActor : GameUnit ,IMoveListener
 		for (int i = 0; i < this.mBuffs.Count; i++)
 		{
 			BattleBuff battleBuff = this.mBuffs[i];
-			if ((long)battleBuff.Table.buffId == (long)bufid)
+			if (battleBuff.Table.buffId == bufid)
 			{
 				return true;
 			}
@@ -1576,7 +1576,7 @@ public class GameActor : GameUnit ,IMoveListener
 		for (int i = 0; i < this.mBuffs.Count; i++)
 		{
 			BattleBuff battleBuff = this.mBuffs[i];
-			if ((long)battleBuff.Table.buffId == (long)bufid)
+			if (battleBuff.Table.buffId == bufid)
 			{
 				return battleBuff;
 			}
@@ -1589,7 +1589,7 @@ public class GameActor : GameUnit ,IMoveListener
 		for (int i = 0; i < this.mBuffs.Count; i++)
 		{
 			BattleBuff battleBuff = this.mBuffs[i];
-			if ((long)battleBuff.Table.buffId == (long)bufid)
+			if (battleBuff.Table.buffId == bufid)
 			{
 				this.mBuffs.RemoveAt(i);
 				battleBuff.ActiveEffect(null, GameDef.EBuffEffectActiveType.TypeEnd);
@@ -2109,7 +2109,7 @@ public class GameActor : GameUnit ,IMoveListener
 	public bool CheckCharacterState(int stateID)
 	{
 		// This is true only when every bit of stateID is set.
-		return (this.mCharacterStateMask & (long)stateID) == (long)stateID;
+		return (this.mCharacterStateMask & stateID) == stateID;
 	}
 
 	public virtual bool SenseTarget(ActionInterruptData interrupt, int type)
@@ -2695,7 +2695,7 @@ public class GameActor : GameUnit ,IMoveListener
 			{
 				SingletonMonoBehavior<Logger>.instance.Log(string.Format("{0} skill is null :{1}", this.TableID, this.mSkills[i].SkillId));
 			}
-			else if ((long)skillTable.baseid == skID)
+			else if (skillTable.baseid == skID)
 			{
 				return this.mSkills[i];
 			}
@@ -2759,16 +2759,16 @@ public class GameActor : GameUnit ,IMoveListener
 					}
 					// The coroutine argument is "seconds*command", and delayTime is in
 					// milliseconds. For example, 1500 becomes "1.5*cmd".
-					base.StartCoroutine("waitTransmit", this.mDelayTime * 0.001f + "*" + (string)this.mTable.triggerFunc.list[i]);
+					base.StartCoroutine("waitTransmit", this.mDelayTime * 0.001f + "*" + this.mTable.triggerFunc.list[i]);
 				}
 				else
 				{
-					this._ApplyFunc((string)this.mTable.triggerFunc.list[i]);
+					this._ApplyFunc(this.mTable.triggerFunc.list[i]);
 				}
 			}
 			else
 			{
-				this._ApplyFunc((string)this.mTable.triggerFunc.list[i]);
+				this._ApplyFunc(this.mTable.triggerFunc.list[i]);
 			}
 		}
 	}
@@ -2814,7 +2814,7 @@ public class GameActor : GameUnit ,IMoveListener
 	{
 		for (int i = 0; i < this.mTable.destroyFunc.list.Count; i++)
 		{
-			this._ApplyFunc((string)this.mTable.destroyFunc.list[i]);
+			this._ApplyFunc(this.mTable.destroyFunc.list[i]);
 		}
 		if (this.mIsHavWaitTime)
 		{
