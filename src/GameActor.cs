@@ -2416,7 +2416,7 @@ public class GameActor : GameUnit ,IMoveListener
 			if (gameUnit.UnitType == GameDef.EUnitType.SceneObject)
 			{
 				SceneObject sceneObject = (SceneObject)gameUnit;
-				if (!(sceneObject.ExFlag == null))
+				if (sceneObject.ExFlag != null)
 				{
 					sceneObject.OnEnterExMode();
 				}
@@ -2453,7 +2453,7 @@ public class GameActor : GameUnit ,IMoveListener
 			if (gameUnit.UnitType == GameDef.EUnitType.SceneObject)
 			{
 				SceneObject sceneObject = (SceneObject)gameUnit;
-				if (!(sceneObject.ExFlag == null))
+				if (sceneObject.ExFlag != null)
 				{
 					sceneObject.OnExitExMode();
 				}
