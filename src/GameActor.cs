@@ -947,15 +947,15 @@ public class GameActor : GameUnit ,IMoveListener
 		{
 			return behaviac.EBTStatus.BT_SUCCESS;
 		}
-		string[] array = idStr.Split(new char[]
+		string[] parts = idStr.Split(new char[]
 		{
 			','
 		});
-		string text = array[0];
+		string actionId = parts[0];
 		// idStr takes the form "action" or "action,skillId". A missing skill id gives 0, which
 		// leaves the skill unchanged.
-		uint num = (array.Length >= 2) ? uint.Parse(array[1]) : 0u;
-		int actionIndex = ActionController.GetActionIndex(this.mActionController.ActiveGroup, text);
+		uint skillId = (parts.Length >= 2) ? uint.Parse(parts[1]) : 0u;
+		int actionIndex = ActionController.GetActionIndex(this.mActionController.ActiveGroup, actionId);
 		if (actionIndex < 0 || actionIndex >= this.mActionController.ActiveGroup.ActionDataList.Count)
 		{
 			return behaviac.EBTStatus.BT_SUCCESS;
@@ -964,13 +964,13 @@ public class GameActor : GameUnit ,IMoveListener
 		{
 			return behaviac.EBTStatus.BT_SUCCESS;
 		}
-		if (this.mActionController.ActiveAction.AnimID != text)
+		if (this.mActionController.ActiveAction.AnimID != actionId)
 		{
-			if (num != 0u)
+			if (skillId != 0u)
 			{
-				this.mActionController.SetSkill(data_SkillBaseManager.instance.Find(num));
+				this.mActionController.SetSkill(data_SkillBaseManager.instance.Find(skillId));
 			}
-			this.mActionController.ChangeAction(text, 0);
+			this.mActionController.ChangeAction(actionId, 0);
 		}
 		return behaviac.EBTStatus.BT_SUCCESS;
 	}
@@ -989,8 +989,8 @@ public class GameActor : GameUnit ,IMoveListener
 		if (angle != 0)
 		{
 			// The extra angle is in degrees and is added to the facing in radians.
-			float num = Mathf.Deg2Rad * (float)angle;
-			base.Orientation = this.Get_GameActor().Orientation + num;
+			float extraRadians = Mathf.Deg2Rad * (float)angle;
+			base.Orientation = this.Get_GameActor().Orientation + extraRadians;
 		}
 		return behaviac.EBTStatus.BT_SUCCESS;
 	}
@@ -1099,23 +1099,23 @@ public class GameActor : GameUnit ,IMoveListener
 
 	public virtual void StartDefaultActionGroup()
 	{
-		uint num = 0u;
+		uint actionGroupId = 0u;
 		if (this is Monster)
 		{
 			Monster monster = this as Monster;
-			num = monster.Table.actionID;
+			actionGroupId = monster.Table.actionID;
 		}
 		else
 		{
-			num = this.Table.actionId;
+			actionGroupId = this.Table.actionId;
 		}
 		// An actionId of 0 falls back to group 0, which also records mActiveActionGroup.
-		if (num != 0u)
+		if (actionGroupId != 0u)
 		{
 			ActionController ownActionController = this.OwnActionController;
 			if (ownActionController != null)
 			{
-				ownActionController.ChangeActionGroup((int)num, 0);
+				ownActionController.ChangeActionGroup((int)actionGroupId, 0);
 			}
 		}
 		else
@@ -1126,10 +1126,10 @@ public class GameActor : GameUnit ,IMoveListener
 
 	protected void _CheckPhysicsHit()
 	{
-		UnityEngine.Collider[] array = UnityEngine.Physics.OverlapSphere(this.Position, this.Radius, this.RaycastMaskLayers);
-		if (array.Length > 0)
+		UnityEngine.Collider[] colliders = UnityEngine.Physics.OverlapSphere(this.Position, this.Radius, this.RaycastMaskLayers);
+		if (colliders.Length > 0)
 		{
-			this.OnColliderOthers(array);
+			this.OnColliderOthers(colliders);
 		}
 	}
 
@@ -1402,13 +1402,13 @@ public class GameActor : GameUnit ,IMoveListener
 	public void RemoveActionCheck(string strAction)
 	{
 		// This removes only the first StopMode 16 effect, whatever the action is.
-		int num = this.mPlayEffectList.FindIndex((PlayEffectEvent eff) => eff.StopMode == 16);
-		if (num == -1)
+		int index = this.mPlayEffectList.FindIndex((PlayEffectEvent eff) => eff.StopMode == 16);
+		if (index == -1)
 		{
 			return;
 		}
-		this.mPlayEffectList[num].StopEffect();
-		this.mPlayEffectList.RemoveAt(num);
+		this.mPlayEffectList[index].StopEffect();
+		this.mPlayEffectList.RemoveAt(index);
 	}
 
 	public void OnActionCheck(GameActor.EActionCheckEnum actionType)
