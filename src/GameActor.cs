@@ -1150,14 +1150,14 @@ public class GameActor : GameUnit ,IMoveListener
 			{
 				this.mOnControllerColliderHitLock = true;
 				this.mOnControllerColliderHitInterval = 0.1f;
-				UnityEngine.Vector3 d = this.transform.forward * gameActor.Radius * 2f;
+				UnityEngine.Vector3 pushOffset = this.transform.forward * gameActor.Radius * 2f;
 				UnityEngine.RaycastHit raycastHit = default(UnityEngine.RaycastHit);
-				UnityEngine.Ray ray = new UnityEngine.Ray(this.transform.position, d);
-				if (UnityEngine.Physics.Raycast(ray, out raycastHit, d.magnitude, 1 << GameDef.WALL_LAYER))
+				UnityEngine.Ray ray = new UnityEngine.Ray(this.transform.position, pushOffset);
+				if (UnityEngine.Physics.Raycast(ray, out raycastHit, pushOffset.magnitude, 1 << GameDef.WALL_LAYER))
 				{
-					d = raycastHit.normal * (gameActor.Radius * 2f + raycastHit.distance);
+					pushOffset = raycastHit.normal * (gameActor.Radius * 2f + raycastHit.distance);
 				}
-				this.Move(d);
+				this.Move(pushOffset);
 			}
 		}
 		if (hit.collider.gameObject.layer == GameDef.TERRAIN_LAYER)
@@ -1269,27 +1269,27 @@ public class GameActor : GameUnit ,IMoveListener
 		if (trans.x != 0f || trans.z != 0f)
 		{
 			this.Set_OnTouchWall(false);
-			UnityEngine.Vector3 a = new UnityEngine.Vector3(trans.x, 0f, trans.z);
-			float num = a.magnitude;
-			a /= num;
-			float num2 = 0.05f;
-			float num3 = this.Radius;
+			UnityEngine.Vector3 moveDir = new UnityEngine.Vector3(trans.x, 0f, trans.z);
+			float moveDistance = moveDir.magnitude;
+			moveDir /= moveDistance;
+			float backOff = 0.05f;
+			float radius = this.Radius;
 			// The ray starts one radius up and 0.05 behind the unit, so a wall already touching it
 			// is still hit. Its length covers the move, the radius and the back-off.
-			UnityEngine.Vector3 vector = new UnityEngine.Vector3(this.Position.x, this.Position.y + num3, this.Position.z) - a * num2;
-			float num4 = num + num3 + num2;
+			UnityEngine.Vector3 rayOrigin = new UnityEngine.Vector3(this.Position.x, this.Position.y + radius, this.Position.z) - moveDir * backOff;
+			float rayLength = moveDistance + radius + backOff;
 			UnityEngine.RaycastHit raycastHit = default(UnityEngine.RaycastHit);
 			int mask = 1 << GameDef.WALL_LAYER;
-			if (UnityEngine.Physics.Raycast(vector, a, out raycastHit, num4, mask))
+			if (UnityEngine.Physics.Raycast(rayOrigin, moveDir, out raycastHit, rayLength, mask))
 			{
 				// The horizontal step is clipped to stop one radius before the wall, or zeroed if
 				// the unit is already inside that margin. The clipped vector is a local copy, so
 				// Move still uses the original v.
-				float num5 = raycastHit.distance - num3;
-				if (num5 > 0f)
+				float allowedStep = raycastHit.distance - radius;
+				if (allowedStep > 0f)
 				{
-					trans.x = a.x * num5;
-					trans.z = a.z * num5;
+					trans.x = moveDir.x * allowedStep;
+					trans.z = moveDir.z * allowedStep;
 				}
 				else
 				{
