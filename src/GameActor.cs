@@ -1480,8 +1480,8 @@ public class GameActor : GameUnit ,IMoveListener
 		{
 			for (int j = 0; j < this.mBuffs.Count; j++)
 			{
-				BattleBuff battleBuff2 = this.mBuffs[j];
-				if (battleBuff2.Table.buffId == buffBase.buffId)
+				BattleBuff battleBuff = this.mBuffs[j];
+				if (battleBuff.Table.buffId == buffBase.buffId)
 				{
 					SingletonMonoBehavior<Logger>.instance.Log("00ffff", string.Format("BUFF {0} 被顶掉!\n", buffBase.buffId));
 					return;
@@ -1490,19 +1490,19 @@ public class GameActor : GameUnit ,IMoveListener
 		}
 		for (int k = 0; k < this.mBuffs.Count; k++)
 		{
-			BattleBuff battleBuff3 = this.mBuffs[k];
-			if (!string.IsNullOrEmpty(battleBuff3.Table.buffGroup))
+			BattleBuff battleBuff = this.mBuffs[k];
+			if (!string.IsNullOrEmpty(battleBuff.Table.buffGroup))
 			{
 				// The new buff removes existing grouped buffs that match its rejectDt id or group,
 				// but only those marked canRemove.
-				if (battleBuff3.Table.buffId == buffBase.rejectDt.id || battleBuff3.Table.buffGroup == buffBase.rejectDt.buffGroup)
+				if (battleBuff.Table.buffId == buffBase.rejectDt.id || battleBuff.Table.buffGroup == buffBase.rejectDt.buffGroup)
 				{
-					if (battleBuff3.Table.canRemove > 0)
+					if (battleBuff.Table.canRemove > 0)
 					{
 						this.mBuffs.RemoveAt(k);
 						k--;
-						battleBuff3.ActiveEffect(null, GameDef.EBuffEffectActiveType.TypeEnd);
-						ObjectPool.Delete<BattleBuff>(battleBuff3);
+						battleBuff.ActiveEffect(null, GameDef.EBuffEffectActiveType.TypeEnd);
+						ObjectPool.Delete<BattleBuff>(battleBuff);
 					}
 				}
 			}
@@ -1513,16 +1513,16 @@ public class GameActor : GameUnit ,IMoveListener
 		{
 			for (int l = 0; l < this.mBuffs.Count; l++)
 			{
-				BattleBuff battleBuff4 = this.mBuffs[l];
-				if (battleBuff4.Table.buffId == buffBase.buffId)
+				BattleBuff battleBuff = this.mBuffs[l];
+				if (battleBuff.Table.buffId == buffBase.buffId)
 				{
-					if (battleBuff4.AddtiveLevel >= buffBase.addNum)
+					if (battleBuff.AddtiveLevel >= buffBase.addNum)
 					{
 						SingletonMonoBehavior<Logger>.instance.Log("00ffff", string.Format("BUFF {0} 层数达上限!\n", buffBase.buffId));
 						return;
 					}
-					battleBuff4.AddReset();
-					SingletonMonoBehavior<Logger>.instance.Log("00ffff", string.Format("BUFF {0} 叠加，当前层数 {1} !\n", buffBase.buffId, battleBuff4.AddtiveLevel));
+					battleBuff.AddReset();
+					SingletonMonoBehavior<Logger>.instance.Log("00ffff", string.Format("BUFF {0} 叠加，当前层数 {1} !\n", buffBase.buffId, battleBuff.AddtiveLevel));
 					return;
 				}
 			}
