@@ -1781,10 +1781,10 @@ public class GameActor : GameUnit ,IMoveListener
 			this.LockedTarget.OwnActionController.UseMove = false;
 		}
 		this.LockedTarget.aiEnabled = false;
-		UnityEngine.Transform transform = Utility.FindTransform(this.transform, "hurt_slot");
-		if (transform != null)
+		UnityEngine.Transform hurtSlot = Utility.FindTransform(this.transform, "hurt_slot");
+		if (hurtSlot != null)
 		{
-			Utility.SetIdentityChild(transform, this.LockedTarget.transform);
+			Utility.SetIdentityChild(hurtSlot, this.LockedTarget.transform);
 		}
 		SingletonWindow<BattleWindow>.Get().EnterQTEMode();
 		SingletonWindow<BattleQteControlWindow>.Get().Open(this);
@@ -1861,8 +1861,8 @@ public class GameActor : GameUnit ,IMoveListener
 		// Energy drain per second is 1000 scaled down by supertimeAdd percent and floored at zero.
 		// For example, supertimeAdd 20 gives 1000 * 0.8 = 800 per second, and supertimeAdd 100 or
 		// more stops the drain entirely.
-		float num = 1000f * Mathf.Max(1f - (float)this.Table.supertimeAdd * 0.01f, 0f) * deltaTime;
-		this.Attribute.Energe -= num;
+		float energyDrain = 1000f * Mathf.Max(1f - (float)this.Table.supertimeAdd * 0.01f, 0f) * deltaTime;
+		this.Attribute.Energe -= energyDrain;
 		// Power max state is not left while mask bit 256 is set, so a main quick-time sequence can
 		// run on an empty energy bar.
 		if (this.Attribute.Energe <= 0f && !this.CheckCharacterState(256))
@@ -1913,9 +1913,9 @@ public class GameActor : GameUnit ,IMoveListener
 		}
 		if (vCenterSpeed != 0f && UnityEngine.Vector3.zero != this.mCapturePosition)
 		{
-			UnityEngine.Vector3 vector = this.mCapturePosition;
+			UnityEngine.Vector3 previousPosition = this.mCapturePosition;
 			this.mCapturePosition -= this.mCaptureVector * UnityEngine.Time.deltaTime * vCenterSpeed;
-			if (UnityEngine.Vector3.Dot(vector, this.mCapturePosition) < 0f)
+			if (UnityEngine.Vector3.Dot(previousPosition, this.mCapturePosition) < 0f)
 			{
 				this.mCapturePosition = UnityEngine.Vector3.zero;
 			}
@@ -1928,8 +1928,8 @@ public class GameActor : GameUnit ,IMoveListener
 	{
 		UnityEngine.Matrix4x4 matrix = Mat;
 		matrix.m03 = (matrix.m13 = (matrix.m23 = 0f));
-		UnityEngine.Vector3 vector = matrix.MultiplyPoint(this.mCaptureForward);
-		float orientation = Mathf.Atan2(vector.x, vector.z);
+		UnityEngine.Vector3 forward = matrix.MultiplyPoint(this.mCaptureForward);
+		float orientation = Mathf.Atan2(forward.x, forward.z);
 		base.Orientation = orientation;
 	}
 
@@ -1974,16 +1974,16 @@ public class GameActor : GameUnit ,IMoveListener
 			if (this.OwnActionController.GetInterruptEnabled(i))
 			{
 				ActionInterruptData actionInterruptData = activeAction.InterruptList[i];
-				bool flag = false;
+				bool inputPassed = false;
 				if (actionInterruptData.NoInput)
 				{
-					flag = true;
+					inputPassed = true;
 				}
 				else
 				{
-					flag = this._CheckInterruptInput(actionInterruptData, deltaTime);
+					inputPassed = this._CheckInterruptInput(actionInterruptData, deltaTime);
 				}
-				if (flag)
+				if (inputPassed)
 				{
 					if (!actionInterruptData.CheckAllCondition || this.OwnActionController.CheckActionInterrupt(actionInterruptData))
 					{
@@ -2356,9 +2356,9 @@ public class GameActor : GameUnit ,IMoveListener
 		// The charge speed rises by AcMoraleCharge every frame, so regain accelerates. This uses
 		// Time.deltaTime and not the passed deltaTime.
 		this.Attribute.MoraleCharge += this.Attribute.AcMoraleCharge * UnityEngine.Time.deltaTime;
-		float num = this.Attribute.MoraleCharge * UnityEngine.Time.deltaTime;
-		this.Attribute.MoraleRecover += num;
-		this.AddMorale(num, 0f);
+		float moraleGain = this.Attribute.MoraleCharge * UnityEngine.Time.deltaTime;
+		this.Attribute.MoraleRecover += moraleGain;
+		this.AddMorale(moraleGain, 0f);
 	}
 
 	public virtual void OnBeBreakDefense(GameActor attacker, float damage, float addVal)
