@@ -2128,11 +2128,11 @@ public class GameActor : GameUnit ,IMoveListener
 		}
 		else if (type == 1)
 		{
-			UnityEngine.Vector3 vector = this.Position - this.LockedTarget.Position;
+			UnityEngine.Vector3 fromTarget = this.Position - this.LockedTarget.Position;
 			// This is the world angle in degrees from the target to this unit, in the range -180
 			// to 180, with 0 along +z.
-			float num = Mathf.Atan2(vector.x, vector.z) * 57.29578f;
-			if (num >= interrupt.TargetWorldAngleMin && num <= interrupt.TargetWorldAngleMax)
+			float worldAngle = Mathf.Atan2(fromTarget.x, fromTarget.z) * 57.29578f;
+			if (worldAngle >= interrupt.TargetWorldAngleMin && worldAngle <= interrupt.TargetWorldAngleMax)
 			{
 				return true;
 			}
@@ -2141,34 +2141,34 @@ public class GameActor : GameUnit ,IMoveListener
 		{
 			// Distances are given in hundredths and compared squared on the flat plane. For
 			// example, 100 to 300 means 1 to 3 units.
-			float num2 = (float)interrupt.MinTargetDistance * 0.01f;
-			float num3 = (float)interrupt.MaxTargetDistance * 0.01f;
-			UnityEngine.Vector3 position = this.Position;
-			position.y = 0f;
-			UnityEngine.Vector3 position2 = this.LockedTarget.Position;
-			position2.y = 0f;
-			float num4 = num2 * num2;
-			float num5 = num3 * num3;
-			float num6 = UnityEngine.Vector3.SqrMagnitude(position2 - position);
-			if (num6 >= num4 && num6 <= num5)
+			float minDistance = (float)interrupt.MinTargetDistance * 0.01f;
+			float maxDistance = (float)interrupt.MaxTargetDistance * 0.01f;
+			UnityEngine.Vector3 ownPosition = this.Position;
+			ownPosition.y = 0f;
+			UnityEngine.Vector3 targetPosition = this.LockedTarget.Position;
+			targetPosition.y = 0f;
+			float minDistanceSqr = minDistance * minDistance;
+			float maxDistanceSqr = maxDistance * maxDistance;
+			float distanceSqr = UnityEngine.Vector3.SqrMagnitude(targetPosition - ownPosition);
+			if (distanceSqr >= minDistanceSqr && distanceSqr <= maxDistanceSqr)
 			{
 				return true;
 			}
 		}
 		else if (type == 3)
 		{
-			UnityEngine.Vector3 from = this.transform.forward;
-			from.y = 0f;
-			UnityEngine.Vector3 position3 = this.Position;
-			position3.y = 0f;
-			UnityEngine.Vector3 position4 = this.LockedTarget.Position;
-			position4.y = 0f;
+			UnityEngine.Vector3 forward = this.transform.forward;
+			forward.y = 0f;
+			UnityEngine.Vector3 ownPosition = this.Position;
+			ownPosition.y = 0f;
+			UnityEngine.Vector3 targetPosition = this.LockedTarget.Position;
+			targetPosition.y = 0f;
 			// MaxTargetAngle is the full cone width, so half of it is compared. For example, 90
 			// accepts targets within 45 degrees of forward.
-			float num7 = Mathf.Cos((float)interrupt.MaxTargetAngle * 0.5f * Mathf.Deg2Rad);
-			UnityEngine.Vector3 vector2 = (position4 - position3).normalized;
-			float num8 = UnityEngine.Vector3.Dot(vector2, from);
-			if (num8 > num7)
+			float cosHalfAngle = Mathf.Cos((float)interrupt.MaxTargetAngle * 0.5f * Mathf.Deg2Rad);
+			UnityEngine.Vector3 toTarget = (targetPosition - ownPosition).normalized;
+			float dot = UnityEngine.Vector3.Dot(toTarget, forward);
+			if (dot > cosHalfAngle)
 			{
 				return true;
 			}
@@ -2181,16 +2181,16 @@ public class GameActor : GameUnit ,IMoveListener
 			}
 			if (type == 5)
 			{
-				UnityEngine.Vector3 from2 = this.LockedTarget.transform.forward;
-				from2.y = 0f;
-				UnityEngine.Vector3 position5 = this.LockedTarget.Position;
-				position5.y = 0f;
-				UnityEngine.Vector3 position6 = this.Position;
-				position6.y = 0f;
-				float num9 = Mathf.Cos((float)interrupt.OwnerWorldAngleMax * 0.5f * Mathf.Deg2Rad);
-				UnityEngine.Vector3 vector3 = (position6 - position5).normalized;
-				float num10 = UnityEngine.Vector3.Dot(vector3, from2);
-				if (num10 > num9)
+				UnityEngine.Vector3 targetForward = this.LockedTarget.transform.forward;
+				targetForward.y = 0f;
+				UnityEngine.Vector3 targetPosition = this.LockedTarget.Position;
+				targetPosition.y = 0f;
+				UnityEngine.Vector3 ownPosition = this.Position;
+				ownPosition.y = 0f;
+				float cosHalfAngle = Mathf.Cos((float)interrupt.OwnerWorldAngleMax * 0.5f * Mathf.Deg2Rad);
+				UnityEngine.Vector3 fromTarget = (ownPosition - targetPosition).normalized;
+				float dot = UnityEngine.Vector3.Dot(fromTarget, targetForward);
+				if (dot > cosHalfAngle)
 				{
 					return true;
 				}
@@ -2205,47 +2205,47 @@ public class GameActor : GameUnit ,IMoveListener
 
 	public virtual bool ListTargetsNew(bool IsEvent, float MinRadius, float MaxRadius, float ListAngle, UnityEngine.Vector3 OffsetPoint, bool SecondCheck)
 	{
-		UnityEngine.Vector3 from = this.transform.forward;
-		from.y = 0f;
-		float num = MinRadius * MinRadius;
-		float num2 = MaxRadius * MaxRadius;
-		UnityEngine.Vector3 position = this.Position;
-		position += OffsetPoint;
-		position.y = 0f;
+		UnityEngine.Vector3 forward = this.transform.forward;
+		forward.y = 0f;
+		float minRadiusSqr = MinRadius * MinRadius;
+		float maxRadiusSqr = MaxRadius * MaxRadius;
+		UnityEngine.Vector3 origin = this.Position;
+		origin += OffsetPoint;
+		origin.y = 0f;
 		// Unlike SenseTarget, ListAngle is used here as a half-angle.
-		float num3 = Mathf.Cos(ListAngle * Mathf.Deg2Rad);
-		GameActor gameActor = null;
-		GameActor gameActor2 = null;
-		float num4 = float.MaxValue;
-		float num5 = float.MaxValue;
-		UnityEngine.Vector3 position2 = this.LockedTarget.Position;
-		position2.y = 0f;
-		float num6 = UnityEngine.Vector3.SqrMagnitude(position2 - position);
-		if (num6 >= num && num6 <= num2)
+		float cosHalfAngle = Mathf.Cos(ListAngle * Mathf.Deg2Rad);
+		GameActor coneTarget = null;
+		GameActor nearestTarget = null;
+		float coneDistanceSqr = float.MaxValue;
+		float nearestDistanceSqr = float.MaxValue;
+		UnityEngine.Vector3 targetPosition = this.LockedTarget.Position;
+		targetPosition.y = 0f;
+		float distanceSqr = UnityEngine.Vector3.SqrMagnitude(targetPosition - origin);
+		if (distanceSqr >= minRadiusSqr && distanceSqr <= maxRadiusSqr)
 		{
-			UnityEngine.Vector3 vector = (position2 - position).normalized;
-			float num7 = UnityEngine.Vector3.Dot(vector, from);
-			if (num7 > num3 && num6 < num4)
+			UnityEngine.Vector3 toTarget = (targetPosition - origin).normalized;
+			float dot = UnityEngine.Vector3.Dot(toTarget, forward);
+			if (dot > cosHalfAngle && distanceSqr < coneDistanceSqr)
 			{
-				num4 = num6;
-				gameActor = this.LockedTarget;
+				coneDistanceSqr = distanceSqr;
+				coneTarget = this.LockedTarget;
 			}
-			if (num6 < num5)
+			if (distanceSqr < nearestDistanceSqr)
 			{
-				gameActor2 = this.LockedTarget;
-				num5 = num6;
+				nearestTarget = this.LockedTarget;
+				nearestDistanceSqr = distanceSqr;
 			}
 		}
-		GameActor gameActor3 = null;
-		if (gameActor != null)
+		GameActor foundTarget = null;
+		if (coneTarget != null)
 		{
-			gameActor3 = gameActor;
+			foundTarget = coneTarget;
 		}
 		else if (SecondCheck)
 		{
-			gameActor3 = gameActor2;
+			foundTarget = nearestTarget;
 		}
-		return gameActor3 != null;
+		return foundTarget != null;
 	}
 
 	private bool _CheckInterruptInput(ActionInterruptData interrupt, float deltaTime)
