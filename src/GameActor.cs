@@ -2480,8 +2480,8 @@ public class GameActor : GameUnit ,IMoveListener
 	public virtual void OnBeHited(GameActor attacker, HitDefinition hitDefinition, out bool crited)
 	{
 		// Bullets credit their RealOwner for score and morale. Other attackers credit themselves.
-		GameActor gameActor = (attacker.UnitType != GameDef.EUnitType.Bullet) ? attacker : attacker.RealOwner;
-		if (gameActor.UnitType == GameDef.EUnitType.MainPlayer)
+		GameActor creditedActor = (attacker.UnitType != GameDef.EUnitType.Bullet) ? attacker : attacker.RealOwner;
+		if (creditedActor.UnitType == GameDef.EUnitType.MainPlayer)
 		{
 			Singleton<BattleNormalMgr>.instance.Score.AddScore(BattleScore.EScoreType.st_hit, Singleton<GameSetupXmlClass>.instance.settlement.a1);
 			if (Singleton<BattleNormalMgr>.instance.Score.BeginKnockOutExTimer)
@@ -2502,10 +2502,10 @@ public class GameActor : GameUnit ,IMoveListener
 			{
 				Singleton<BattleNormalMgr>.instance.Score.AddScore(BattleScore.EScoreType.st_hpbeiji, Singleton<GameSetupXmlClass>.instance.settlement.j2);
 			}
-			if (gameActor.UnitType == GameDef.EUnitType.MainPlayer)
+			if (creditedActor.UnitType == GameDef.EUnitType.MainPlayer)
 			{
-				float num = gameActor.Attribute.Morale / gameActor.Attribute.MaxBaseMorale;
-				if (num <= Singleton<GameSetupXmlClass>.instance.settlement.h2Val)
+				float moraleRatio = creditedActor.Attribute.Morale / creditedActor.Attribute.MaxBaseMorale;
+				if (moraleRatio <= Singleton<GameSetupXmlClass>.instance.settlement.h2Val)
 				{
 					Singleton<BattleNormalMgr>.instance.Score.AddScore(BattleScore.EScoreType.st_kuaishuhuifu, Singleton<GameSetupXmlClass>.instance.settlement.h2);
 				}
@@ -2513,38 +2513,38 @@ public class GameActor : GameUnit ,IMoveListener
 			crited = false;
 			// An attacker whose guard is broken deals zero health damage with this skill, yet its
 			// morale is still reset to zero.
-			float num2 = (!attacker.IsBeBreakDef) ? attacker.Attribute.Morale : 0f;
-			gameActor.SetMorale(0f);
-			this.Attribute.Hp -= num2;
-			SingletonWindow<BattleWindow>.Get().ShowDamage(num2);
+			float spentMorale = (!attacker.IsBeBreakDef) ? attacker.Attribute.Morale : 0f;
+			creditedActor.SetMorale(0f);
+			this.Attribute.Hp -= spentMorale;
+			SingletonWindow<BattleWindow>.Get().ShowDamage(spentMorale);
 			// This is the ratio of max morale to the morale spent, with the divisor floored at 1.
 			// For example, max 1000 and spent 250 give 4. An attacker with no morale left gives
 			// 1000 instead of dividing by zero.
-			float num3 = attacker.Attribute.MaxBaseMorale / Mathf.Max(num2, 1f);
-			float num4 = num2 / attacker.Attribute.MaxBaseMorale;
-			int num5 = 0;
+			float maxToSpentRatio = attacker.Attribute.MaxBaseMorale / Mathf.Max(spentMorale, 1f);
+			float spentShare = spentMorale / attacker.Attribute.MaxBaseMorale;
+			int moraleChargePercent = 0;
 			if (attacker is Monster)
 			{
 				Monster monster = attacker as Monster;
-				num5 = monster.Table.moraleCharge;
+				moraleChargePercent = monster.Table.moraleCharge;
 			}
 			else
 			{
-				num5 = attacker.Table.moraleCharge;
+				moraleChargePercent = attacker.Table.moraleCharge;
 			}
-			float num6 = attacker.Attribute.MaxBaseMorale * (float)num5 * 0.01f;
+			float moraleChargeBase = attacker.Attribute.MaxBaseMorale * (float)moraleChargePercent * 0.01f;
 			// The acceleration of morale regain is at least combat.Acm. A smaller spend, which
 			// gives a larger ratio, recovers faster.
-			float num7 = Mathf.Max(num3 * num6, Singleton<GameSetupXmlClass>.instance.combat.Acm);
+			float chargeAcceleration = Mathf.Max(maxToSpentRatio * moraleChargeBase, Singleton<GameSetupXmlClass>.instance.combat.Acm);
 			// The wait before regain grows with the share of morale spent and is capped at
 			// combat.Tm.
-			float num8 = Mathf.Min(num4 * Singleton<GameSetupXmlClass>.instance.combat.T, Singleton<GameSetupXmlClass>.instance.combat.Tm);
-			gameActor.Attribute.MoraleRecover = 0f;
-			gameActor.Attribute.MoraleCharge = 0f;
-			gameActor.Attribute.AcMoraleCharge = num7;
-			gameActor.IsRecoveryMorale = true;
-			gameActor.RecoveryMoraleMax = attacker.Attribute.MaxBaseMorale;
-			gameActor.RecoveryMoraleDelay = num8;
+			float recoveryDelay = Mathf.Min(spentShare * Singleton<GameSetupXmlClass>.instance.combat.T, Singleton<GameSetupXmlClass>.instance.combat.Tm);
+			creditedActor.Attribute.MoraleRecover = 0f;
+			creditedActor.Attribute.MoraleCharge = 0f;
+			creditedActor.Attribute.AcMoraleCharge = chargeAcceleration;
+			creditedActor.IsRecoveryMorale = true;
+			creditedActor.RecoveryMoraleMax = attacker.Attribute.MaxBaseMorale;
+			creditedActor.RecoveryMoraleDelay = recoveryDelay;
 			attacker.IsBeBreakDef = false;
 		}
 		else
@@ -2553,88 +2553,88 @@ public class GameActor : GameUnit ,IMoveListener
 			{
 				Singleton<BattleNormalMgr>.instance.Score.AddScore(BattleScore.EScoreType.st_shiqibeiji, Singleton<GameSetupXmlClass>.instance.settlement.j1);
 			}
-			if (gameActor.UnitType == GameDef.EUnitType.MainPlayer)
+			if (creditedActor.UnitType == GameDef.EUnitType.MainPlayer)
 			{
-				float num9 = gameActor.Attribute.Morale / gameActor.Attribute.MaxBaseMorale;
-				if (num9 <= Singleton<GameSetupXmlClass>.instance.settlement.h1Val)
+				float moraleRatio = creditedActor.Attribute.Morale / creditedActor.Attribute.MaxBaseMorale;
+				if (moraleRatio <= Singleton<GameSetupXmlClass>.instance.settlement.h1Val)
 				{
 					Singleton<BattleNormalMgr>.instance.Score.AddScore(BattleScore.EScoreType.st_weixiangongji, Singleton<GameSetupXmlClass>.instance.settlement.h1);
 				}
 			}
-			float num10 = attacker.Attribute.GetAttribute(GameDef.EAttrType.TypeMoraleAtk);
-			float num11 = this.Attribute.GetAttribute(GameDef.EAttrType.TypeMoraleDefense);
+			float moraleAttack = attacker.Attribute.GetAttribute(GameDef.EAttrType.TypeMoraleAtk);
+			float moraleDefense = this.Attribute.GetAttribute(GameDef.EAttrType.TypeMoraleDefense);
 			float num12 = 0f;
-			float num13 = (hitDefinition.Skill == null) ? 0f : ((float)hitDefinition.Skill.sPAP * 0.01f);
+			float skillScale = (hitDefinition.Skill == null) ? 0f : ((float)hitDefinition.Skill.sPAP * 0.01f);
 			float d = 0f;
 			// With the zero factors above, this reduces to morale attack times sPAP / 100. For
 			// example, attack 200 and sPAP 150 give 300.
-			float num14 = num10 * (1f + num12) * num13 * (1f - d);
+			float baseDamage = moraleAttack * (1f + num12) * skillScale * (1f - d);
 			float d2 = 0f;
 			float num15 = 0f;
-			float num16 = attacker.Attribute.GetAttribute(GameDef.EAttrType.TypeCritAttack) * 0.001f;
-			float num17 = 0f;
-			float num18 = (hitDefinition.Skill == null) ? 1f : ((float)hitDefinition.Skill.baojiJilv * 0.001f);
-			float num19 = (hitDefinition.Skill == null) ? 1f : ((float)hitDefinition.Skill.baojiBeilv * 0.001f);
+			float critBonus = attacker.Attribute.GetAttribute(GameDef.EAttrType.TypeCritAttack) * 0.001f;
+			float critScale = 0f;
+			float skillCritRate = (hitDefinition.Skill == null) ? 1f : ((float)hitDefinition.Skill.baojiJilv * 0.001f);
+			float skillCritMultiplier = (hitDefinition.Skill == null) ? 1f : ((float)hitDefinition.Skill.baojiBeilv * 0.001f);
 			// The crit chance is CriticalPer times two per-mille skill factors. With no skill,
 			// both factors are 1. For example, 0.2 * 0.5 * 1.0 gives a 10% chance.
-			crited = (UnityEngine.Random.Range(0f, 1f) <= attacker.Attribute.CriticalPer * num18 * num19);
+			crited = (UnityEngine.Random.Range(0f, 1f) <= attacker.Attribute.CriticalPer * skillCritRate * skillCritMultiplier);
 			if (crited)
 			{
-				num17 = (1f + num15) * (1f + num16);
-				if (gameActor.UnitType == GameDef.EUnitType.MainPlayer)
+				critScale = (1f + num15) * (1f + critBonus);
+				if (creditedActor.UnitType == GameDef.EUnitType.MainPlayer)
 				{
 					Singleton<BattleNormalMgr>.instance.Score.AddScore(BattleScore.EScoreType.st_crite, Singleton<GameSetupXmlClass>.instance.settlement.a2);
 				}
 			}
 			else
 			{
-				num17 = 1f + num15;
+				critScale = 1f + num15;
 			}
 			float a = Singleton<GameSetupXmlClass>.instance.combat.A;
-			// The reduction is defense over combat.A. When defense is at least A, num21 is zero or
-			// negative, so the damage falls to the floor of 1.
-			float num20 = d + num11 / a;
-			float num21 = 1f - num20;
-			float b = 1f;
+			// The reduction is defense over combat.A. When defense is at least A, defenseFactor is
+			// zero or negative, so the damage falls to the floor of 1.
+			float defenseReduction = d + moraleDefense / a;
+			float defenseFactor = 1f - defenseReduction;
+			float minMoraleDamage = 1f;
 			// Every hit removes at least 1 morale, whatever the defense.
-			float num22 = Mathf.Max(num14 * num17 * num21, b);
-			this.AddMorale(-num22, 0f);
+			float moraleDamage = Mathf.Max(baseDamage * critScale * defenseFactor, minMoraleDamage);
+			this.AddMorale(-moraleDamage, 0f);
 			SingletonWindow<BattleWindow>.Get().PlayMoraleShakeEffect(this);
-			SingletonWindow<BattleWindow>.Get().ShowDamageUIEffect(-num22, this, false);
+			SingletonWindow<BattleWindow>.Get().ShowDamageUIEffect(-moraleDamage, this, false);
 			if (base.UnitType == GameDef.EUnitType.MainPlayer)
 			{
-				Singleton<UIDamageInfoMgr>.instance.ShowDamage(this, num22, UIDamageInfo.EDamageType.player);
+				Singleton<UIDamageInfoMgr>.instance.ShowDamage(this, moraleDamage, UIDamageInfo.EDamageType.player);
 			}
 			else
 			{
-				Singleton<UIDamageInfoMgr>.instance.ShowDamage(this, num22, (!crited) ? UIDamageInfo.EDamageType.normal : UIDamageInfo.EDamageType.crit);
+				Singleton<UIDamageInfoMgr>.instance.ShowDamage(this, moraleDamage, (!crited) ? UIDamageInfo.EDamageType.normal : UIDamageInfo.EDamageType.crit);
 			}
 			// The guard breaks only once per zero crossing. IsBeBreakDef blocks a repeat until
 			// regain clears it.
 			if (this.Attribute.Morale <= 0f && !this.IsBeBreakDef)
 			{
-				this.OnBeBreakDefense(gameActor, num22, Singleton<BattleNormalMgr>.instance.MoraleAward);
+				this.OnBeBreakDefense(creditedActor, moraleDamage, Singleton<BattleNormalMgr>.instance.MoraleAward);
 				this.IsRecoveryMorale = true;
-				int num23 = 0;
+				int moraleChargePercent = 0;
 				if (this is Monster)
 				{
-					Monster monster2 = this as Monster;
-					num23 = monster2.Table.moraleCharge;
+					Monster monster = this as Monster;
+					moraleChargePercent = monster.Table.moraleCharge;
 				}
 				else
 				{
-					num23 = this.Table.moraleCharge;
+					moraleChargePercent = this.Table.moraleCharge;
 				}
 				// After a break, regain starts at a fixed speed of MaxBaseMorale * moraleCharge% *
 				// BreakX, with no acceleration and no delay.
-				this.Attribute.MoraleCharge = this.Attribute.MaxBaseMorale * (float)num23 * 0.01f * Singleton<GameSetupXmlClass>.instance.combat.BreakX;
+				this.Attribute.MoraleCharge = this.Attribute.MaxBaseMorale * (float)moraleChargePercent * 0.01f * Singleton<GameSetupXmlClass>.instance.combat.BreakX;
 				this.Attribute.AcMoraleCharge = 0f;
 				this.IsRecoveryMorale = true;
 				this.RecoveryMoraleMax = this.Attribute.MaxBaseMorale;
 				this.RecoveryMoraleDelay = 0f;
 				this.Attribute.MoraleRecover = 0f;
 				float moraleAward = Singleton<BattleNormalMgr>.instance.MoraleAward;
-				gameActor.AddMorale(moraleAward, Singleton<GameSetupXmlClass>.instance.combat.BreakTimeX);
+				creditedActor.AddMorale(moraleAward, Singleton<GameSetupXmlClass>.instance.combat.BreakTimeX);
 				// The shared award is handed out once to the breaker and then zeroed, so a second
 				// break in the same window gives nothing until the manager refills it.
 				Singleton<BattleNormalMgr>.instance.MoraleAward = 0f;
@@ -2644,8 +2644,8 @@ public class GameActor : GameUnit ,IMoveListener
 			}
 			// The attacker side always gains the morale removed from this unit, including on the
 			// breaking hit.
-			gameActor.AddMorale(num22, Singleton<GameSetupXmlClass>.instance.combat.spTime);
-			SingletonWindow<BattleWindow>.Get().ShowDamageUIEffect(num22, gameActor, false);
+			creditedActor.AddMorale(moraleDamage, Singleton<GameSetupXmlClass>.instance.combat.spTime);
+			SingletonWindow<BattleWindow>.Get().ShowDamageUIEffect(moraleDamage, creditedActor, false);
 		}
 		this.ActiveBuffEffect(null, GameDef.EBuffEffectActiveType.TypeBehit);
 	}
