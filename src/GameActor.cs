@@ -2670,9 +2670,9 @@ public class GameActor : GameUnit ,IMoveListener
 		{
 			return;
 		}
-		GameSkill gameSkill2 = ObjectPool.New<GameSkill>();
-		gameSkill2.Init(skID, this);
-		this.mSkills.Add(gameSkill2);
+		GameSkill newSkill = ObjectPool.New<GameSkill>();
+		newSkill.Init(skID, this);
+		this.mSkills.Add(newSkill);
 	}
 
 	public void RemoveSkill(int skID)
@@ -2742,13 +2742,13 @@ public class GameActor : GameUnit ,IMoveListener
 				this.mDelayTime = (float)this.mTable.delayTime.list[i];
 				if (this.mDelayTime > 0f)
 				{
-					string[] array = this.mTable.triggerFunc.list[i].ToString().Split(new char[]
+					string[] parts = this.mTable.triggerFunc.list[i].ToString().Split(new char[]
 					{
 						'('
 					});
 					// A transmit_point command cancels any pending delayed command before it
 					// schedules its own.
-					if (array[0] == "transmit_point")
+					if (parts[0] == "transmit_point")
 					{
 						this.mIsHavWaitTime = false;
 						base.StopCoroutine("waitTransmit");
@@ -2779,15 +2779,15 @@ public class GameActor : GameUnit ,IMoveListener
 		{
 			return;
 		}
-		string[] array = scriptCmd.Split(new char[]
+		string[] parts = scriptCmd.Split(new char[]
 		{
 			'('
 		});
-		this.mScriptname = array[0];
-		string text = array[1];
+		this.mScriptname = parts[0];
+		string paramText = parts[1];
 		// The command is "name(params)". This strips the closing parenthesis and assumes one is
 		// present.
-		this.mParamStr = text.Remove(text.Length - 1);
+		this.mParamStr = paramText.Remove(paramText.Length - 1);
 		Singleton<ExeScript>.instance.ExeScriptCmd(this.mScriptname, this.mParamStr, this, null);
 	}
 
@@ -2837,8 +2837,8 @@ public class GameActor : GameUnit ,IMoveListener
 		{
 			if (!this.mAvatarParts.ContainsKey(partkey))
 			{
-				UnityEngine.Transform transform = Utility.FindTransform(this.Get_Model().transform, partkey);
-				if (transform == null)
+				UnityEngine.Transform partTransform = Utility.FindTransform(this.Get_Model().transform, partkey);
+				if (partTransform == null)
 				{
 					SingletonMonoBehavior<Logger>.instance.Log("模型 {0} 添加新部位: {1}!\n", new object[]
 					{
@@ -2849,17 +2849,17 @@ public class GameActor : GameUnit ,IMoveListener
 				}
 				else
 				{
-					this.mAvatarParts.Add(partkey, transform.gameObject);
+					this.mAvatarParts.Add(partkey, partTransform.gameObject);
 				}
 			}
 			// A part first seen here is looked up in the model, or stored as null. The old object
 			// is destroyed before the new one is added.
-			GameObject gameObject = this.mAvatarParts[partkey];
-			Utility.Destroy(gameObject);
+			GameObject oldPart = this.mAvatarParts[partkey];
+			Utility.Destroy(oldPart);
 			this.mAvatarParts.Remove(partkey);
-			GameObject gameObject2 = value;
-			BoneInfo component = gameObject2.GetComponent<BoneInfo>();
-			if (component == null)
+			GameObject newPart = value;
+			BoneInfo boneInfo = newPart.GetComponent<BoneInfo>();
+			if (boneInfo == null)
 			{
 				SingletonMonoBehavior<Logger>.instance.Error("非法部件资源: {0}!\n", new object[]
 				{
@@ -2868,16 +2868,16 @@ public class GameActor : GameUnit ,IMoveListener
 			}
 			else
 			{
-				System.Collections.Generic.List<UnityEngine.Transform> list = new System.Collections.Generic.List<UnityEngine.Transform>();
-				Utility.FindBones(this.Get_Model().transform, component.BoneArray, ref list);
-				Utility.SetIdentityChild(this.Get_Model(), gameObject2);
+				System.Collections.Generic.List<UnityEngine.Transform> bones = new System.Collections.Generic.List<UnityEngine.Transform>();
+				Utility.FindBones(this.Get_Model().transform, boneInfo.BoneArray, ref bones);
+				Utility.SetIdentityChild(this.Get_Model(), newPart);
 				// A new part is placed one unit up. Its skin is rebound to the model's bones by
 				// name from BoneInfo.
-				gameObject2.transform.localPosition = new UnityEngine.Vector3(0f, 1f, 0f);
-				SkinnedMeshRenderer component2 = gameObject2.GetComponent<SkinnedMeshRenderer>();
-				component2.bones = list.ToArray();
-				component2.updateWhenOffscreen = true;
-				this.mAvatarParts.Add(partkey, gameObject2);
+				newPart.transform.localPosition = new UnityEngine.Vector3(0f, 1f, 0f);
+				SkinnedMeshRenderer skinnedMesh = newPart.GetComponent<SkinnedMeshRenderer>();
+				skinnedMesh.bones = bones.ToArray();
+				skinnedMesh.updateWhenOffscreen = true;
+				this.mAvatarParts.Add(partkey, newPart);
 			}
 		});
 	}
@@ -2891,9 +2891,9 @@ public class GameActor : GameUnit ,IMoveListener
 
 	public void RemoveAvatarPart(string partKey)
 	{
-		GameObject gameObject = null;
-		this.mAvatarParts.TryGetValue(partKey, out gameObject);
-		if (gameObject == null)
+		GameObject part = null;
+		this.mAvatarParts.TryGetValue(partKey, out part);
+		if (part == null)
 		{
 			SingletonMonoBehavior<Logger>.instance.Warning("改部位没有资源! : {0}\n", new object[]
 			{
@@ -2901,6 +2901,6 @@ public class GameActor : GameUnit ,IMoveListener
 			});
 			return;
 		}
-		Utility.Destroy(gameObject);
+		Utility.Destroy(part);
 	}
 }
