@@ -1527,7 +1527,7 @@ public class GameActor : GameUnit ,IMoveListener
 				}
 			}
 		}
-		BattleBuff battleBuff5 = this.AddBuffInternal(bufid, false);
+		this.AddBuffInternal(bufid, false);
 	}
 
 	public BattleBuff AddBuffInternal(int bufid, bool global)
@@ -1987,8 +1987,7 @@ public class GameActor : GameUnit ,IMoveListener
 				{
 					if (!actionInterruptData.CheckAllCondition || this.OwnActionController.CheckActionInterrupt(actionInterruptData))
 					{
-						bool flag2 = this.OwnActionController.LinkAction(actionInterruptData);
-						if (flag2)
+						if (this.OwnActionController.LinkAction(actionInterruptData))
 						{
 							break;
 						}
