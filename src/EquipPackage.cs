@@ -293,12 +293,6 @@ public class EquipPackage : Singleton<EquipPackage>
             Singleton<UserMgr>.instance.CurrentUser.RemoveEquip(curItem.EquipmentId, curItem.EquipIndex);
         }
 
-        // preItem may be null when nothing was worn before.
-        if (preItem != null)
-        {
-            Singleton<MainPackage>.instance.AddItems(preItem);
-        }
-
         // Worn equipment is persisted only when it is awakened or in story mode. SaveCurCloakEquip
         // repeats this same gate.
         if(curItem.IsWake ||
@@ -307,6 +301,7 @@ public class EquipPackage : Singleton<EquipPackage>
             Singleton<EquipPackage>.instance.SaveCurCloakEquip(curItem);
         }
 
+        // preItem may be null when nothing was worn before.
         if (preItem == null)
         {
             if (Global.GameMode == EGameMode.StoryMode)
@@ -315,6 +310,7 @@ public class EquipPackage : Singleton<EquipPackage>
             }
             return;
         }
+        Singleton<MainPackage>.instance.AddItems(preItem);
 
         if (Global.GameMode == EGameMode.ArenaMode)
         {
