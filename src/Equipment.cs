@@ -98,10 +98,9 @@ public class Equipment : Item
         {
             sumWeight += list[i].weight;
         }
-        System.Random random = s_random;
         // rd is in [0, sum). For weights 70,30, rd 0..70 picks the first entry. A zero total makes
         // Next(0) return 0, so the first entry is picked.
-        int rd = random.Next((int)sumWeight);
+        int rd = s_random.Next((int)sumWeight);
         for(int i = 0;i < list.Count; ++i)
         {
             // This uses > instead of >=, so an rd equal to a weight selects that entry.
