@@ -114,18 +114,15 @@ public class ShopWindow : SingletonWindow<ShopWindow>
                     _sell_out = false;
                 }
 
-                // A missing shop table entry hides the slot's icon, creating it first so that slot i
-                // still maps to m_shop_item_icon_list[i].
-                if (_data == null)
+                // Icons are indexed by grid slot, so slot i always maps to
+                // m_shop_item_icon_list[i]. A missing shop table entry hides the slot's icon.
+                if (i >= m_shop_item_icon_list.Count)
                 {
-                    if (i >= m_shop_item_icon_list.Count)
-                    {
-                        GameObject _go = NGUITools.AddChild(m_good_grid.gameObject, m_good_go);
-                        m_shop_item_icon_list.Add(new ShopItemIcon(_go));
-                    }
-                    m_shop_item_icon_list[i].SetActive(false);
-                    continue;
+                    GameObject _go = NGUITools.AddChild(m_good_grid.gameObject, m_good_go);
+                    m_shop_item_icon_list.Add(new ShopItemIcon(_go));
                 }
+                m_shop_item_icon_list[i].SetActive(_data != null);
+                if (_data == null) continue;
                 // 底部货币图标
                 if (i == 0)
                 {
@@ -134,20 +131,6 @@ public class ShopWindow : SingletonWindow<ShopWindow>
                     {
                         Utility.SetUITex(m_gold_ui, _data_base.icon, true);
                     }
-                }
-
-                // Icons are indexed by grid slot, so slot i always maps to
-                // m_shop_item_icon_list[i].
-                if (i < m_shop_item_icon_list.Count)
-                {
-                    m_shop_item_icon_list[i].SetActive(true);
-                }
-                else
-                {
-                    GameObject _go = NGUITools.AddChild(m_good_grid.gameObject, m_good_go);
-                    _go.SetActive(true);
-                    ShopItemIcon _icon = new ShopItemIcon(_go);
-                    m_shop_item_icon_list.Add(_icon);
                 }
 
                 m_shop_item_icon_list[i].Refresh(_data, _race_item, m_shop_type, _sell_out);
