@@ -159,14 +159,10 @@ public class MoveController : MonoBehaviour
                 m_listeners[i].OnReachedNextNode();
             }
 			++m_currentPathIndex;
-
-			Vector3 offset = m_waypoints[m_currentPathIndex] - ((Vector3)this.Get_GameActor().Position);
-			// Atan2(x, z) gives a yaw where 0 faces +Z; the actor then moves along its forward
-			// vector, so turning here sets the direction.
-			float angle = Mathf.Atan2(offset.x, offset.z);
-			this.Get_GameActor().Orientation = angle;
 		}
 
+        // Each frame the actor turns toward the current waypoint. Atan2(x, z) gives a yaw where 0
+        // faces +Z; the actor then moves along its forward vector, so turning sets the direction.
         Vector3 toTarget = m_waypoints[m_currentPathIndex] - ((Vector3)this.Get_GameActor().Position);
         this.Get_GameActor().Orientation = Mathf.Atan2(toTarget.x, toTarget.z);
 
