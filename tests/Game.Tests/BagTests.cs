@@ -28,7 +28,7 @@ namespace Game.Tests
         }
 
         /// <summary>Loads the game's files and a new profile in dataDir, then grants the items through MainPackage.</summary>
-        private static MainPackage Grant(string dataDir, params string[] items)
+        internal static MainPackage Grant(string dataDir, params string[] items)
         {
             InProcess.LoadClientFiles(dataDir);
             Singleton<UserMgr>.instance.DoSetDefaultBattleRoleID();

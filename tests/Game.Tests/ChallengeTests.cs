@@ -246,13 +246,7 @@ namespace Game.Tests
         [Fact]
         public void ClearingTheRunsWinningsDropsEveryPlainPieceAndKeepsTheAwakenedOne()
         {
-            InProcess.LoadClientFiles(System.IO.Directory.CreateTempSubdirectory().FullName);
-            Singleton<UserMgr>.instance.DoSetDefaultBattleRoleID();
-            MainPackage bag = Singleton<MainPackage>.instance;
-            bag.allItems.Clear();
-            bag.AddItem(20101, 1, false, false);
-            bag.AddItem(20101, 1, false, false);
-            bag.AddItem(20102, 1, true, false);
+            MainPackage bag = BagTests.Grant(System.IO.Directory.CreateTempSubdirectory().FullName, "20101:1", "20101:1", "20102:1:a");
             Singleton<ChallengeDataManage>.instance.ClearAwardItems();
             Assert.True(bag.allItems.Single().Flg);
             EngineLoop.Reset();
