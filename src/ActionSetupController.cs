@@ -49,6 +49,9 @@ public class ActionSetupController : Singleton<ActionSetupController>
         _actionInfos.Clear();
 
         ProtoBuf.ActionSetupInfo actionSetup = ResourceCenter.instance.LoadProtoFile<ProtoBuf.ActionSetupInfo>("table/action_setup.tbl");
+        if ( actionSetup == null ) {
+            return;
+        }
 
         for ( int i = 0; i < actionSetup.Units.Count; i++ ) {
             _actionInfos.Add(actionSetup.Units[i].ID, actionSetup.Units[i]);
@@ -64,10 +67,13 @@ public class ActionSetupController : Singleton<ActionSetupController>
     public ProtoBuf.ActionGroupData GetGroupData(int roleID, int index)
     {
         ProtoBuf.UnitActionInfo act_pro = null;
-        _actionInfos.TryGetValue(roleID, out act_pro);
-
-        if ( act_pro == null ) {
+        if ( !_actionInfos.TryGetValue(roleID, out act_pro) ) {
             act_pro = LoadActionFile(roleID);
+        }
+
+        // A role whose action file is missing has no groups.
+        if ( act_pro == null ) {
+            return null;
         }
 
         int actionNum = act_pro.ActionGroupList.Count;
@@ -184,6 +190,9 @@ public class ActionSetupController : Singleton<ActionSetupController>
         _searchDic.Clear();
     }
 
+    /// <summary>Roles whose preload is running.</summary>
+    private readonly HashSet<int> _preloadingRoles = new HashSet<int>();
+
     public void PreLoadActionFile(int roleID, bool monster)
     {
         if ( monster ) {
@@ -203,6 +212,10 @@ public class ActionSetupController : Singleton<ActionSetupController>
             ProtoBuf.UnitActionInfo act_pro = null;
             if ( !_actionInfos.TryGetValue(searchRoleId, out act_pro) ) {
                 act_pro = LoadActionFile(searchRoleId);
+            }
+
+            if ( act_pro == null ) {
+                return;
             }
 
             int actionNum = act_pro.ActionGroupList.Count;
@@ -228,11 +241,19 @@ public class ActionSetupController : Singleton<ActionSetupController>
                 act_pro = LoadActionFile(searchRoleId);
             }
 
+            // A role whose preload is already running (a unit that spawns itself, directly or
+            // through others) is not preloaded again.
+            if ( act_pro == null || !_preloadingRoles.Add(roleID) ) {
+                return;
+            }
+
             int actionNum = act_pro.ActionGroupList.Count;
             for ( int i = 0; i < actionNum; ++i ) {
                 ProtoBuf.ActionGroupData act_group = act_pro.ActionGroupList[i];
                 _PreLoadGroupActionFile(act_group);
             }
+
+            _preloadingRoles.Remove(roleID);
         }
     }
 
@@ -267,7 +288,7 @@ public class ActionSetupController : Singleton<ActionSetupController>
             ActionCommon.EEventType t = (ActionCommon.EEventType) evt.EventDetailData.EventType;
             if ( t == ActionCommon.EEventType.AddUnit ) {
                 // Spawned units are looked up as roles (monster false), and the preload recurses
-                // through their action files too.
+                // through their action files too, once per role.
                 PreLoadActionFile(evt.EventDetailData.UnitID, false);
             }
             else if ( t == ActionCommon.EEventType.ExeScript ) {

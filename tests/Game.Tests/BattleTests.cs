@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -164,6 +165,34 @@ namespace Game.Tests
                 Assert.Contains("\"Expert\"\n        spr_lock\n", output);
                 Assert.DoesNotContain("battle_window(Clone)\n", output.Substring(output.LastIndexOf("enter stage")));
             }
+        }
+
+        [Fact]
+        public void AMissingActionFileGivesNoGroupAndAUnitThatSpawnsItselfIsPreloadedOnce()
+        {
+            InProcess.LoadClientFiles(Directory.CreateTempSubdirectory().FullName);
+            ActionSetupController actions = Singleton<ActionSetupController>.instance;
+            Assert.Null(actions.GetGroupData(9999, 0));
+            Assert.Null(actions.GetGroupData(9999, 0));
+
+            // Fighter 1's action table, patched so that its one action spawns fighter 1.
+            ProtoBuf.ActionData action = new ProtoBuf.ActionData();
+            action.EventList.Add(new ProtoBuf.ActionEventData { EventDetailData = new ProtoBuf.EventData { EventType = (int)ActionCommon.EEventType.AddUnit, UnitID = 1 } });
+            ProtoBuf.UnitActionInfo spawner = new ProtoBuf.UnitActionInfo { ID = 1 };
+            spawner.ActionGroupList.Add(new ProtoBuf.ActionGroupData());
+            spawner.ActionGroupList[0].ActionDataList.Add(action);
+            string patch = Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "patchable_resources_0", "table")).FullName;
+            using (FileStream file = File.Create(Path.Combine(patch, "1.tbl")))
+            {
+                ProtoBuf.Serializer.Serialize(file, spawner);
+            }
+            actions.Clear();
+            actions.PreLoadActionFile(1, false);
+            Assert.Single(actions.GetGroupData(1, 0).ActionDataList);
+
+            actions.Clear();
+            EngineLoop.Reset();
+            Directory.Delete(Application.persistentDataPath, true);
         }
     }
 }
