@@ -47,11 +47,10 @@ public class ActivityManager : Singleton<ActivityManager>, IManager
                 m_start_activity_time -= deltaTime;
                 if(m_start_activity_time <= 0)
                 {
-                    // SetActivityStage already sets the stage and calls StartRace, so the
-                    // assignment after it overrides what it computed.
+                    // SetActivityStage reads the clock again: a window that is not open now (a
+                    // weekday off the list) stays shut and counts down to the next start.
                     StartRace();
                     SetActivityStage();
-                    Global.RaceActivityStage = GameDef.EActivityStage.Handing;
                 }
             }
         }
@@ -63,10 +62,9 @@ public class ActivityManager : Singleton<ActivityManager>, IManager
                 if( m_end_activity_time <= 0)
                 {
                     // AccountRace destroys race data before SetActivityStage reads the clock
-                    // again.
+                    // again; a window still open then counts down to its end once more.
                     AccountRace();
                     SetActivityStage();
-                    Global.RaceActivityStage = GameDef.EActivityStage.UnOpen;
                 }
             }
         }
@@ -81,11 +79,20 @@ public class ActivityManager : Singleton<ActivityManager>, IManager
         {
             Global.RaceActivityStage = GameDef.EActivityStage.Handing;
             // GetOpenTimeNumber is one-based, hence the minus one to index the open cycle window.
-            // When always open it returns -1, giving index -2, an empty string here.
-            DateTime dt = Convert.ToDateTime(race_activity_time.GetStringTimeData(open_time_number - 1, false));
-            string timeend = Utility.ConvertDateTimeInt(dt).ToString();
-            // CheckContainTime still counts the end second as open, so the close lands a second later.
-            m_end_activity_time = Utility.GetCDTime(timeend) + 1;
+            // When always open, or open by a continuous span, it returns -1: there is no daily
+            // end, and the end countdown stays as it is.
+            if (open_time_number > 0)
+            {
+                DateTime dt = Convert.ToDateTime(race_activity_time.GetStringTimeData(open_time_number - 1, false));
+                string timeend = Utility.ConvertDateTimeInt(dt).ToString();
+                // CheckContainTime still counts the end second as open, so the close lands a second later.
+                m_end_activity_time = Utility.GetCDTime(timeend) + 1;
+                // A window that crosses midnight, open before midnight, ends tomorrow.
+                if (m_end_activity_time <= 0)
+                {
+                    m_end_activity_time += 24 * 60 * 60;
+                }
+            }
 
             Singleton<RaceManager>.instance.CanjoinGame();
         }
@@ -102,9 +109,10 @@ public class ActivityManager : Singleton<ActivityManager>, IManager
                 if (m_start_activity_time > 0)
                     break;
             }
-            // Every start today has passed, so aim at the first window's start tomorrow. Example:
-            // first start 20:0:0 and now 21:00 gives about 23 hours.
-            if(m_start_activity_time < 0)
+            // Every start today has passed (or is this second), so aim at the first window's start
+            // tomorrow. Example: first start 20:0:0 and now 21:00 gives about 23 hours. A schedule
+            // of continuous spans alone has no daily start.
+            if(m_start_activity_time <= 0 && race_activity_time.CycleTime.Count > 0)
             {
                 DateTime date = Convert.ToDateTime(race_activity_time.GetStringTimeData(0, true)).AddDays(1);
                 string timeend = Utility.ConvertDateTimeInt(date).ToString();
@@ -394,7 +402,8 @@ public class ActivityTime
         }
         else
         {
-            if (current >= time.endTime && current <= time.beginTime)
+            // The window crosses midnight: open from begin to midnight and from midnight to end.
+            if (current >= time.beginTime || current <= time.endTime)
             {
                 return true;
             }

@@ -67,22 +67,65 @@ namespace Game.Tests
             });
         }
 
+        /// <summary>The race schedule (all day, every day) patched in dataDir: its text "from" becomes "to", of the same length.</summary>
+        private static void Schedule(string dataDir, string from, string to)
+        {
+            byte[] table = File.ReadAllBytes(Path.Combine(Repo.Tables, "data_globalsetup.tbl"));
+            byte[] open = Encoding.ASCII.GetBytes(from);
+            int at = Enumerable.Range(0, table.Length - open.Length).First(i => table.AsSpan(i, open.Length).SequenceEqual(open));
+            Encoding.ASCII.GetBytes(to).CopyTo(table, at);
+            string patch = Directory.CreateDirectory(Path.Combine(dataDir, "patchable_resources_0", "table")).FullName;
+            File.WriteAllBytes(Path.Combine(patch, "data_globalsetup.tbl"), table);
+        }
+
+        /// <summary>Tomorrow's weekday as the schedule writes it.</summary>
+        private static readonly string Tomorrow = (((int)DateTime.Now.DayOfWeek + 1) % 7).ToString();
+
         [Fact]
         public void OnADayOffTheScheduleTheRaceStaysShut()
         {
             using (HostProcess host = new HostProcess().PastTheGuide())
             {
-                byte[] table = File.ReadAllBytes(Path.Combine(Repo.Tables, "data_globalsetup.tbl"));
-                byte[] open = Encoding.ASCII.GetBytes("23:59[*]");
-                int at = Enumerable.Range(0, table.Length - open.Length).First(i => table.AsSpan(i, open.Length).SequenceEqual(open));
-                table[at + 6] = (byte)('0' + ((int)DateTime.Now.DayOfWeek + 1) % 7);
-                string patch = Directory.CreateDirectory(Path.Combine(host.DataDir, "patchable_resources_0", "table")).FullName;
-                File.WriteAllBytes(Path.Combine(patch, "data_globalsetup.tbl"), table);
+                Schedule(host.DataDir, "23:59[*]", "23:59[" + Tomorrow + "]");
 
                 string output = host.RunFromMenu("click " + Menu + "Panel1/race_btn", "wait 1", Bubbles, "click UI Root/tips_window(Clone)/btn_ok", "wait 5");
                 Assert.Contains("The tournament hasn't started yet.", output);
                 Assert.DoesNotContain("enter stage : race_stage", output);
             }
+        }
+
+        [Fact]
+        public void TheRaceOpensAndClosesByItsScheduleAsItsCountdownsRunOut()
+        {
+            // A daily window across midnight is open before and after midnight, and shut at noon.
+            ActivityTime night = new ActivityTime("*.*.*/22:0^*.*.*/2:0[*]");
+            Assert.True(night.CheckContainTime(DateTime.Today.AddHours(23)));
+            Assert.True(night.CheckContainTime(DateTime.Today.AddHours(1)));
+            Assert.False(night.CheckContainTime(DateTime.Today.AddHours(12)));
+
+            ActivityManager activity = Singleton<ActivityManager>.instance;
+            float twoDays = 2 * 24 * 60 * 60;
+            string dir = Directory.CreateTempSubdirectory().FullName;
+            // Open all day: the end countdown running out while the window is still open keeps it open.
+            InProcess.LoadClientFiles(dir);
+            activity.Initialize();
+            activity.Update(twoDays);
+            Assert.Equal(GameDef.EActivityStage.Handing, Global.RaceActivityStage);
+            // On a day off: the start countdown running out keeps it shut.
+            Schedule(dir, "23:59[*]", "23:59[" + Tomorrow + "]");
+            InProcess.LoadClientFiles(dir);
+            activity.Initialize();
+            activity.Update(twoDays);
+            Assert.Equal(GameDef.EActivityStage.UnOpen, Global.RaceActivityStage);
+            // A continuous span that holds now opens it.
+            Schedule(dir, "0:0^", "0:0~");
+            InProcess.LoadClientFiles(dir);
+            activity.Initialize();
+            Assert.Equal(GameDef.EActivityStage.Handing, Global.RaceActivityStage);
+
+            activity.Destory();
+            EngineLoop.Reset();
+            Directory.Delete(dir, true);
         }
 
         [Fact]
