@@ -562,14 +562,12 @@ public class EquipPackage : Singleton<EquipPackage>
         }
 
         bool isSucceed = true;
-        bool checkInvaild = true;
-        // An itemID of 0 in any cost row disables consumption. Shortages still show a bubble for
-        // every missing item.
+        // A cost row with itemID 0 is blank and skipped. Shortages still show a bubble for every
+        // missing item.
         foreach (data_EquipEnhance.CostItemData data in enhanceTb.costItemLs.list)
         {
             if (data.itemID == 0)
             {
-                checkInvaild = false;
                 continue;
             }
 
@@ -589,18 +587,17 @@ public class EquipPackage : Singleton<EquipPackage>
             }
         }
 
-        if (isSucceed && checkInvaild)
+        if (isSucceed)
         {
             // Items are removed only after every row has passed the check, so a partial cost is
             // never taken.
             foreach (data_EquipEnhance.CostItemData data in enhanceTb.costItemLs.list)
             {
-                Singleton<MainPackage>.instance.DecItem(data.itemID, data.count);
-                isSuccess = true;
+                if (data.itemID != 0)
+                {
+                    Singleton<MainPackage>.instance.DecItem(data.itemID, data.count);
+                }
             }
-        }
-        else if (isSucceed)
-        {
             isSuccess = true;
         }
 
@@ -689,7 +686,6 @@ public class EquipPackage : Singleton<EquipPackage>
         }
 
         bool isSucceed = true;
-        bool checkInvaild = true;
         data_EquipQuality enhanceTb = data_EquipQualityManager.instance.Find((byte)quality);
         if (enhanceTb == null)
         {
@@ -712,9 +708,9 @@ public class EquipPackage : Singleton<EquipPackage>
 
         foreach (data_EquipQuality.CostItemData data in enhanceTb.costItemLs.list)
         {
+            // A cost row with itemID 0 is blank and skipped.
             if (data.itemID == 0)
             {
-                checkInvaild = false;
                 continue;
             }
 
@@ -732,11 +728,14 @@ public class EquipPackage : Singleton<EquipPackage>
             }
         }
 
-        if (isSucceed && checkInvaild)
+        if (isSucceed)
         {
             foreach (data_EquipQuality.CostItemData data in enhanceTb.costItemLs.list)
             {
-                Singleton<MainPackage>.instance.DecItem(data.itemID, data.count);
+                if (data.itemID != 0)
+                {
+                    Singleton<MainPackage>.instance.DecItem(data.itemID, data.count);
+                }
             }
             Singleton<MainPackage>.instance.UseCurrency(enhanceTb.costCurrencyCount, GameDef.EMoneyType.Gold);
         }

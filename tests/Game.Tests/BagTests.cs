@@ -348,6 +348,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ABlankCostRowBesideRealOnesStillSpendsTheRealCosts()
+        {
+            MainPackage bag = Grant(Directory.CreateTempSubdirectory().FullName, "10000:500", "10101:1", "10102:1", "20101:1:a");
+            EquipPackage gear = Singleton<EquipPackage>.instance;
+            data_EquipQuality quality = data_EquipQualityManager.instance.Find(1);
+            data_EquipEnhance enhance = gear.GetEquipEnhanceTable(1, 0, 1);
+            quality.costItemLs.list.Add(new data_EquipQuality.CostItemData());
+            enhance.costItemLs.list.Add(new data_EquipEnhance.CostItemData());
+            Assert.True(gear.CheckCanUpGrade(1, (Equipment)bag.allItems.First(i => i.IsWake)));
+            Assert.True(gear.CheckCanStrength(1, 0, 1));
+            Assert.Equal(0, bag.GetItemCount(10102));
+            Assert.Equal(0, bag.GetItemCount(10101));
+            Assert.Equal(400u, Singleton<UserMgr>.instance.CurrentUser.Gold);
+            quality.costItemLs.list.RemoveAt(1);
+            enhance.costItemLs.list.RemoveAt(1);
+            Directory.Delete(Application.persistentDataPath, true);
+        }
+
+        [Fact]
         public void AnotherHerosGearIsNotWorn()
         {
             using (HostProcess host = With("20201:1:a"))
