@@ -955,7 +955,11 @@ public class ChallengeDataManage : Singleton<ChallengeDataManage>
         Singleton<MainPackage>.instance.DoClearWayType();
     }
 
-    private void ChangeChallengEuqip(EquipProto equip)
+    /// <summary>
+    /// Saves the slot's awakened piece as the role's: the one kept in the run's data, else the one
+    /// worn now in that slot.
+    /// </summary>
+    private void ChangeChallengEuqip(EquipProto equip, Equipment worn)
     {
         Equipment eEquip;
         if (equip != null)
@@ -968,8 +972,8 @@ public class ChallengeDataManage : Singleton<ChallengeDataManage>
         }
         else
         {
-            eEquip = Singleton<EquipPackage>.instance.CurWeaponEquip;
-            if (eEquip.IsWake)
+            eEquip = worn;
+            if (eEquip != null && eEquip.IsWake)
             {
                 Singleton<EquipPackage>.instance.SaveCurCloakEquip(eEquip);
             }
@@ -985,8 +989,8 @@ public class ChallengeDataManage : Singleton<ChallengeDataManage>
         if (data == null) return;
         if (data.PreEquipDatas == null) return;
 
-        ChangeChallengEuqip(data.PreEquipDatas.CurWeaponEquip);
-        ChangeChallengEuqip(data.PreEquipDatas.CurCloakEquip);
+        ChangeChallengEuqip(data.PreEquipDatas.CurWeaponEquip, Singleton<EquipPackage>.instance.CurWeaponEquip);
+        ChangeChallengEuqip(data.PreEquipDatas.CurCloakEquip, Singleton<EquipPackage>.instance.CurCloakEquip);
 
         for (int i = 0; i < data.PreEquipDatas.EquipInfos.Count; i++)
         {

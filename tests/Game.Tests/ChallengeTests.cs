@@ -251,5 +251,17 @@ namespace Game.Tests
             Assert.True(bag.allItems.Single().Flg);
             EngineLoop.Reset();
         }
+
+        [Fact]
+        public void EndingARunKeepsTheWornAwakenedCloakInTheCloakSlot()
+        {
+            MainPackage bag = BagTests.Grant(System.IO.Directory.CreateTempSubdirectory().FullName, "20102:1:a");
+            Singleton<EquipPackage>.instance.CurCloakEquip = (Equipment)bag.allItems.Single();
+            Singleton<UserMgr>.instance.CurrentUser.UserData.ChallengeModeleData = Run(1, 0, 0);
+            Singleton<ChallengeDataManage>.instance.ResetData();
+            Assert.True(Singleton<UserMgr>.instance.CurRole.CurEquipList.Find(c => c.equipType == 2).equip.IsWake);
+            Global.GameMode = EGameMode.None;
+            EngineLoop.Reset();
+        }
     }
 }
