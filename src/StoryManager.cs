@@ -652,8 +652,8 @@ public class StoryManager : Singleton<StoryManager>, IManager
 
             if (atdata.CType == EStoryChangeType.add)
             {
-                // The add type assigns Value as the attribute's new value.
-                target.Attribute.SetAttribute(atdata.Index, addVal);
+                // The add type adds Value to the attribute.
+                target.Attribute.SetAttribute(atdata.Index, target.Attribute.GetAttribute(atdata.Index) + addVal);
             }
             else
             {
