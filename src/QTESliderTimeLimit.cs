@@ -18,6 +18,9 @@ public class QTESliderTimeLimit : QTEButton
     //------------------------------------------------------------------------
     protected override void _SetParam(QTEBase table)
     {
+        mStartTime = table.effectiveTimeS * 0.001f;
+        mEndTime = table.effectiveTimeE * 0.001f;
+        mInTime = false;
         ControlType = EType.Sld_TimeLimit;
         mSlider = Utility.FindNode<UISlider>(GameObj, "slider");
 
@@ -33,5 +36,12 @@ public class QTESliderTimeLimit : QTEButton
                 }
             }));
         }
+    }
+
+    //------------------------------------------------------------------------
+    protected override void UpdateTimer(float curTime)
+    {
+        // Both bounds are inclusive, as for the timed button.
+        mInTime = curTime >= mStartTime && curTime <= mEndTime;
     }
 }
