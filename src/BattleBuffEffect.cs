@@ -98,6 +98,8 @@ public class BattleBuffEffect :IPoolable
             case EffectCmd.CMD_02:
                 string[] pstrs1 = mParamStr.Split(", ".ToCharArray(), System.StringSplitOptions.RemoveEmptyEntries);
                 float lerpval = float.Parse(pstrs1[0]);
+                // The material value is always put back to zero when the buff ends.
+                AutoReset = true;
                 
                 SkinnedMeshRenderer obj = Utility.FindNode<SkinnedMeshRenderer>(RealActor.Get_Model(), "niu_01");
                 if(obj)
