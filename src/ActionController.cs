@@ -180,6 +180,9 @@ public class ActionController : IPoolable {
     private bool mMissChecked;
     private bool mTestingQte;
     private GameActor mCachedActor;
+    /// <summary>The actor's collider size when it was set up, which each action's ratios scale.</summary>
+    private float mBaseRadius;
+    private float mBaseHeight;
     private bool mLockOnTarget;
     private int mMoveMode;
     private int mActionKey = -1;
@@ -324,6 +327,10 @@ public class ActionController : IPoolable {
 
     public void Init(GameActor actor) {
         this.mCachedActor = actor;
+        if (actor.CController != null) {
+            this.mBaseRadius = actor.CController.radius;
+            this.mBaseHeight = actor.CController.height;
+        }
     }
 
     /// <summary>
@@ -590,10 +597,10 @@ public class ActionController : IPoolable {
 
             if (mCachedActor.UnitType == GameDef.EUnitType.MainPlayer || mCachedActor.UnitType == GameDef.EUnitType.Monster) {
                 if (mCachedActor.CController != null) {
-                    // This scales the current collider size rather than a stored base, so repeated
-                    // action changes compound. A ratio of 100 keeps it unchanged.
-                    mCachedActor.CController.radius = mCachedActor.CController.radius * this.mActiveAction.BoundingWidthRadio * 0.01f;
-                    mCachedActor.CController.height = mCachedActor.CController.height * this.mActiveAction.BoundingHeightRadio * 0.01f;
+                    // This scales the collider size the actor was set up with, so repeated action
+                    // changes do not compound. A ratio of 100 keeps it unchanged.
+                    mCachedActor.CController.radius = mBaseRadius * this.mActiveAction.BoundingWidthRadio * 0.01f;
+                    mCachedActor.CController.height = mBaseHeight * this.mActiveAction.BoundingHeightRadio * 0.01f;
                 }
             }
 
