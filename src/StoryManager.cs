@@ -653,7 +653,7 @@ public class StoryManager : Singleton<StoryManager>, IManager
             if (atdata.CType == EStoryChangeType.add)
             {
                 // The add type adds Value to the attribute.
-                target.Attribute.SetAttribute(atdata.Index, target.Attribute.GetAttribute(atdata.Index) + addVal);
+                target.Attribute.AddAttribute(atdata.Index, addVal);
             }
             else
             {
